@@ -1,0 +1,13 @@
+/// <summary>
+/// Server targets the client can connect to. Each value is its position in this list.
+/// </summary>
+public enum NetworkEndpoint {
+    BrarerexPC,
+    DalmetorPC,
+    TestSite,
+    Server,
+    AzureServer,
+    DevApiServer,
+    LiveServer,
+    EndpointConfigurationServer
+}

@@ -1,0 +1,23 @@
+namespace ValnoTia
+{
+	/// <summary>
+	/// Default is passed by LoginDone. Values are implicit, in declared order.
+	/// </summary>
+	public enum AdEventsType
+	{
+		Default,
+		BigWin,
+		HugeWin,
+		MegaWin,
+		Spins10,
+		Spins100,
+		Spins500,
+		Spins1000,
+		CreditsX2,
+		Time2MinPlay,
+		Time1DayInstall,
+		Time5DayInstall,
+		PurchaseReset,
+		DailyRepeatedVisit
+	}
+}

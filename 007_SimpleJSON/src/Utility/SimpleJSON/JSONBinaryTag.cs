@@ -1,0 +1,16 @@
+namespace Utility.SimpleJSON
+{
+	/// <summary>
+	/// The numbers are explicit and must stay stable for any data written with them.
+	/// </summary>
+	public enum JSONBinaryTag
+	{
+		Array = 1,
+		Class = 2,
+		Value = 3,
+		IntValue = 4,
+		DoubleValue = 5,
+		BoolValue = 6,
+		FloatValue = 7,
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class TapControls : MonoBehaviour {
+
+    private Collider prevHit;
+    private bool touchOnce;
+
+    void Update () {}
+
+
+
+
+}

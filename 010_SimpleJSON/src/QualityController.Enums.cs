@@ -1,0 +1,9 @@
+/// <summary>
+/// Connection quality levels, ordered from best to worst.
+/// </summary>
+public enum SignalState
+{
+    Good,
+    Medium,
+    Bad
+}

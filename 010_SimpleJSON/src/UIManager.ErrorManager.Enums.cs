@@ -1,0 +1,8 @@
+/// <summary>
+/// Where the game goes after an error is shown.
+/// </summary>
+public enum ErrorAction
+{
+    Splash,
+    Exit
+}

@@ -1,0 +1,20 @@
+#region Namespaces
+using System;
+#endregion
+
+namespace Utility.SimpleJSON
+{
+	/// <summary>
+	/// Binary tags for SimpleJSON node kinds; the explicit values start at 1.
+	/// </summary>
+	public enum JSONBinaryTag
+	{
+		Array = 1,
+		Class = 2,
+		Value = 3,
+		IntValue = 4,
+		DoubleValue = 5,
+		BoolValue = 6,
+		FloatValue = 7,
+	}
+}

@@ -1,0 +1,7 @@
+public enum MenuType
+{
+    /// <summary>
+    /// Menus that can be opened.
+    /// </summary>
+    Settings, Tutorial, Payouts, Error
+}

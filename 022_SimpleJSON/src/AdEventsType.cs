@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public enum AdEventsType
+{
+    /// <summary>
+    /// Game events that may trigger an ad.
+    /// </summary>
+    Default,
+    BigWin,
+    HugeWin,
+    MegaWin,
+    Spins10,
+    Spins100,
+    Spins500,
+    Spins1000,
+    CreditsX2,
+    Time2MinPlay,
+    Time1DayInstall,
+    Time5DayInstall,
+    PurchaseReset,
+    DailyRepeatedVisit
+}

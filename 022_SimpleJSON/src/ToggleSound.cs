@@ -1,0 +1,41 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ToggleSound : MonoBehaviour {
+
+    public Sprite OnSprite;
+    public Sprite OffSprite;
+    public Image SwitchImage;
+
+	// Use this for initialization
+	void Start () {
+        Refresh();	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        // Refreshing every frame keeps the switch in step with SoundOn even when it changes
+        // elsewhere.
+        Refresh();
+	}
+
+
+    public void ToggleSoundClick()
+    {
+        SoundController.Instance.ToggleSound();
+        // Refreshing here updates the sprite in the same frame as the click.
+        Refresh();
+    }
+
+    void Refresh()
+    {
+        if (SoundController.Instance.SoundOn)
+        {
+            SwitchImage.sprite = OnSprite;
+        }
+        else
+        {
+            SwitchImage.sprite = OffSprite;
+        }
+    }
+}
