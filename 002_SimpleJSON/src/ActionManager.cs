@@ -48,7 +48,9 @@ public enum ActionTypes {
 
     DestroyWhenPossible,
 
-    CameraOrthographicSize
+    CameraOrthographicSize,
+
+    MoveRectTransformOffset
 }
 
 /// <summary>

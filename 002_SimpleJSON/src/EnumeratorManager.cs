@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-public class EnumeratorManager : MonoBehaviour {
+public partial class EnumeratorManager : MonoBehaviour {
     
 
     /// <summary>

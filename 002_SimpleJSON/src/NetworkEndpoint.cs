@@ -9,5 +9,7 @@ public enum NetworkEndpoint {
     AzureServer,
     DevApiServer,
     LiveServer,
-    EndpointConfigurationServer
+    EndpointConfigurationServer,
+    CornePC = BrarerexPC,
+    HannesPC = DalmetorPC
 }

@@ -5,6 +5,7 @@ using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Utility.SimpleJSON;
 
 namespace ValnoTia
 {
@@ -512,14 +513,14 @@ namespace ValnoTia
         /// <summary>
         /// Stop showing the ad.
         /// </summary>
-        internal void Exit()
+        public void Exit()
         {
             ToggleAd(false);
         }
         /// <summary>
         /// Open the advert URL.
         /// </summary>
-        internal void Click()
+        public void Click()
         {
             // ClickUrl comes from the latest successful response and is null until one arrives.
             Application.OpenURL(ClickUrl);

@@ -73,6 +73,9 @@ float lastChangeProgress = 0f;
 // Check if game and settings are done downloading
 while (!Details.GameDownloaderDone || !Details.SettingsDownloaderDone)
 {
+// Pause and Delete drop the downloader; a resume starts a new check
+if (Details.GameDownloader == null)
+yield break;
 // Update progress bar
 Details.DownloadProgress = Details.GameDownloader.progress;
 UI.DownloadProgress (Details);

@@ -114,10 +114,10 @@ namespace ValnoTia
 
 			//Populate Icons and page markers
 			Pages = GridPages();
-			// Clamps the page after the list shrinks; with zero pages this leaves Position at -1.
+			// Clamps the page after the list shrinks; with zero pages it stays on page 0.
 			if (Position > Pages - 1)
 			{
-				Position = Pages - 1;
+				Position = Mathf.Max(Pages - 1, 0);
 			}
 
 			PositionMarkers = new List<Image>();

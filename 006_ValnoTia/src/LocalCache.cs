@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using SimpleDiskUtils;
+using Utility.SimpleJSON;
 namespace ValnoTia
 {
 public class LocalCache : MonoBehaviour

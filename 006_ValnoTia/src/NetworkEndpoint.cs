@@ -11,6 +11,8 @@ namespace ValnoTia {
 		AzureServer,
 		DevApiServer,
 		LiveServer,
-		EndpointConfigurationServer
+		EndpointConfigurationServer,
+		CornePC = BrarerexPC,
+		HannesPC = DalmetorPC
 	}
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
+using Utility.SimpleJSON;
 namespace ValnoTia
 {
 public class ServerInteraction : MonoBehaviour

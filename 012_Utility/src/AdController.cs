@@ -386,12 +386,12 @@ public class AdController : MonoBehaviour
     #endregion
 
     #region Events
-    internal void Exit()
+    public void Exit()
     {
         ToggleAd(false);
     }
 
-    internal void Click()
+    public void Click()
     {
         Application.OpenURL(ClickUrl);
     }

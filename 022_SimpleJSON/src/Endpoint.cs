@@ -24,6 +24,14 @@ public static class Endpoint
         set { _cgestats = value + "/CGEStats/"; }
     }
 
+    /// <summary>
+    /// The stats address, as some StatTrackers name it.
+    /// </summary>
+    public static string RALNONOStats
+    {
+        get { return CGEStats; }
+    }
+
     public static string CGEUtils
     {
         get { return _cgeutils; }

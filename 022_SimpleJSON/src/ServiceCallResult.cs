@@ -69,7 +69,7 @@ public class ServiceCallResult
             parsedJsonNode = JSON.Parse(Message);
             // Runs before the IsSuccess check, so a failed reply still fills Header, Content and
             // ErrorCode.
-            ErrorMessage(parsedJsonNode["Message"].ToString(), out Header, out Content, out ErrorCode);
+            ErrorMessage(parsedJsonNode["Message"].Value ?? "", out Header, out Content, out ErrorCode);
             if (!parsedJsonNode["IsSuccess"].AsBool)
             {              
                 return false;

@@ -21,6 +21,8 @@ namespace GameServer
         /// <summary>Cast to ScreenOrientation by the lobby.</summary>
         public virtual int Orientation { get { return 1; } }
         public virtual int ScreenShotCount { get { return 2; } }
+        /// <summary>Bytes of scene content in the game's bundle (the download's size).</summary>
+        public virtual int BundleSize { get { return 1536 * 1024; } }
         /// <summary>Physics.txt of the settings bundle: entries "L1-L2|0/1" joined by '~' (empty = no entries).</summary>
         public virtual string PhysicsSettings { get { return ""; } }
 

@@ -41,19 +41,30 @@ namespace GameServer
             {
                 if (type.IsAbstract || !typeof(GameHandler).IsAssignableFrom(type) || type.GetConstructor(Type.EmptyTypes) == null)
                     continue;
-                GameHandler handler = (GameHandler)Activator.CreateInstance(type);
+                AddHandler((GameHandler)Activator.CreateInstance(type));
+            }
+        }
+
+        /// <summary>
+        /// Adds a game to the catalogue. Every handler of this assembly is added at start; tests may add games of
+        /// their own (e.g. to fill several pages of the lobby's grids).
+        /// </summary>
+        public void AddHandler(GameHandler handler)
+        {
+            lock (sync)
+            {
                 if (handlerById.ContainsKey(handler.GameId))
-                    throw new InvalidOperationException("Two game handlers use GameId " + handler.GameId + ": " + handlerById[handler.GameId].GetType().Name + " and " + type.Name);
+                    throw new InvalidOperationException("Two game handlers use GameId " + handler.GameId + ": " + handlerById[handler.GameId].GetType().Name + " and " + handler.GetType().Name);
                 handlerById[handler.GameId] = handler;
                 handlers.Add(handler);
-            }
-            handlers.Sort((a, b) => a.GameId.CompareTo(b.GameId));
-            foreach (GameHandler handler in handlers)
-            {
+                handlers.Sort((a, b) => a.GameId.CompareTo(b.GameId));
                 JsonObject game = new JsonObject();
                 game["name"] = handler.Title;
                 game["scenes"] = Wire.Strings(new[] { "Assets/Scenes/" + handler.SceneName + ".unity" });
-                game["assets"] = new JsonObject();
+                JsonObject content = new JsonObject();
+                // The scene's content: filler of the game's download size, so a download takes its time
+                content["content"] = new string('0', Math.Max(0, handler.BundleSize));
+                game["assets"] = content;
                 gameBundles[handler.GameId] = Encoding.UTF8.GetBytes(Wire.Write(game));
                 JsonObject settings = new JsonObject();
                 settings["name"] = "settings";

@@ -217,6 +217,7 @@ namespace UnityEngine
                 return m_Transform;
             }
             Component c = (Component)Activator.CreateInstance(type, true);
+            Cloner.ApplyDefaults(c);
             c.m_GameObject = this;
             m_Components.Add(c);
             SceneRegistry.Register(c);

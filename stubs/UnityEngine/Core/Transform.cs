@@ -420,6 +420,41 @@ namespace UnityEngine
         public void ForceUpdateRectTransforms() { }
     }
 
+    public static class RectTransformUtility
+    {
+        /// <summary>
+        /// Whether a screen point falls inside the rectangle as it shows on screen: its world corners, projected by
+        /// the camera unless the rectangle is on an overlay canvas (where world is screen).
+        /// </summary>
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+        {
+            if (rect == null) return false;
+            Vector3[] c = new Vector3[4];
+            rect.GetWorldCorners(c);
+            Canvas canvas = rect.GetComponentInParent<Canvas>();
+            bool overlay = canvas != null && canvas.rootCanvas.renderMode == RenderMode.ScreenSpaceOverlay;
+            if (cam != null && !overlay)
+                for (int i = 0; i < 4; i++) c[i] = cam.WorldToScreenPoint(c[i]);
+            float area = (c[2].x - c[0].x) * (c[3].y - c[1].y) - (c[3].x - c[1].x) * (c[2].y - c[0].y);
+            if (Math.Abs(area) < 1e-6f) return false;
+            // Inside a convex quad: the point is on the same side of all four edges.
+            bool pos = false, neg = false;
+            for (int i = 0; i < 4; i++)
+            {
+                Vector3 a = c[i], b = c[(i + 1) % 4];
+                float cross = (b.x - a.x) * (screenPoint.y - a.y) - (b.y - a.y) * (screenPoint.x - a.x);
+                if (cross > 0f) pos = true;
+                else if (cross < 0f) neg = true;
+            }
+            return !(pos && neg);
+        }
+
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
+        {
+            return RectangleContainsScreenPoint(rect, screenPoint, null);
+        }
+    }
+
     public class UnityException : Exception
     {
         public UnityException() { }

@@ -75,6 +75,7 @@ namespace UnityEngine.StandIn
             {
                 if (c is Transform || c.m_Destroyed) continue;
                 Component nc = (Component)Activator.CreateInstance(c.GetType(), true);
+                ApplyDefaults(nc);
                 nc.m_GameObject = go;
                 go.m_Components.Add(nc);
                 SceneRegistry.Register(nc);
@@ -148,6 +149,35 @@ namespace UnityEngine.StandIn
                 f.SetValue(to, CopyValue(f.GetValue(from), f.FieldType, map));
             UnityEventBase ev = from as UnityEventBase;
             if (ev != null) ((UnityEventBase)to).CopyPersistentFrom(ev, o => Remap(o, map));
+        }
+
+        /// <summary>
+        /// As Unity's serializer does for a new component: serialized fields left null get an empty value
+        /// (strings "", lists and arrays empty, serializable classes a new instance), down to Unity's depth limit.
+        /// </summary>
+        internal static void ApplyDefaults(object target)
+        {
+            ApplyDefaults(target, 0);
+        }
+
+        static void ApplyDefaults(object target, int depth)
+        {
+            if (depth > 7) return;
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                Type t = f.FieldType;
+                if (t.IsValueType || typeof(Object).IsAssignableFrom(t) || f.GetValue(target) != null) continue;
+                object value = null;
+                if (t == typeof(string)) value = "";
+                else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
+                else if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                {
+                    value = Activator.CreateInstance(t, true);
+                    ApplyDefaults(value, depth + 1);
+                }
+                if (value != null) f.SetValue(target, value);
+            }
         }
 
         internal static object Remap(object o, Dictionary<object, object> map)

@@ -279,11 +279,8 @@ namespace UnityEngine.StandIn
             Dictionary<string, string> texts = new Dictionary<string, string>();
             foreach (KeyValuePair<string, GameObject> p in Active())
             {
-                Text t = p.Value.GetComponent<Text>();
-                if (t != null && t.enabled && t.text.Length > 0) texts[p.Key] = t.text;
-                TextMesh tm = p.Value.GetComponent<TextMesh>();
-                MeshRenderer mr = p.Value.GetComponent<MeshRenderer>();
-                if (tm != null && (mr == null || mr.enabled) && tm.text.Length > 0) texts[p.Key] = tm.text;
+                string text = VisibleText(p.Value);
+                if (text != null) texts[p.Key] = text;
                 InputField f = p.Value.GetComponent<InputField>();
                 if (f != null) texts[p.Key] = f.text;
             }
@@ -301,6 +298,17 @@ namespace UnityEngine.StandIn
                 if (!after.ContainsKey(p.Key)) m_Out.WriteLine("  " + p.Key + " (gone)");
         }
 
+        /// <summary>The text a Text or TextMesh on the object shows, or null when there is none or it can't be seen.</summary>
+        static string VisibleText(GameObject go)
+        {
+            Text t = go.GetComponent<Text>();
+            if (t != null && t.enabled && t.text.Length > 0 && t.color.a > 0f && t.canvasRenderer.GetAlpha() > 0f) return t.text;
+            TextMesh tm = go.GetComponent<TextMesh>();
+            MeshRenderer mr = go.GetComponent<MeshRenderer>();
+            if (tm != null && (mr == null || mr.enabled) && tm.text.Length > 0 && tm.color.a > 0f) return tm.text;
+            return null;
+        }
+
         /// <summary>What 'show' prints: texts, buttons, inputs, toggles, sliders and named sprites, by path.</summary>
         public static string Show(string filter)
         {
@@ -309,13 +317,11 @@ namespace UnityEngine.StandIn
             {
                 GameObject go = p.Value;
                 List<string> parts = new List<string>();
-                Text t = go.GetComponent<Text>();
-                if (t != null && t.enabled && t.text.Length > 0) parts.Add(Quote(t.text));
-                TextMesh tm = go.GetComponent<TextMesh>();
-                MeshRenderer mr = go.GetComponent<MeshRenderer>();
-                if (tm != null && (mr == null || mr.enabled) && tm.text.Length > 0) parts.Add(Quote(tm.text));
+                string text = VisibleText(go);
+                if (text != null) parts.Add(Quote(text));
                 Button b = go.GetComponent<Button>();
-                if (b != null && b.enabled) parts.Add(b.interactable ? "[button]" : "[button, disabled]");
+                Graphic face = go.GetComponent<Graphic>();
+                if (b != null && b.enabled && (face == null || face.enabled)) parts.Add(b.interactable ? "[button]" : "[button, disabled]");
                 InputField f = go.GetComponent<InputField>();
                 if (f != null) parts.Add("[input " + Quote(f.text) + "]");
                 Toggle tg = go.GetComponent<Toggle>();

@@ -119,8 +119,9 @@ namespace UnityEngine.StandIn
                     if (!c.m_Awoken) Awaken(c);
                     else
                     {
+                        // Plain components (a ParticleSystem) hear it too, as Unity's own do.
                         Behaviour b = c as Behaviour;
-                        if (b != null && b.m_Enabled) Call(c, "OnEnable");
+                        if (b == null || b.m_Enabled) Call(c, "OnEnable");
                     }
                 }
             }
@@ -135,7 +136,7 @@ namespace UnityEngine.StandIn
                 foreach (Component c in go.m_Components.ToArray())
                 {
                     Behaviour b = c as Behaviour;
-                    if (b != null && b.m_Enabled && b.m_Awoken) Call(c, "OnDisable");
+                    if ((b == null || b.m_Enabled) && c.m_Awoken) Call(c, "OnDisable");
                     MonoBehaviour mb = c as MonoBehaviour;
                     if (mb != null) Coroutines.StopAll(mb);
                 }

@@ -64,6 +64,7 @@ namespace UnityEngine.StandIn
             {
                 s_FixedAccumulator -= Time.fixedDeltaTime;
                 ForEachBehaviour("FixedUpdate");
+                Contacts.Step();
                 Coroutines.Resume(Coroutines.Phase.FixedUpdate);
             }
 
@@ -135,7 +136,7 @@ namespace UnityEngine.StandIn
                     foreach (Component c in g.m_Components.ToArray())
                     {
                         Behaviour b = c as Behaviour;
-                        if (active && b != null && b.m_Enabled && b.m_Awoken) Lifecycle.Call(c, "OnDisable");
+                        if (active && (b == null || b.m_Enabled) && c.m_Awoken) Lifecycle.Call(c, "OnDisable");
                     }
                 }
                 foreach (GameObject g in tree)
@@ -161,7 +162,7 @@ namespace UnityEngine.StandIn
             {
                 if (comp is Transform) { DestroyNow(comp.m_GameObject); return; }
                 Behaviour b = comp as Behaviour;
-                if (b != null && b.m_Enabled && b.m_Awoken && comp.m_GameObject.activeInHierarchy) Lifecycle.Call(comp, "OnDisable");
+                if ((b == null || b.m_Enabled) && comp.m_Awoken && comp.m_GameObject.activeInHierarchy) Lifecycle.Call(comp, "OnDisable");
                 if (comp.m_Awoken) Lifecycle.Call(comp, "OnDestroy");
                 MonoBehaviour mb = comp as MonoBehaviour;
                 if (mb != null) { Coroutines.StopAll(mb); Invoker.Cancel(mb, null); }
@@ -251,6 +252,7 @@ namespace UnityEngine.StandIn
             Input.Reset();
             Pointer.Reset();
             Screen.Reset();
+            Physics.Reset();
             SceneManager.ResetEvents();
         }
     }

@@ -90,6 +90,21 @@ namespace UnityEngine.StandIn
             return s;
         }
 
+        /// <summary>A sound of a given length, named after what it stands for (stand-in for an imported clip).</summary>
+        public static AudioClip Sound(string name, float seconds) { return AudioClip.Make(name, seconds); }
+
+        /// <summary>An animation of a given length (stand-in for an imported clip); Loop or PingPong keep it playing.</summary>
+        public static AnimationClip Clip(string name, float seconds, WrapMode wrapMode = WrapMode.Default)
+        {
+            return AnimationClip.Make(name, seconds, wrapMode);
+        }
+
+        /// <summary>An animator controller: its states are its clips (by name); the animator starts in 'defaultState'.</summary>
+        public static RuntimeAnimatorController Controller(string name, string defaultState, params AnimationClip[] clips)
+        {
+            return new RuntimeAnimatorController { name = name, m_DefaultState = defaultState ?? "", m_Clips = clips ?? new AnimationClip[0] };
+        }
+
         /// <summary>Inspector wiring of a UnityEvent (e.g. a Button's onClick) to a handler.</summary>
         public static void Wire(UnityEventBase ev, Delegate handler) { ev.AddPersistentListener(handler); }
 

@@ -8,6 +8,7 @@ namespace UnityEngine.UI
     {
         public RectOffset padding = new RectOffset();
         public TextAnchor childAlignment;
+        public virtual void CalculateLayoutInputHorizontal() { }
     }
 
     public class GridLayoutGroup : LayoutGroup

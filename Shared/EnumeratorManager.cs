@@ -1,0 +1,92 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>
+/// The EnumeratorManager members its callers use beyond 002's copy: cached waits to yield, the short
+/// forms that fade from the current colour, and moving a RectTransform's offsets.
+/// </summary>
+public partial class EnumeratorManager {
+
+    private static readonly Dictionary<float, WaitForSeconds> waits = new Dictionary<float, WaitForSeconds>();
+
+    /// <summary>
+    /// Yield this to wait one fixed update.
+    /// </summary>
+    public static readonly WaitForFixedUpdate FixedUpdate = new WaitForFixedUpdate();
+
+    /// <summary>
+    /// A WaitForSeconds to yield, shared by every caller that waits the same time.
+    /// </summary>
+    public static WaitForSeconds Get(float seconds) {
+        WaitForSeconds wait;
+        if (!waits.TryGetValue(seconds, out wait)) {
+            wait = new WaitForSeconds(seconds);
+            waits.Add(seconds, wait);
+        }
+        return wait;
+    }
+
+    public void AddColorImage(Image image, Color? fromColor, Color toColor, float speed) {
+        AddColorImage(image, fromColor, toColor, speed, false, fromColor.HasValue);
+    }
+
+    public void AddColorText(Text text, Color? fromColor, Color toColor, float speed) {
+        AddColorText(text, fromColor, toColor, speed, false, fromColor.HasValue);
+    }
+
+    public void AddMoveRectTransformOffset(RectTransform rectTransform, Vector2? fromOffsetMin, Vector2? fromOffsetMax, Vector2 toOffsetMin, Vector2 toOffsetMax,
+        float speed, bool disableAfterAnimate, bool setFromOffset, bool smooth = false, UnityAction<object> callback = null) {
+
+        var action = new EnumeratorAction {
+            EnumeratorType = ActionTypes.MoveRectTransformOffset,
+            TargetName = rectTransform.gameObject.name,
+            EffectType = EffectType.Position,
+            Target = rectTransform,
+            Parameters = new object[] {fromOffsetMin, fromOffsetMax, toOffsetMin, toOffsetMax, speed, disableAfterAnimate, setFromOffset},
+            Smooth = smooth,
+            Callback = CreateEvent(callback),
+            WaitBeforeExecute = WaitBeforeExecute,
+            WaitAfterExecute = WaitAfterExecute
+        };
+        StartCoroutine(StartAction(action));
+
+    }
+
+    IEnumerator MoveRectTransformOffset(EnumeratorAction action) {
+
+        var target = (RectTransform)action.Target;
+        var toOffsetMin = (Vector2)action.Parameters[2];
+        var toOffsetMax = (Vector2)action.Parameters[3];
+        var speed = (float)action.Parameters[4];
+        var disableAfterAnimate = (bool)action.Parameters[5];
+        var setFromOffset = (bool)action.Parameters[6];
+
+        if (setFromOffset) {
+            target.offsetMin = (Vector2)action.Parameters[0];
+            target.offsetMax = (Vector2)action.Parameters[1];
+        }
+
+        var fromOffsetMin = target.offsetMin;
+        var fromOffsetMax = target.offsetMax;
+        var deltaTime = 0f;
+
+        while (deltaTime <= 1f) {
+            deltaTime += Time.deltaTime * speed;
+            var t = action.Smooth ? Mathf.SmoothStep(0, 1, deltaTime) : deltaTime;
+            target.offsetMin = Vector2.Lerp(fromOffsetMin, toOffsetMin, t);
+            target.offsetMax = Vector2.Lerp(fromOffsetMax, toOffsetMax, t);
+
+            yield return new WaitForFixedUpdate();
+        }
+
+        if (disableAfterAnimate) {
+            target.gameObject.SetActive(false);
+        }
+
+        StartCoroutine(EndAction(action));
+
+    }
+}

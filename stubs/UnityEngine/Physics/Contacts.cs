@@ -1,0 +1,75 @@
+// Part of the headless Unity engine stand-in: contact messages. Bodies do not move by themselves, but when code
+// moves them, colliders whose world boxes meet (one of the two with a rigidbody, their layers not ignoring each
+// other) get OnTriggerEnter/Stay/Exit or OnCollisionEnter/Stay/Exit after each fixed step, as in Unity.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.StandIn
+{
+    internal static class Contacts
+    {
+        struct Pair : IEquatable<Pair>
+        {
+            public Collider A, B;
+            public bool Equals(Pair o) { return ReferenceEquals(A, o.A) && ReferenceEquals(B, o.B); }
+            public override int GetHashCode() { return A.GetInstanceID() * 397 ^ B.GetInstanceID(); }
+        }
+
+        static HashSet<Pair> s_Touching = new HashSet<Pair>();
+
+        static bool Meet(Bounds a, Bounds b)
+        {
+            Vector3 al = a.min, ah = a.max, bl = b.min, bh = b.max;
+            return al.x <= bh.x && ah.x >= bl.x && al.y <= bh.y && ah.y >= bl.y && al.z <= bh.z && ah.z >= bl.z;
+        }
+
+        /// <summary>Runs after FixedUpdate: finds the pairs that touch and sends the enter, stay and exit messages.</summary>
+        public static void Step()
+        {
+            List<Collider> cols = new List<Collider>();
+            List<Rigidbody> bodies = new List<Rigidbody>();
+            List<Bounds> boxes = new List<Bounds>();
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+            {
+                if (!c.Queryable) continue;
+                cols.Add(c);
+                bodies.Add(c.attachedRigidbody);
+                boxes.Add(c.WorldBounds());
+            }
+            HashSet<Pair> now = new HashSet<Pair>();
+            for (int i = 0; i < cols.Count; i++)
+            {
+                if (bodies[i] == null) continue;
+                for (int j = 0; j < cols.Count; j++)
+                {
+                    if (i == j || bodies[i] == bodies[j] || (bodies[j] != null && j < i)) continue;
+                    if (Physics.GetIgnoreLayerCollision(cols[i].gameObject.layer, cols[j].gameObject.layer)) continue;
+                    if (!Meet(boxes[i], boxes[j])) continue;
+                    Collider a = cols[i], b = cols[j];
+                    now.Add(a.GetInstanceID() < b.GetInstanceID() ? new Pair { A = a, B = b } : new Pair { A = b, B = a });
+                }
+            }
+            HashSet<Pair> before = s_Touching;
+            s_Touching = now;
+            foreach (Pair p in now) Send(p, before.Contains(p) ? "Stay" : "Enter");
+            foreach (Pair p in before)
+                if (!now.Contains(p) && !Object.IsNull(p.A) && !Object.IsNull(p.B)) Send(p, "Exit");
+        }
+
+        static void Send(Pair p, string phase)
+        {
+            bool trigger = p.A.isTrigger || p.B.isTrigger;
+            Tell(p.A, p.B, trigger, phase);
+            Tell(p.B, p.A, trigger, phase);
+        }
+
+        static void Tell(Collider self, Collider other, bool trigger, string phase)
+        {
+            if (Object.IsNull(self) || !self.gameObject.activeInHierarchy) return;
+            object arg = trigger ? (object)other : new Collision { m_Collider = other };
+            Messages.Send(self.gameObject, (trigger ? "OnTrigger" : "OnCollision") + phase, arg);
+        }
+
+        public static void Reset() { s_Touching = new HashSet<Pair>(); }
+    }
+}
