@@ -26,6 +26,49 @@ namespace UnityEngine
 
         public float length { get { return m_Length; } }
         public bool isLooping { get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong; } }
+
+        [SerializeField] List<AnimationEvent> m_Events = new List<AnimationEvent>();
+
+        public AnimationEvent[] events
+        {
+            get { return m_Events.ToArray(); }
+            set { m_Events = new List<AnimationEvent>(value ?? new AnimationEvent[0]); }
+        }
+
+        public void AddEvent(AnimationEvent evt) { m_Events.Add(evt); }
+
+        /// <summary>Sends the events whose time lies in (from, to] seconds of play to the object, as Unity does.</summary>
+        internal void FireEvents(GameObject target, float from, float to)
+        {
+            if (m_Events.Count == 0 || to <= from) return;
+            float len = m_Length > 0f ? m_Length : 1f;
+            bool loop = isLooping;
+            foreach (AnimationEvent e in m_Events.ToArray())
+            {
+                for (float t = e.time; t <= to; t += len)
+                {
+                    if (t > from)
+                    {
+                        object arg = e.objectReferenceParameter != null ? (object)e.objectReferenceParameter
+                            : !string.IsNullOrEmpty(e.stringParameter) ? (object)e.stringParameter
+                            : e.intParameter != 0 ? (object)e.intParameter
+                            : e.floatParameter != 0f ? (object)e.floatParameter : null;
+                        target.SendMessage(e.functionName, arg, SendMessageOptions.DontRequireReceiver);
+                    }
+                    if (!loop) break;
+                }
+            }
+        }
+    }
+
+    public sealed class AnimationEvent
+    {
+        public float time;
+        public string functionName = "";
+        public string stringParameter = "";
+        public float floatParameter;
+        public int intParameter;
+        public Object objectReferenceParameter;
     }
 
     // Where a state is: 'm_Base' seconds at game time 'm_Since', moving at 'speed' while enabled.

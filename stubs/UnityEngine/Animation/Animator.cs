@@ -14,6 +14,18 @@ namespace UnityEngine
 
         public AnimationClip[] animationClips { get { return (AnimationClip[])m_Clips.Clone(); } }
 
+        /// <summary>
+        /// A transition of the stand-in's small state machine: from a state ("" = any state) to another when a
+        /// trigger or bool parameter is set, or (ExitTime) when the state's clip has played to its end.
+        /// </summary>
+        internal sealed class Transition
+        {
+            public string From, Condition, To;
+            public bool ExitTime;
+        }
+
+        internal readonly List<Transition> m_Transitions = new List<Transition>();
+
         /// <summary>The clip a state plays: the controller's clip of the same name.</summary>
         internal AnimationClip ClipOf(string state)
         {
@@ -70,8 +82,8 @@ namespace UnityEngine
 
         // Parameters
 
-        public void SetTrigger(string name) { m_Params[StringToHash(name)] = true; }
-        public void SetTrigger(int id) { m_Params[id] = true; }
+        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+        public void SetTrigger(int id) { m_Params[id] = true; m_Triggers.Add(id); }
         public void ResetTrigger(string name) { m_Params[StringToHash(name)] = false; }
         public void ResetTrigger(int id) { m_Params[id] = false; }
         public void SetBool(string name, bool value) { m_Params[StringToHash(name)] = value; }
@@ -126,6 +138,47 @@ namespace UnityEngine
             }
         }
 
+        float m_LastEventTime;
+
+        /// <summary>Once a frame: transitions whose condition holds are taken, and the clip's events are sent.</summary>
+        internal void Tick()
+        {
+            if (!m_Running || m_Controller == null) return;
+            for (int guard = 0; guard < 8; guard++)
+            {
+                AnimationClip clip = StateClip;
+                float elapsed = Elapsed;
+                if (clip != null) clip.FireEvents(gameObject, m_LastEventTime, elapsed);
+                m_LastEventTime = elapsed;
+                RuntimeAnimatorController.Transition next = null;
+                foreach (RuntimeAnimatorController.Transition t in m_Controller.m_Transitions)
+                {
+                    if (t.From != "" && t.From != State) continue;
+                    if (t.ExitTime ? elapsed >= StateLength : ConditionHolds(t.Condition, t.To)) { next = t; break; }
+                }
+                if (next == null) return;
+                float carry = next.ExitTime ? elapsed - StateLength : 0f;
+                if (!next.ExitTime && m_Params.ContainsKey(StringToHash(next.Condition)) && m_Params[StringToHash(next.Condition)] is bool && IsTrigger(next.Condition))
+                    m_Params[StringToHash(next.Condition)] = false;
+                m_State = next.To;
+                m_Base = carry;
+                m_Since = Time.time;
+                m_LastEventTime = 0f;
+            }
+        }
+
+        readonly HashSet<int> m_Triggers = new HashSet<int>();
+
+        bool IsTrigger(string name) { return m_Triggers.Contains(StringToHash(name)); }
+
+        bool ConditionHolds(string name, string to)
+        {
+            object v;
+            if (!m_Params.TryGetValue(StringToHash(name), out v) || !(v is bool) || !(bool)v) return false;
+            // A bool holds as long as it is set; it only leads into its state once
+            return IsTrigger(name) || State != to;
+        }
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             return new AnimatorStateInfo { m_Name = State, m_NormalizedTime = Elapsed / StateLength, m_Length = StateLength };
@@ -139,6 +192,7 @@ namespace UnityEngine
         {
             bool same = stateName == State;
             m_State = stateName ?? "";
+            m_LastEventTime = 0f;
             if (!float.IsNegativeInfinity(normalizedTime)) m_Base = normalizedTime * StateLength;
             else if (!same) m_Base = 0f;
             else m_Base = Elapsed;

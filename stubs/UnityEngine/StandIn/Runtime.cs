@@ -77,6 +77,11 @@ namespace UnityEngine.StandIn
             ForEachBehaviour("Update");
             Invoker.Run();
             Coroutines.Resume(Coroutines.Phase.Update);
+            foreach (Component c in SceneRegistry.s_Components.ToArray())
+            {
+                Animator a = c as Animator;
+                if (a != null && !a.m_Destroyed && a.isActiveAndEnabled) a.Tick();
+            }
             ForEachBehaviour("LateUpdate");
             InEndOfFrame = true;
             Coroutines.Resume(Coroutines.Phase.EndOfFrame);

@@ -100,6 +100,20 @@ namespace UnityEngine.StandIn
         }
 
         /// <summary>An animator controller: its states are its clips (by name); the animator starts in 'defaultState'.</summary>
+        /// <summary>A transition: from state 'from' ("" = any) to 'to' when the trigger or bool 'condition' is set.</summary>
+        public static RuntimeAnimatorController Transition(RuntimeAnimatorController controller, string from, string condition, string to)
+        {
+            controller.m_Transitions.Add(new RuntimeAnimatorController.Transition { From = from ?? "", Condition = condition, To = to });
+            return controller;
+        }
+
+        /// <summary>A transition from 'from' to 'to' when the clip of 'from' has played to its end.</summary>
+        public static RuntimeAnimatorController ExitTransition(RuntimeAnimatorController controller, string from, string to)
+        {
+            controller.m_Transitions.Add(new RuntimeAnimatorController.Transition { From = from ?? "", To = to, ExitTime = true });
+            return controller;
+        }
+
         public static RuntimeAnimatorController Controller(string name, string defaultState, params AnimationClip[] clips)
         {
             return new RuntimeAnimatorController { name = name, m_DefaultState = defaultState ?? "", m_Clips = clips ?? new AnimationClip[0] };
