@@ -85,6 +85,8 @@ namespace UnityEngine.StandIn
             {
                 if (child.m_Destroyed) continue;
                 GameObject cc = CreateTree(child.m_GameObject, map);
+                if (cc.m_Scene != null) cc.m_Scene.Roots.Remove(cc);
+                cc.m_Scene = null;
                 cc.m_Transform.m_Parent = t;
                 t.m_Children.Add(cc.m_Transform);
             }
