@@ -86,6 +86,16 @@ namespace Casino.Tests
             return Do("type LoginPanel/Username " + user + "\ntype LoginPanel/Password " + password + "\nclick LoginBtn\nwait 1");
         }
 
+        /// <summary>True once the program has quit (Application.Quit).</summary>
+        public bool HasQuit
+        {
+            get
+            {
+                Type runtime = context.LoadFromAssemblyName(new AssemblyName("UnityEngine")).GetType("UnityEngine.StandIn.Runtime");
+                return (bool)runtime.GetProperty("QuitRequested").GetValue(null);
+            }
+        }
+
         /// <summary>Errors and exceptions the program logged.</summary>
         public string Errors
         {

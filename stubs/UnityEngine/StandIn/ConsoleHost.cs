@@ -298,6 +298,12 @@ namespace UnityEngine.StandIn
                 if (!after.ContainsKey(p.Key)) m_Out.WriteLine("  " + p.Key + " (gone)");
         }
 
+        /// <summary>A sprite's name, or the size of a downloaded one that has none.</summary>
+        static string SpriteName(Sprite s)
+        {
+            return s.name.Length > 0 ? s.name : (int)s.rect.width + "x" + (int)s.rect.height;
+        }
+
         /// <summary>The text a Text or TextMesh on the object shows, or null when there is none or it can't be seen.</summary>
         static string VisibleText(GameObject go)
         {
@@ -329,11 +335,11 @@ namespace UnityEngine.StandIn
                 Slider s = go.GetComponent<Slider>();
                 if (s != null) parts.Add("[slider " + s.value.ToString("0.###", CultureInfo.InvariantCulture) + "]");
                 Image img = go.GetComponent<Image>();
-                if (img != null && img.enabled && img.sprite != null && img.sprite.name.Length > 0) parts.Add("[image " + img.sprite.name + "]");
+                if (img != null && img.enabled && img.sprite != null) parts.Add("[image " + SpriteName(img.sprite) + "]");
                 RawImage raw = go.GetComponent<RawImage>();
                 if (raw != null && raw.enabled && raw.texture != null) parts.Add("[rawimage " + (raw.texture.name.Length > 0 ? raw.texture.name : raw.texture.width + "x" + raw.texture.height) + "]");
                 SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
-                if (sr != null && sr.enabled && sr.sprite != null && sr.sprite.name.Length > 0) parts.Add("[sprite " + sr.sprite.name + "]");
+                if (sr != null && sr.enabled && sr.sprite != null) parts.Add("[sprite " + SpriteName(sr.sprite) + "]");
                 if (parts.Count == 0) continue;
                 string line = p.Key + " " + string.Join(" ", parts);
                 if (filter == null || line.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0) sb.AppendLine(line);
