@@ -207,6 +207,7 @@ namespace Casino
             settings.LocalCache = cache;
             GameObject auto = Button("AutoDownload", settings.transform, "Download games automatically", settings.ChangeAutoDownload);
             settings.Checked = Picture("Checked", auto.transform).gameObject;
+            settings.Checked.GetComponent<Image>().sprite = SceneKit.Art("Checked");
             settings.AutodownloadSize = Ui("ReserveSize", settings.transform, typeof(Slider)).GetComponent<Slider>();
             SceneKit.Wire(settings.AutodownloadSize.onValueChanged, (UnityAction<float>)(value => settings.AutodownloadSizeChange()));
             settings.AutodownloadSizeTitle = Label("ReserveSizeTitle", settings.transform, "");
