@@ -199,7 +199,7 @@ namespace UnityEngine.StandIn
         static IEnumerable<KeyValuePair<string, GameObject>> Active()
         {
             foreach (GameObject root in SceneRegistry.Roots())
-                if (root.activeInHierarchy)
+                if (Shown(root))
                     foreach (KeyValuePair<string, GameObject> p in Walk(root, Segment(root)))
                         yield return p;
         }
@@ -208,9 +208,16 @@ namespace UnityEngine.StandIn
         {
             yield return new KeyValuePair<string, GameObject>(path, go);
             foreach (Transform c in go.transform)
-                if (c.gameObject.activeInHierarchy)
+                if (Shown(c.gameObject))
                     foreach (KeyValuePair<string, GameObject> p in Walk(c.gameObject, path + "/" + Segment(c.gameObject)))
                         yield return p;
+        }
+
+        /// <summary>Active and not under a disabled Canvas (a disabled Canvas draws nothing and takes no clicks).</summary>
+        static bool Shown(GameObject go)
+        {
+            Canvas canvas = go.GetComponent<Canvas>();
+            return go.activeInHierarchy && (canvas == null || canvas.enabled);
         }
 
         static string Segment(GameObject go)
