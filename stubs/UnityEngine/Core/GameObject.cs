@@ -262,6 +262,10 @@ namespace UnityEngine
 
         // Finding
 
+        /// <summary>
+        /// An active object by name or path. Where loaded scenes share a name, the scene loaded last is searched
+        /// first: a game loaded over the lobby finds its own "BalanceTxt", not the lobby's.
+        /// </summary>
         public static GameObject Find(string name)
         {
             if (name == null) return null;
@@ -270,7 +274,7 @@ namespace UnityEngine
                 string path = name.StartsWith("/") ? name.Substring(1) : name;
                 int slash = path.IndexOf('/');
                 string rootName = slash < 0 ? path : path.Substring(0, slash);
-                foreach (GameObject root in SceneRegistry.Roots())
+                foreach (GameObject root in SceneRegistry.RootsLastLoadedFirst())
                 {
                     if (root.name != rootName || !root.activeInHierarchy) continue;
                     if (slash < 0) return root;
@@ -279,7 +283,7 @@ namespace UnityEngine
                 }
                 return null;
             }
-            foreach (GameObject root in SceneRegistry.Roots())
+            foreach (GameObject root in SceneRegistry.RootsLastLoadedFirst())
                 foreach (GameObject go in Hierarchy.Subtree(root, false))
                     if (go.name == name) return go;
             return null;

@@ -1,6 +1,8 @@
 // Part of the headless Unity engine stand-in: contact messages. Bodies do not move by themselves, but when code
 // moves them, colliders whose world boxes meet (one of the two with a rigidbody, their layers not ignoring each
-// other) get OnTriggerEnter/Stay/Exit or OnCollisionEnter/Stay/Exit after each fixed step, as in Unity.
+// other) get OnTriggerEnter/Stay/Exit or OnCollisionEnter/Stay/Exit after each fixed step, as in Unity. In 2-D,
+// where one of two colliders has a Rigidbody2D and one is a trigger, their boxes meeting in x and y give
+// OnTriggerEnter2D/Stay2D/Exit2D (no caller needs 2-D collisions).
 using System;
 using System.Collections.Generic;
 
@@ -15,7 +17,15 @@ namespace UnityEngine.StandIn
             public override int GetHashCode() { return A.GetInstanceID() * 397 ^ B.GetInstanceID(); }
         }
 
+        struct Pair2D : IEquatable<Pair2D>
+        {
+            public Collider2D A, B;
+            public bool Equals(Pair2D o) { return ReferenceEquals(A, o.A) && ReferenceEquals(B, o.B); }
+            public override int GetHashCode() { return A.GetInstanceID() * 397 ^ B.GetInstanceID(); }
+        }
+
         static HashSet<Pair> s_Touching = new HashSet<Pair>();
+        static HashSet<Pair2D> s_Touching2D = new HashSet<Pair2D>();
 
         static bool Meet(Bounds a, Bounds b)
         {
@@ -54,6 +64,45 @@ namespace UnityEngine.StandIn
             foreach (Pair p in now) Send(p, before.Contains(p) ? "Stay" : "Enter");
             foreach (Pair p in before)
                 if (!now.Contains(p) && !Object.IsNull(p.A) && !Object.IsNull(p.B)) Send(p, "Exit");
+            Step2D();
+        }
+
+        static void Step2D()
+        {
+            List<Collider2D> cols = new List<Collider2D>();
+            List<Bounds> boxes = new List<Bounds>();
+            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
+            {
+                if (!c.Queryable) continue;
+                cols.Add(c);
+                boxes.Add(c.WorldBounds());
+            }
+            HashSet<Pair2D> now = new HashSet<Pair2D>();
+            for (int i = 0; i < cols.Count; i++)
+            {
+                Rigidbody2D body = cols[i].attachedRigidbody;
+                if (body == null) continue;
+                for (int j = 0; j < cols.Count; j++)
+                {
+                    Rigidbody2D other = cols[j].attachedRigidbody;
+                    if (i == j || body == other || (other != null && j < i) || (!cols[i].isTrigger && !cols[j].isTrigger)) continue;
+                    Vector3 al = boxes[i].min, ah = boxes[i].max, bl = boxes[j].min, bh = boxes[j].max;
+                    if (al.x > bh.x || ah.x < bl.x || al.y > bh.y || ah.y < bl.y) continue;
+                    Collider2D a = cols[i], b = cols[j];
+                    now.Add(a.GetInstanceID() < b.GetInstanceID() ? new Pair2D { A = a, B = b } : new Pair2D { A = b, B = a });
+                }
+            }
+            HashSet<Pair2D> before = s_Touching2D;
+            s_Touching2D = now;
+            foreach (Pair2D p in now) Send2D(p, before.Contains(p) ? "Stay2D" : "Enter2D");
+            foreach (Pair2D p in before)
+                if (!now.Contains(p) && !Object.IsNull(p.A) && !Object.IsNull(p.B)) Send2D(p, "Exit2D");
+        }
+
+        static void Send2D(Pair2D p, string phase)
+        {
+            if (!Object.IsNull(p.A) && p.A.gameObject.activeInHierarchy) Messages.Send(p.A.gameObject, "OnTrigger" + phase, p.B);
+            if (!Object.IsNull(p.B) && p.B.gameObject.activeInHierarchy) Messages.Send(p.B.gameObject, "OnTrigger" + phase, p.A);
         }
 
         static void Send(Pair p, string phase)
@@ -70,6 +119,10 @@ namespace UnityEngine.StandIn
             Messages.Send(self.gameObject, (trigger ? "OnTrigger" : "OnCollision") + phase, arg);
         }
 
-        public static void Reset() { s_Touching = new HashSet<Pair>(); }
+        public static void Reset()
+        {
+            s_Touching = new HashSet<Pair>();
+            s_Touching2D = new HashSet<Pair2D>();
+        }
     }
 }

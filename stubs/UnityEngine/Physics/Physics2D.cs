@@ -10,6 +10,8 @@ namespace UnityEngine
         public bool isTrigger;
         public Vector2 offset;
 
+        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
+
         public Bounds bounds { get { return WorldBounds(); } }
 
         internal virtual Bounds WorldBounds() { return Collider.Box(transform, offset, Vector3.one); }
@@ -22,6 +24,11 @@ namespace UnityEngine
             Vector3 lo = b.min, hi = b.max;
             return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y;
         }
+    }
+
+    /// <summary>A 2-D body: nothing moves it, but its colliders get trigger contacts (StandIn.Contacts).</summary>
+    public class Rigidbody2D : Component
+    {
     }
 
     public class BoxCollider2D : Collider2D

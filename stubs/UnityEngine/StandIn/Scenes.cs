@@ -125,6 +125,18 @@ namespace UnityEngine.StandIn
                     if (!go.m_Destroyed) yield return go;
         }
 
+        /// <summary>Root objects of every loaded scene, the scene loaded last first (DontDestroyOnLoad's last).</summary>
+        public static IEnumerable<GameObject> RootsLastLoadedFirst()
+        {
+            SceneData[] loaded = s_Loaded.ToArray();
+            for (int i = loaded.Length - 1; i >= 0; i--)
+                foreach (GameObject go in loaded[i].Roots.ToArray())
+                    if (!go.m_Destroyed) yield return go;
+            if (s_DontDestroy != null)
+                foreach (GameObject go in s_DontDestroy.Roots.ToArray())
+                    if (!go.m_Destroyed) yield return go;
+        }
+
         internal static IEnumerable<Object> LiveObjects(Type type)
         {
             foreach (GameObject root in Roots())
