@@ -502,8 +502,8 @@ public class GameControl : MonoBehaviour
 		chipHighlight.gameObject.SetActive(false);
 
 		// The full stake is betAmm times the wheel count, e.g. 25 on the table with 3 wheels costs
-		// 75. If the balance is short, nothing is sent, and idle stays false and the highlight
-		// stays hidden.
+		// 75. If the balance is short, nothing is sent, and the table is idle again with its chip
+		// highlight back.
 		if (betAmm * numOfWheels <= balanceAmm)
 		{
 			// The stake for every wheel is taken from the balance before the server answers.
@@ -605,6 +605,9 @@ public class GameControl : MonoBehaviour
 		}
 		else
 		{
+			idle = true;
+			chipHighlight.gameObject.SetActive(true);
+
 			if (!canShowRedTxt)
 			{
 				StartCoroutine(DisplayRedText(balanceTxt));
@@ -626,9 +629,14 @@ public class GameControl : MonoBehaviour
 		JSONArray jArry2;
 		JSONArray jArry3;
 
-		// Counts winning areas across all wheels. winAreaNums is never cleared, so slots past this
-		// count still hold values from earlier spins.
+		// Counts winning areas across all wheels. winAreaNums is emptied first (-1 is no area), so no
+		// slot holds an area from an earlier spin, or area 0 where nothing was written.
 		int increase = 0;
+
+		for (int i = 0; i < winAreaNums.Length; i++)
+		{
+			winAreaNums[i] = -1;
+		}
 
 		for (int i = 0; i < numOfWheels; i++)
 		{
@@ -721,8 +729,8 @@ public class GameControl : MonoBehaviour
 		// marked winChip and sets totalChipsOnBoard back to zero.
 		for (int i = 0; i < totalChipsOnBoard; i++)
 		{
-			// This scans all of winAreaNums, including slots not written this spin. Any slot still
-			// holding 0 or an older area number matches chips on those areas too.
+			// This scans all of winAreaNums; slots not written this spin hold -1, which matches no
+			// chip.
 			for (int j = 0; j < winAreaNums.Length; j++)
 			{
 				if (chipAreaNum[i] == winAreaNums[j])
@@ -903,8 +911,19 @@ public class GameControl : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// After a spin call fails: the stake taken locally goes back and the table, its buttons and the
+	/// chips on it are ready to spin again.
+	/// </summary>
 	public void ResetBoard()
 	{
+		balanceAmm += betAmm * numOfWheels;
+		balanceTxt.text = balanceAmm.ToString("F2");
+
+		FadeUIOnOff(false);
+		FadeButtonsOnOff(false);
+		chipHighlight.gameObject.SetActive(true);
+		idle = true;
 	}
 
 	public void ResetSettMenu()

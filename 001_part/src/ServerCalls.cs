@@ -239,6 +239,8 @@ public class ServerCalls : MonoBehaviour {
 
 	public void GetSpinResult(string betArrString, int totalWheels){
 
+		// A spin that fails gives the table back (see AsyncServiceCall).
+		isCalling = true;
 		loadingIndi.SetActive (true);
 		betArrStringHold = betArrString;
 
@@ -270,6 +272,7 @@ public class ServerCalls : MonoBehaviour {
 					else
 					{					
 						ProcessResponse(result);
+						gameControl.ResetBoard ();
 					}
 				}
 			}),
