@@ -22,8 +22,6 @@ namespace GameServer
         public override string SceneName { get { return "MultiWheelRouletteScene"; } }
         public override string Description { get { return "American roulette on one, two or three wheels at once"; } }
         public override int Orientation { get { return 3; } }
-        /// <summary>The lobby reads at least one entry; the table's layers all meet (0 with 0, not ignored).</summary>
-        public override string PhysicsSettings { get { return "0-0|0"; } }
 
         public override bool Handle(GameCall call, JsonObject reply)
         {
