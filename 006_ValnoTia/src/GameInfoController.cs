@@ -155,6 +155,7 @@ namespace ValnoTia
 
         public void GetTokenDone()
         {
+            this.Refresh();
             this.Player.StartPlayGame(this.Details);
         }
 
