@@ -279,6 +279,15 @@ public class AdController : MonoBehaviour
         TrackId = trackId ?? "0";
     }
 
+    /// <summary>
+    /// The track id the ad requests carry, for games that take a new one from each reply.
+    /// </summary>
+    public static string trackId
+    {
+        get { return TrackId; }
+        set { TrackId = value; }
+    }
+
     public static void OverrideAd(AdEventsType Type = AdEventsType.Default)
     {
         TriggerAdEvent(AdEventIds[Type]);
@@ -381,12 +390,12 @@ public class AdController : MonoBehaviour
         ShowAd();
     }
 
-    internal void Exit()
+    public void Exit()
     {
         ToggleAd(false);
     }
 
-    internal void Click()
+    public void Click()
     {
         // Uses the click url of the most recent response, which may be newer than the advert
         // shown.

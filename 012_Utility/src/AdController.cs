@@ -273,15 +273,6 @@ public class AdController : MonoBehaviour
     {
         TrackId = trackId ?? "0";
     }
-
-    /// <summary>
-    /// The track id the ad requests carry, for games that take a new one from each reply.
-    /// </summary>
-    public static string trackId
-    {
-        get { return TrackId; }
-        set { TrackId = value; }
-    }
     #endregion
 
     #region Ad events
@@ -395,12 +386,12 @@ public class AdController : MonoBehaviour
     #endregion
 
     #region Events
-    public void Exit()
+    internal void Exit()
     {
         ToggleAd(false);
     }
 
-    public void Click()
+    internal void Click()
     {
         Application.OpenURL(ClickUrl);
     }
