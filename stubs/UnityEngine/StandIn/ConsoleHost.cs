@@ -199,7 +199,7 @@ namespace UnityEngine.StandIn
         static IEnumerable<KeyValuePair<string, GameObject>> Active()
         {
             foreach (GameObject root in SceneRegistry.Roots())
-                if (root.activeInHierarchy)
+                if (Shown(root))
                     foreach (KeyValuePair<string, GameObject> p in Walk(root, Segment(root)))
                         yield return p;
         }
@@ -208,9 +208,16 @@ namespace UnityEngine.StandIn
         {
             yield return new KeyValuePair<string, GameObject>(path, go);
             foreach (Transform c in go.transform)
-                if (c.gameObject.activeInHierarchy)
+                if (Shown(c.gameObject))
                     foreach (KeyValuePair<string, GameObject> p in Walk(c.gameObject, path + "/" + Segment(c.gameObject)))
                         yield return p;
+        }
+
+        /// <summary>Active and not under a disabled Canvas (a disabled Canvas draws nothing and takes no clicks).</summary>
+        static bool Shown(GameObject go)
+        {
+            Canvas canvas = go.GetComponent<Canvas>();
+            return go.activeInHierarchy && (canvas == null || canvas.enabled);
         }
 
         static string Segment(GameObject go)
@@ -298,6 +305,12 @@ namespace UnityEngine.StandIn
                 if (!after.ContainsKey(p.Key)) m_Out.WriteLine("  " + p.Key + " (gone)");
         }
 
+        /// <summary>A sprite's name, or the size of a downloaded one that has none.</summary>
+        static string SpriteName(Sprite s)
+        {
+            return s.name.Length > 0 ? s.name : (int)s.rect.width + "x" + (int)s.rect.height;
+        }
+
         /// <summary>The text a Text or TextMesh on the object shows, or null when there is none or it can't be seen.</summary>
         static string VisibleText(GameObject go)
         {
@@ -329,11 +342,12 @@ namespace UnityEngine.StandIn
                 Slider s = go.GetComponent<Slider>();
                 if (s != null) parts.Add("[slider " + s.value.ToString("0.###", CultureInfo.InvariantCulture) + "]");
                 Image img = go.GetComponent<Image>();
-                if (img != null && img.enabled && img.sprite != null && img.sprite.name.Length > 0) parts.Add("[image " + img.sprite.name + "]");
+                // The sprite drawn: overrideSprite when one is set, else sprite
+                if (img != null && img.enabled && img.overrideSprite != null) parts.Add("[image " + SpriteName(img.overrideSprite) + "]");
                 RawImage raw = go.GetComponent<RawImage>();
                 if (raw != null && raw.enabled && raw.texture != null) parts.Add("[rawimage " + (raw.texture.name.Length > 0 ? raw.texture.name : raw.texture.width + "x" + raw.texture.height) + "]");
                 SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
-                if (sr != null && sr.enabled && sr.sprite != null && sr.sprite.name.Length > 0) parts.Add("[sprite " + sr.sprite.name + "]");
+                if (sr != null && sr.enabled && sr.sprite != null) parts.Add("[sprite " + SpriteName(sr.sprite) + "]");
                 if (parts.Count == 0) continue;
                 string line = p.Key + " " + string.Join(" ", parts);
                 if (filter == null || line.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0) sb.AppendLine(line);
