@@ -59,6 +59,8 @@ namespace UnityEngine.StandIn
             Input.BeginFrame();
             RunSceneOps();
 
+            // As Unity's delayed start-up: new behaviours get Start before the fixed steps, whose contacts they may receive
+            StartPending();
             s_FixedAccumulator += Time.deltaTime;
             while (s_FixedAccumulator >= Time.fixedDeltaTime)
             {
@@ -68,12 +70,7 @@ namespace UnityEngine.StandIn
                 Coroutines.Resume(Coroutines.Phase.FixedUpdate);
             }
 
-            foreach (MonoBehaviour mb in Behaviours())
-            {
-                if (mb.m_Started || !mb.isActiveAndEnabled || !mb.m_Awoken || mb.m_Destroyed) continue;
-                mb.m_Started = true;
-                Lifecycle.Call(mb, "Start");
-            }
+            StartPending();
             ForEachBehaviour("Update");
             Invoker.Run();
             Coroutines.Resume(Coroutines.Phase.Update);
@@ -88,6 +85,16 @@ namespace UnityEngine.StandIn
             InEndOfFrame = false;
             RunDestroys();
             Input.EndFrame();
+        }
+
+        static void StartPending()
+        {
+            foreach (MonoBehaviour mb in Behaviours())
+            {
+                if (mb.m_Started || !mb.isActiveAndEnabled || !mb.m_Awoken || mb.m_Destroyed) continue;
+                mb.m_Started = true;
+                Lifecycle.Call(mb, "Start");
+            }
         }
 
         static List<MonoBehaviour> Behaviours()
