@@ -332,7 +332,8 @@ public class Menu_Control : MonoBehaviour
         noticeTxt.text = noticeInfo[0] + ":\n" + noticeInfo[1] + "\n" + noticeInfo[2];
 
         // Reuses the start button as a Continue button; exitBtn was hidden above so the notice
-        // must be dismissed through it.
+        // must be dismissed through it. The button sits in MiniMenu, closed while playing.
+        miniMenu.SetActive(true);
         startGameBtn.SetActive(true);
         startGameBtn.transform.Find("Txt").GetComponent<TextMesh>().text = textFile.GetText("Continue");
     }

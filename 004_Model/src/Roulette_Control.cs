@@ -304,9 +304,8 @@ public class Roulette_Control : MonoBehaviour
             switch (GameState.State)
             {
                 case State.SpinWheel:
-                    // Compared against the previous round's total, which Reset stores, not the bet
-                    // now on the board.
-                    if (creditsNum >= totalStoredBetNum)
+                    // The credits before betting must cover the bet now on the board.
+                    if (creditsBeforeBet >= betNum)
                     {
                         float finalSpecialBet = Random.Range(0, 360.1f);                     
                         rouletteWheel.localEulerAngles = new Vector3(0, finalSpecialBet, 0);

@@ -97,10 +97,10 @@ public class TouchBoxBehaviour : MonoBehaviour
                     topBar.canShowBetNum = true;
                     topBar.canShowWinNum = true;
                     Debug.Log(roulette_Control.betNum + roulette_Control.betObj.betAmmount + " and " + roulette_Control.maxBet);
-                    // Order of checks: credits for the new total, then the table maximum for the
-                    // total, then the table minimum for this one chip; the first check that fails
-                    // sets the warning.
-                    if (roulette_Control.creditsNum >= roulette_Control.betNum + roulette_Control.betObj.betAmmount)
+                    // Order of checks: credits for this chip (earlier chips are already taken out of
+                    // creditsNum), then the table maximum for the total, then the table minimum for
+                    // this one chip; the first check that fails sets the warning.
+                    if (roulette_Control.creditsNum >= roulette_Control.betObj.betAmmount)
                     {
                         if (roulette_Control.betNum + roulette_Control.betObj.betAmmount <= roulette_Control.maxBet)
                         {
