@@ -13,7 +13,7 @@ namespace UnityEngine.StandIn
     {
         public const string Help =
             "commands: show [FILTER] | click NAME | press NAME | release [NAME] | drag NAME DX DY | type NAME TEXT |\n" +
-            "          key KEYCODE | wait SECONDS | orient portrait|landscape | help | quit\n" +
+            "          key KEYCODE | wait SECONDS | sleep SECONDS (real time) | orient portrait|landscape | help | quit\n" +
             "NAME is an object's path as 'show' prints it, a unique object name, or the end of a path.";
 
         readonly TextWriter m_Out;
@@ -50,6 +50,17 @@ namespace UnityEngine.StandIn
                     case "wait":
                         Runtime.Run(Math.Max(0f, Number(words, 1)));
                         break;
+                    case "sleep":
+                        {
+                            // Frames at the wall clock's pace, for code that times a hold with DateTime or a Stopwatch
+                            DateTime end = DateTime.UtcNow.AddSeconds(Math.Max(0f, Number(words, 1)));
+                            do
+                            {
+                                Runtime.Step();
+                                System.Threading.Thread.Sleep((int)(Runtime.FrameTime * 1000f));
+                            } while (DateTime.UtcNow < end && !Runtime.QuitRequested);
+                            break;
+                        }
                     case "key":
                         {
                             KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), Word(words, 1), true);
@@ -347,7 +358,8 @@ namespace UnityEngine.StandIn
                 RawImage raw = go.GetComponent<RawImage>();
                 if (raw != null && raw.enabled && raw.texture != null) parts.Add("[rawimage " + (raw.texture.name.Length > 0 ? raw.texture.name : raw.texture.width + "x" + raw.texture.height) + "]");
                 SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
-                if (sr != null && sr.enabled && sr.sprite != null) parts.Add("[sprite " + SpriteName(sr.sprite) + "]");
+                // A sprite faded out (alpha 0) is not seen
+                if (sr != null && sr.enabled && sr.sprite != null && sr.color.a > 0f) parts.Add("[sprite " + SpriteName(sr.sprite) + "]");
                 if (parts.Count == 0) continue;
                 string line = p.Key + " " + string.Join(" ", parts);
                 if (filter == null || line.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0) sb.AppendLine(line);
