@@ -25,8 +25,6 @@ namespace GameServer
         public override string SceneName { get { return "Roulette_Game"; } }
         public override string Description { get { return "Single-zero roulette: drag your chips onto the table and spin the wheel."; } }
         public override int Orientation { get { return 3; } }
-        /// <summary>The touch marker's model (layer 2, out of the marker's own raycast) collides with the table's spots (layer 0).</summary>
-        public override string PhysicsSettings { get { return "0-2|0"; } }
 
         /// <summary>
         /// IDs 0..36 are the single numbers; 37..72 the other areas in TouchGrid.otherGridEle order (dozens, halves,
