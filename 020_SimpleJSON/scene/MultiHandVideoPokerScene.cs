@@ -60,7 +60,7 @@ public static class MultiHandVideoPokerScene {
         Picture("Suit1", card.transform, null);
         Picture("Suit2", card.transform, null);
         Picture("Char", card.transform, null);
-        Hidden(Picture("Cover", card.transform, null).gameObject);
+        Hidden(Picture("Cover", card.transform, "Cover").gameObject);
         Hidden(Picture("BtnShine", card.transform, "BtnShine").gameObject);
         return card.gameObject;
     }
@@ -179,7 +179,7 @@ public static class MultiHandVideoPokerScene {
         Picture("FingerPrint", bottom, "FingerPrint").color = new Color(1, 1, 1, 0);
 
         // Press and hold to see the cards under the details box
-        Hidden(Tap("FadeOverCards", g, null).gameObject);
+        Hidden(Tap("FadeOverCards", g, "FadeOverCards").gameObject);
         Picture("BonusField", g, "BonusField").color = new Color(1, 1, 1, 0);
         Picture("Field", g, null);
         Transform window = Ui("WindowHolder", g).transform;

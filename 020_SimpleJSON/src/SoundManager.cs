@@ -47,6 +47,7 @@ public class SoundManager : MonoBehaviour
     // SlotWinTone = AudioClip[11]
     // BuildUp = AudioClip[12]
     // OpenWin = AudioClip[13]
+    // DoubleChime = AudioClip[14]
 
     ///                ///
 
@@ -119,6 +120,11 @@ public class SoundManager : MonoBehaviour
             case "OpenWin":
                 sound = sound_3;
                 sound.clip = soundAudioClips[13];
+                break;
+
+            case "DoubleChime":
+                sound = sound_4;
+                sound.clip = soundAudioClips[14];
                 break;
 
 

@@ -215,6 +215,11 @@ public class TextFile : MonoBehaviour {
                 text = "Sorry! Casino game servers are down. Please try again later.";
                 break;
 
+            case "Not Enough Title":
+                text = "Not Enough Credits";
+                break;
+
+            case "Not Enough Body":
             case "Insufficient credits":
                 text = "Sorry! Insufficient balance. Please top-up your account.";
                 break;

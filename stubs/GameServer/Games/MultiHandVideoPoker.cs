@@ -26,6 +26,8 @@ namespace GameServer
         public override string Title { get { return "Multi-Hand Video Poker"; } }
         public override string SceneName { get { return "MultHandVidPokerGame"; } }
         public override string Description { get { return "Play up to five hands of Jacks or Better at once, then double your win."; } }
+        /// <summary>The game uses no physics layers; one entry that changes nothing (the lobby reads at least one).</summary>
+        public override string PhysicsSettings { get { return "0-0|0"; } }
 
         sealed class Round
         {
