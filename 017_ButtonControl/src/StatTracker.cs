@@ -29,7 +29,7 @@ public class StatTracker : MonoBehaviour {
     int uploadFreeze = 60000;
     public int GameId = 1;
     public static StatTracker instance = null;
-    static readonly string ServerUrl = Endpoint.RALNONOStats;
+    static string ServerUrl { get { return Endpoint.RALNONOStats; } }
     /// <summary>
     /// Setting this also marks that at least one upload has finished, so the freeze only applies
     /// after the first upload.
