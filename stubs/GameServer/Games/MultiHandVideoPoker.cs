@@ -11,14 +11,17 @@ namespace GameServer
     /// CoinDisplays) and mvpplay with playaction newgame, draw, double, doubleselect and collect.
     /// newgame deals hand 0 from a shuffled deck and takes coinsize x hands; draw keeps the held cards for every
     /// hand and fills each hand from its own shuffle of the 47 cards left; hands are paid by Jacks or Better
-    /// (the paytable the game shows); the win waits in the session until collect, or is staked on double
+    /// on the paytable the game shows; the win waits in the session until collect, or is staked on double
     /// (dealer card against the one the player picks of four; higher doubles, equal keeps, lower loses, ace high).
     /// A test's next outcome {"Cards":[[suit,rank],...]} gives the next cards dealt by one call, in order.
     /// </summary>
     public sealed class MultiHandVideoPoker : GameHandler
     {
-        /// <summary>Pay per coin size for PaytableIndex 0..8 (Jacks or Better .. Royal Flush).</summary>
-        public static readonly int[] Pays = { 1, 2, 3, 4, 5, 9, 25, 50, 800 };
+        /// <summary>
+        /// The paytable the game shows (Menu_Control.SetUpPaytable): per coin choice 0..4, the pay for PaytableIndex
+        /// 0..8 (Jacks or Better .. Royal Flush) in units of the smallest coin size.
+        /// </summary>
+        static readonly int[,] Pays = { { 1, 2, 3, 4, 5, 9, 25, 50, 800 }, { 2, 4, 6, 8, 12, 18, 50, 100, 1600 }, { 3, 6, 9, 12, 18, 27, 75, 150, 2400 }, { 4, 8, 12, 16, 24, 36, 100, 200, 3200 }, { 5, 10, 15, 20, 30, 45, 125, 250, 4000 } };
         static readonly decimal[] CoinSizes = { 1m, 2m, 3m, 4m, 5m };
         static readonly string[] CoinDisplays = { "1 COIN", "2 COINS", "3 COINS", "4 COINS", "5 COINS" };
 
@@ -31,7 +34,7 @@ namespace GameServer
 
         sealed class Round
         {
-            public decimal CoinSize;
+            public int Coin;
             public int Hands;
             public Card[] Dealt;
             public decimal Win;
@@ -77,11 +80,11 @@ namespace GameServer
                         decimal bet = CoinSizes[coin] * count;
                         if (call.Session.Balance < bet)
                         {
-                            Wire.Fail(reply, "Not Enough Credits", "Sorry! Insufficient balance. Please top-up your account.", "Error #1001");
+                            Wire.Fail(reply, "Insufficient Balance", "The balance does not cover " + bet.ToString("F2", CultureInfo.InvariantCulture) + ".", "Error #1001");
                             return true;
                         }
                         call.Session.Balance -= bet;
-                        round = new Round { CoinSize = CoinSizes[coin], Hands = count };
+                        round = new Round { Coin = coin, Hands = count };
                         round.Dealt = Deal(new List<Card>(), 5, next, call.Random);
                         call.Session.Data["round"] = round;
                         hands.Add(HandResult(round.Dealt, -1, 0m));
@@ -111,7 +114,7 @@ namespace GameServer
                             for (int i = 0, d = 0; i < 5; i++)
                                 cards[i] = held[i] ? round.Dealt[i] : drawn[d++];
                             int rank = Rank(cards);
-                            decimal win = rank < 0 ? 0m : Pays[rank] * round.CoinSize;
+                            decimal win = rank < 0 ? 0m : Pays[round.Coin, rank] * CoinSizes[0];
                             round.Win += win;
                             hands.Add(HandResult(cards, rank, win));
                         }
@@ -231,7 +234,7 @@ namespace GameServer
         static int High(int rank) { return rank == 1 ? 14 : rank; }
 
         /// <summary>Jacks or Better: PaytableIndex 0..8 (Jacks or Better .. Royal Flush), -1 no win.</summary>
-        public static int Rank(Card[] cards)
+        static int Rank(Card[] cards)
         {
             int[] counts = new int[15];
             bool flush = true;
