@@ -78,7 +78,7 @@ public static class MultiHandVideoPokerScene {
     public static void Build() {
         SceneKit.Node("EventSystem", null, typeof(EventSystem), typeof(StandaloneInputModule));
         SceneKit.Node("ParameterObject", null, typeof(ParameterScript));
-        SceneKit.Set(SceneKit.Node("StatTracker", null, typeof(StatTracker)).GetComponent<StatTracker>(), "GameId", GameId);
+        SceneKit.Node("StatTracker", null, typeof(StatTracker)).GetComponent<StatTracker>().GameId = GameId;
         SceneKit.Node("ServerInteraction", null, typeof(ServerInteraction));
 
         // Sprites and texts the scripts look up
