@@ -67,6 +67,21 @@ public partial class EnumeratorManager {
         AddScaleTransform(transform, null, toScale, 1f / time, false, false, false, callback);
     }
 
+    // 002's short forms: a sprite fading from where it is (or from fromColor), and the named moves of its chips
+    // and cards, from where the transform is.
+
+    public void AddColorSpriteRenderer(SpriteRenderer renderer, Color? fromColor, Color toColor, float speed) {
+        AddColorSpriteRenderer(renderer, fromColor, toColor, speed, false, fromColor.HasValue);
+    }
+
+    public void AddMoveTransform(Transform transform, Vector3 moveTo, float moveSpeed, UnityAction<object> done) {
+        AddMoveTransform(transform, null, moveTo, moveSpeed, false, false, false, done);
+    }
+
+    public void AddMoveRotateTransform(Transform transform, Vector3 rotateTo, Vector3 pos, float moveSpeed, UnityAction<object> done) {
+        AddMoveRotateTransform(transform, null, null, pos, rotateTo, moveSpeed, false, false, false, true, false, done);
+    }
+
     public void AddMoveRectTransformOffset(RectTransform rectTransform, Vector2? fromOffsetMin, Vector2? fromOffsetMax, Vector2 toOffsetMin, Vector2 toOffsetMax,
         float speed, bool disableAfterAnimate, bool setFromOffset, bool smooth = false, UnityAction<object> callback = null) {
 
