@@ -257,7 +257,7 @@ namespace Casino.Tests
                 string shown = Spin(run, 17);
                 Assert.Contains("WinAmmTxt = \"36.00\"", shown);
                 Assert.Contains("CamHolder/Main Camera/WinLooseTxt [sprite BigWinTxt]", run.Show("WinLooseTxt"));
-                Assert.Contains(run.Server.AdRequests, a => a.Event == "YOUR_BIG_WIN_EVENT_ID");
+                Assert.Contains(run.Server.AdRequests, a => a.Event == "2451198E-F92A-4A82-9051-0BCB278ACE7D");
                 Assert.Contains("AdController/AdImage [button] [rawimage", run.Show("AdController"));
 
                 Assert.DoesNotContain("Credits_Num", Chip(run, "Num_5"));

@@ -295,7 +295,7 @@ namespace Casino.Tests
                 ToTheTable(run);
                 // Two minutes of play bring an advert; while it shows, the table takes no taps
                 run.Do("wait 121");
-                Assert.Contains(run.Server.AdRequests, a => a.Event == "YOUR_TIME_2_MIN_PLAY_EVENT_ID");
+                Assert.Contains(run.Server.AdRequests, a => a.Event == "83819E7A-0087-4E56-B7C1-7EA3BD286C7E");
                 Assert.Contains("AdController/CloseAd [button]", run.Show("AdController"));
                 Assert.DoesNotContain("CardLetter", run.Do("click Deal_Btn\nwait 2"));
 
