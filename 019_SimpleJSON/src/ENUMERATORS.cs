@@ -63,4 +63,6 @@ public enum NetworkEndpoint
     DevApiServer = 5,
     LiveServer = 6,
     EndpointConfigurationServer = 7,
+    CornePC = BrarerexPC,
+    HannesPC = DalmetorPC,
 }

@@ -35,12 +35,12 @@ public class GameState : MonoBehaviour
     public Text ErrorTextObj;
 
     /// <summary>
-    /// amount is added in currency units, and the display shows whole coins. Example: Balance 5.0
-    /// with CoinSize 0.1 shows 50.
+    /// amount is added in whole coins, as the display shows them. Example: Balance 5.0 with
+    /// CoinSize 0.1 shows 50, and an amount of -10 leaves 4.0, shown as 40.
     /// </summary>
     public void UpdateBalance(int amount)
     {
-        Balance += amount;
+        Balance += amount * CoinSize;
         BalanceDisplay.DisplayNumber = (int)(Balance / CoinSize);
         BalanceDisplay.Refresh();
     }

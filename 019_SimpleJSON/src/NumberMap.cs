@@ -11,7 +11,7 @@ public class NumberMap : MonoBehaviour
 	public string[] Keys;
 
 	//Get sprite from switch key
-	public Sprite GetSprite(string Key, bool On)
+	public Sprite GetSprite(string Key, bool On = true)
 	{
 		// Returns null when no key matches.
 		Sprite temp = null;

@@ -84,6 +84,7 @@ public class PaylineMap : MonoBehaviour
             SoundController.Instance.PlayScatterWin();
             GameWinEffects.Instance.PlayWin(GameState.ScatterWinAmount);
             WinIndicator.DisplayNumber += GameState.ScatterWinAmount;
+            WinIndicator.Refresh();
         }
         // Balance is shown in whole coins, for example 12.5 / 0.25 gives 50.
         BalanceIndicator.DisplayNumber = (int)(GameState.Balance / GameState.CoinSize);
@@ -96,7 +97,7 @@ public class PaylineMap : MonoBehaviour
             TransitionScript.LastInstance.SwitchToBonus();
             yield return new WaitUntil(TransitionScript.LastInstance.BonusGameDone);
             WinIndicator.DisplayNumber += GameState.BonusWin;
-            BalanceIndicator.Refresh();
+            WinIndicator.Refresh();
         }
 
         // A big win is at least ten times coins times lines, for example 5 coins × 20 lines gives

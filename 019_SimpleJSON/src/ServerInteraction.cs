@@ -154,7 +154,18 @@ public class ServerInteraction : MonoBehaviour
         Server.instance.Call(Endpoint.CGE, Encoding.ASCII.GetBytes(postDataString), (callback) =>
         {
             result = callback.Message;
-            this.ProcessSlotSpin(result);
+            // A failed call has no reply to read: it shows the connection error, and the reels
+            // stop as after a refused spin.
+            if (callback.Success)
+            {
+                this.ProcessSlotSpin(result);
+            }
+            else
+            {
+                GameState.HasError = true;
+                GameState.LastErrorMessage = "Connection Error|Please ensure that you are connected to the internet.|0004";
+                GameState.Instance.ShowError();
+            }
             IsCalling = false;
             UIController.Instance.HideLoading();
         });
@@ -268,13 +279,14 @@ public class ServerInteraction : MonoBehaviour
         {
             result = callback.Message;
 
-            // A failed call still falls through to parsing below, so the error shows and the else
-            // branch runs on a null or empty parse.
+            // A failed call shows the connection error and goes no further.
             if (!callback.Success || string.IsNullOrEmpty(result))
             {
                 GameState.HasError = true;
                 GameState.LastErrorMessage = "Connection Error|Please ensure that you are connected to the internet.|0004";
                 GameState.Instance.ShowError();
+                IsCalling = false;
+                return;
             }
 
             JSONNode jsonObj = JSON.Parse(result);

@@ -41,9 +41,9 @@ public class SpinControl : MonoBehaviour
 		if (IsSpinning == true)
 			return;
 
-		// Negative stake: coins times paylines times coin size, e.g. 2 coins, 5 lines, size 1
-		// gives -10.
-		int amount = -(int)(CoinNumber.CurrentNumber * PaylineNumber.CurrentNumber * GameState.CoinSize);
+		// Negative stake in whole coins, like the balance check below: coins times paylines, e.g.
+		// 2 coins, 5 lines gives -10.
+		int amount = -(CoinNumber.CurrentNumber * PaylineNumber.CurrentNumber);
 
 		//If balance is not sufficient we don't go any further
 		if (amount + GameState.Balance / GameState.CoinSize < 0)
