@@ -13,7 +13,7 @@ namespace UnityEngine.StandIn
     {
         public const string Help =
             "commands: show [FILTER] | click NAME | press NAME | release [NAME] | drag NAME DX DY | type NAME TEXT |\n" +
-            "          key KEYCODE | wait SECONDS | orient portrait|landscape | help | quit\n" +
+            "          key KEYCODE | wait SECONDS | sleep SECONDS (real time) | orient portrait|landscape | help | quit\n" +
             "NAME is an object's path as 'show' prints it, a unique object name, or the end of a path.";
 
         readonly TextWriter m_Out;
@@ -50,6 +50,17 @@ namespace UnityEngine.StandIn
                     case "wait":
                         Runtime.Run(Math.Max(0f, Number(words, 1)));
                         break;
+                    case "sleep":
+                        {
+                            // Frames at the wall clock's pace, for code that times a hold with DateTime or a Stopwatch
+                            DateTime end = DateTime.UtcNow.AddSeconds(Math.Max(0f, Number(words, 1)));
+                            do
+                            {
+                                Runtime.Step();
+                                System.Threading.Thread.Sleep((int)(Runtime.FrameTime * 1000f));
+                            } while (DateTime.UtcNow < end && !Runtime.QuitRequested);
+                            break;
+                        }
                     case "key":
                         {
                             KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), Word(words, 1), true);

@@ -96,6 +96,8 @@ namespace UnityEngine.StandIn
                 s_DragHandler = HandlerOf<IDragHandler>(go);
                 s_Data.pointerDrag = s_DragHandler;
                 if (Pressed != null) Pressed(pos);
+                // A touch enters the object it goes down on, and leaves it when it lifts
+                Execute<IPointerEnterHandler>(HandlerOf<IPointerEnterHandler>(go), h => h.OnPointerEnter(s_Data));
                 Execute<IPointerDownHandler>(s_PressHandler, h => h.OnPointerDown(s_Data));
                 Execute<IInitializePotentialDragHandler>(s_DragHandler, h => h.OnInitializePotentialDrag(s_Data));
                 Mouse(go, "OnMouseDown");
@@ -148,6 +150,7 @@ namespace UnityEngine.StandIn
                     Execute<IEndDragHandler>(HandlerOf<IEndDragHandler>(go), h => h.OnEndDrag(s_Data));
                     Execute<IDropHandler>(HandlerOf<IDropHandler>(at), h => h.OnDrop(s_Data));
                 }
+                Execute<IPointerExitHandler>(HandlerOf<IPointerExitHandler>(go), h => h.OnPointerExit(s_Data));
                 Mouse(go, "OnMouseUp");
                 if (at == go && !s_Dragging) Mouse(go, "OnMouseUpAsButton");
                 Target = null;

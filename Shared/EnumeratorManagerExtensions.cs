@@ -1,0 +1,59 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>
+/// EnumeratorManager's call forms that take a TargetedEvent as the done callback (019's callers). They are
+/// extensions, not overloads, so a null callback still binds to 002's UnityAction&lt;object&gt; methods.
+/// </summary>
+public static class EnumeratorManagerExtensions {
+
+    public static void AddColorImage(this EnumeratorManager manager, Image image, Color? fromColor, Color toColor, float speed,
+        bool disableAfterAnimate, bool setFromColor, bool smooth, TargetedEvent callback) {
+        manager.AddColorImage(image, fromColor, toColor, speed, disableAfterAnimate, setFromColor, smooth, Call(callback));
+    }
+
+    /// <summary>
+    /// Turns the shortest way; the seventh argument is the smooth flag.
+    /// </summary>
+    public static void AddRotateTransform(this EnumeratorManager manager, Transform transform, Vector3? fromEuler, Vector3 toEuler, float speed,
+        bool disableAfterAnimate, bool setFromEuler, bool smooth, TargetedEvent callback) {
+        manager.AddRotateTransform(transform, fromEuler, toEuler, speed, disableAfterAnimate, setFromEuler, true, smooth, Call(callback));
+    }
+
+    /// <summary>
+    /// Turns the shortest way from where the transform is, or from fromEuler when one is given.
+    /// </summary>
+    public static void AddRotateTransform(this EnumeratorManager manager, Transform transform, Vector3? fromEuler, Vector3 toEuler, float speed) {
+        manager.AddRotateTransform(transform, fromEuler, toEuler, speed, false, fromEuler.HasValue);
+    }
+
+    /// <summary>
+    /// Moves from fromPosition (or from where the transform is when it is null). When it arrives, a UI element
+    /// (disableUiElementOnDone) has its graphics switched off, so it can be shown again, and any other object
+    /// (autoDeleteGameObject) is destroyed; then doneEvent runs. No tween here sets a shader, so
+    /// autoDisableShader has nothing to switch off.
+    /// </summary>
+    public static void AddMoveTransformLocal(this EnumeratorManager manager, Transform transform, Vector3? fromPosition, Vector3 toPosition,
+        float speed, bool autoDisableShader, bool autoDeleteGameObject, bool disableUiElementOnDone, TargetedEvent doneEvent) {
+        manager.AddMoveTransformLocal(transform, fromPosition, toPosition, speed, false, fromPosition.HasValue, false, target => {
+            if (disableUiElementOnDone && transform is RectTransform) {
+                foreach (var graphic in transform.GetComponentsInChildren<Graphic>()) {
+                    graphic.enabled = false;
+                }
+            } else if (autoDeleteGameObject) {
+                Object.Destroy(transform.gameObject);
+            }
+            if (doneEvent != null) {
+                doneEvent.Invoke(target);
+            }
+        });
+    }
+
+    private static UnityAction<object> Call(TargetedEvent callback) {
+        if (callback == null) {
+            return null;
+        }
+        return callback.Invoke;
+    }
+}
