@@ -236,7 +236,8 @@ public static class SteampunkScene
         corner.OrientationIndexes = new[] { 0, 0, 2, 1, 3, 0, 0 };
         corner.Speed = 2f;
 
-        NetSignalIndi signal = Picture("Signal", machine.transform, "signal good").gameObject.AddComponent<NetSignalIndi>();
+        // The signal shows from the start: an error on the splash reports a bad signal
+        NetSignalIndi signal = Picture("Signal", main.transform, "signal good").gameObject.AddComponent<NetSignalIndi>();
         signal.netSigIndi_Img = signal.GetComponent<Image>();
         signal.goodSig = signal.netSigIndi_Img.sprite;
         signal.medSig = SceneKit.Art("signal medium");
