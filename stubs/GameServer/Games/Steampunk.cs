@@ -32,8 +32,6 @@ namespace GameServer
         public override string Title { get { return "Steampunk"; } }
         public override string SceneName { get { return "SteampunkScene"; } }
         public override string Description { get { return "A steam-driven slot: 20 lines on disc reels, and a wheel of fortune."; } }
-        /// <summary>One entry (the lobby's PlayGame reads at least one): layers 0 and 0 keep colliding.</summary>
-        public override string PhysicsSettings { get { return "0-0|0"; } }
 
         public override bool Handle(GameCall call, JsonObject reply)
         {
