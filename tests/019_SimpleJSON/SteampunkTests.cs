@@ -239,7 +239,7 @@ namespace Casino.Tests
             using (ProgramRun run = Open())
             {
                 run.Do("wait 125");
-                Assert.Contains(run.Server.AdRequests, a => a.Event == "YOUR_TIME_2_MIN_PLAY_EVENT_ID");
+                Assert.Contains(run.Server.AdRequests, a => a.Event == "83819E7A-0087-4E56-B7C1-7EA3BD286C7E");
                 Assert.Contains("GameAd/GameAdImage [button] [rawimage", run.Show("GameAd"));
                 run.Do("click GameAdClose");
                 Assert.Equal("", run.Show("GameAd"));
