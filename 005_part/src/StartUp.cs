@@ -34,7 +34,7 @@ public class StartUp : MonoBehaviour {
 		if(PlayerPrefs.GetInt("Sound") == 1){ 
 			music2.mute = true;
 		}
-		// A value of 0 means the explain panel is hidden when the game starts.
+		// A value of 1 ("don't show again") means the explain panel is hidden when the game starts.
 		skipFeatures = PlayerPrefs.GetInt("SkipFeature");
 		StartCoroutine(StartUpAnim());
 	} 
@@ -90,15 +90,14 @@ public class StartUp : MonoBehaviour {
 		// finishes.
 		yield return GameEngine.Get(sceneAnim["StartLogoAway"].length);
 		sceneAnim.transform.Find("StartLogo").gameObject.SetActive(false);
-		if(skipFeatures == 0){
+		if(skipFeatures == 1){
 			startUpExplain.gameObject.SetActive(false);
 			StartCoroutine(PlayMusic());
 			sceneAnim.Play("BonusToGame");
 			yield return GameEngine.Get(sceneAnim["BonusToGame"].length);
 		} else {
-			StartCoroutine(PlayMusic());
-			sceneAnim.Play("BonusToGame");
-			yield return GameEngine.Get(sceneAnim["BonusToGame"].length);
+			// The panel stays up; its continue button (EndStartUp) brings the game in.
+			yield break;
 		}
 		sideElements.Play("SideElementsIn");
 		yield return GameEngine.Get(0.75f);
