@@ -30,6 +30,7 @@ namespace GameServer
         readonly Dictionary<int, byte[]> settingsBundles = new Dictionary<int, byte[]>();
         readonly Dictionary<int, Queue<JsonObject>> next = new Dictionary<int, Queue<JsonObject>>();
         readonly List<AdRequest> adRequests = new List<AdRequest>();
+        readonly List<string> downloads = new List<string>();
         readonly List<StatUpload> statUploads = new List<StatUpload>();
         internal readonly Random Random = new Random();
         HttpListener listener;
@@ -256,6 +257,7 @@ namespace GameServer
         {
             data = null;
             type = "application/octet-stream";
+            lock (sync) downloads.Add(path);
             if (path.TrimEnd('/').EndsWith("api/Advert/GetAdG", StringComparison.OrdinalIgnoreCase))
             {
                 data = Encoding.UTF8.GetBytes(Wire.Write(Advert(query)));
@@ -368,6 +370,9 @@ namespace GameServer
 
         /// <summary>Every advert request so far, in order.</summary>
         public IList<AdRequest> AdRequests { get { lock (sync) return adRequests.ToArray(); } }
+
+        /// <summary>Paths of the GET requests so far (adverts, images, bundles), in order.</summary>
+        public IList<string> Downloads { get { lock (sync) return downloads.ToArray(); } }
 
         /// <summary>Every stats upload so far, in order.</summary>
         public IList<StatUpload> StatUploads { get { lock (sync) return statUploads.ToArray(); } }

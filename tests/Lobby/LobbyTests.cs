@@ -239,17 +239,19 @@ namespace Casino.Tests
                 Assert.Contains(run.Server.AdRequests, a => a.Event == "54A06085-9B44-4C72-957F-8CFF9205EC20");
                 Assert.Contains("Advert/AdImage [rawimage", run.Show("Advert"));
                 Assert.Contains("Suggested/Icons/GameIcon(Clone)#1/Icon [image 64x64]", run.Show("Icon"));
-                Assert.Contains("\"Key\":\"I_901\"", SavedFileList(run, "\"Key\":\"I_901\""));
+                Assert.Contains("\"Key\":\"I_902\"", SavedFileList(run, "\"Key\":\"I_902\""));
 
                 // The advert's close button hides it
                 run.Do("click AdClose");
                 Assert.DoesNotContain("rawimage", run.Show("Advert"));
 
-                // Started again, the cached icons show before any download
+                // Started again, the icons show from the cache without being downloaded again
+                int icons = run.Server.Downloads.Count(p => p.EndsWith("icon.png"));
                 using (ProgramRun again = run.Restart())
                 {
-                    again.Do("click FreeplayBtn");
-                    Assert.Contains("Suggested/Icons/GameIcon(Clone)#1/Icon [image", again.Show("Icon"));
+                    again.Do("click FreeplayBtn\nwait 1");
+                    Assert.Contains("Suggested/Icons/GameIcon(Clone)#2/Icon [image 64x64]", again.Show("Icon"));
+                    Assert.Equal(icons, again.Server.Downloads.Count(p => p.EndsWith("icon.png")));
                 }
             }
         }
