@@ -1,0 +1,13 @@
+namespace Controller
+{
+    /// <summary>
+    /// What the error dialog's button does.
+    /// </summary>
+    public enum ErrorAction
+    {
+        Restart,
+        InsufficientBalance,
+        UpdateSession,
+        Quit
+    }
+}
