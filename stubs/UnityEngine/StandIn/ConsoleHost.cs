@@ -335,7 +335,8 @@ namespace UnityEngine.StandIn
                 Slider s = go.GetComponent<Slider>();
                 if (s != null) parts.Add("[slider " + s.value.ToString("0.###", CultureInfo.InvariantCulture) + "]");
                 Image img = go.GetComponent<Image>();
-                if (img != null && img.enabled && img.sprite != null) parts.Add("[image " + SpriteName(img.sprite) + "]");
+                // The sprite drawn: overrideSprite when one is set, else sprite
+                if (img != null && img.enabled && img.overrideSprite != null) parts.Add("[image " + SpriteName(img.overrideSprite) + "]");
                 RawImage raw = go.GetComponent<RawImage>();
                 if (raw != null && raw.enabled && raw.texture != null) parts.Add("[rawimage " + (raw.texture.name.Length > 0 ? raw.texture.name : raw.texture.width + "x" + raw.texture.height) + "]");
                 SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
