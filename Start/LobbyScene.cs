@@ -69,7 +69,8 @@ namespace Casino
             SceneKit.Node("DeviceChange", logic.transform, typeof(DeviceChange));
             cache.Downloader = downloader;
 
-            GameObject canvas = SceneKit.Node("Canvas", null, typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
+            // Not named "Canvas": games played over the lobby find their own canvas by that name (GameObject.Find)
+            GameObject canvas = SceneKit.Node("LobbyCanvas", null, typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
             UIController ui = canvas.AddComponent<UIController>();
             LobbyController lobby = canvas.AddComponent<LobbyController>();
             Transform root = canvas.transform;

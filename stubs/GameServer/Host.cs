@@ -76,6 +76,18 @@ namespace GameServer
             }
         }
 
+        /// <summary>Empties the catalogue (tests that fill it with games of their own).</summary>
+        public void RemoveHandlers()
+        {
+            lock (sync)
+            {
+                handlers.Clear();
+                handlerById.Clear();
+                gameBundles.Clear();
+                settingsBundles.Clear();
+            }
+        }
+
         public int Port { get; private set; }
 
         /// <summary>"http://127.0.0.1:PORT", no trailing slash.</summary>

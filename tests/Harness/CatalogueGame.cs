@@ -24,10 +24,14 @@ namespace Casino.Tests
         public override string Description { get { return "About " + title; } }
         public override bool Handle(GameCall call, JsonObject reply) { return false; }
 
-        /// <summary>A server stand-in with 'count' extra games, titled "Game 01", "Game 02" ...</summary>
+        /// <summary>
+        /// A server stand-in with every game; with 'count' above 0 its catalogue is only 'count' games titled "Game 01",
+        /// "Game 02" ... (so the lobby's grids show a known catalogue whatever games have joined).
+        /// </summary>
         public static Host ServerWith(int count)
         {
             Host host = Host.Start(0, true);
+            if (count > 0) host.RemoveHandlers();
             for (int i = 1; i <= count; i++) host.AddHandler(new CatalogueGame(900 + i, "Game " + i.ToString("00")));
             return host;
         }

@@ -36,7 +36,7 @@ namespace Casino.Tests
         public readonly string DataFolder;
         bool ownsServer = true;
 
-        /// <summary>Starts the program with a new server stand-in (with 'extraGames' catalogue games added) and no saved data.</summary>
+        /// <summary>Starts the program with a new server stand-in (every game, or only 'extraGames' catalogue games) and no saved data.</summary>
         public ProgramRun(int extraGames = 0) : this(CatalogueGame.ServerWith(extraGames), null) { }
 
         ProgramRun(Host server, string dataFolder)
