@@ -75,9 +75,9 @@ public static class BlackjackScene
 
     public static void Build()
     {
-        // Services: the shared infrastructure the scripts reach through static instances
+        // Services the scripts reach through static instances. The game plays as a scene added to the lobby and
+        // uses the lobby's Server (one of its own would take Server.instance from the lobby and go with the scene).
         SceneKit.Node("ParameterObject", null, typeof(ParameterScript));
-        SceneKit.Node("Server", null, typeof(Server));
         SceneKit.Node("StatTracker", null, typeof(StatTracker)).GetComponent<StatTracker>().GameId = GameId;
         CardLib cardLib = SceneKit.Node("CardLib", null, typeof(CardLib)).GetComponent<CardLib>();
         cardLib.CardBack = SceneKit.Art("card_back");

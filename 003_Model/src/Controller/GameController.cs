@@ -957,7 +957,7 @@ namespace Controller
                         }
                         else
                         {
-                            SetUpNewError("Not Enough Credits|You do not have enough credits to initiate the transaction.|Error #1001");
+                            ShowInsufficientBalanceError();
                         }
 
                     }
@@ -1085,7 +1085,7 @@ namespace Controller
             }
             else
             {
-                SetUpNewError("Not Enough Credits|You do not have enough credits to initiate the transaction.|Error #0003");
+                ShowInsufficientBalanceError();
             }
         }
 
@@ -1320,7 +1320,7 @@ namespace Controller
                         {
                             _playerhand++;
                             StartCoroutine(PlayerController.AddCard(GameAction.PlayerHands[_playerhand - 1].Cards[GameAction.PlayerHands[_playerhand-1].Size - 1], _playerhand));
-                            if (GameAction.PlayerHands[0].IsBlackjack)
+                            if (GameAction.PlayerHands[_playerhand - 1].IsBlackjack)
                             {
                                 GameState.State = State.WaitForDealerToAct;
                             }
@@ -1340,7 +1340,6 @@ namespace Controller
 
                 case "Double": 
                     { 
-                        PlayerController.Double();
                         StartCoroutine(PlayerController.AddCard(GameAction.PlayerHands[_playerhand - 1].Cards[GameAction.PlayerHands[_playerhand-1].Size - 1], _playerhand));
 
                         if (GameAction.PlayerHands[_playerhand-1].IsHandComplete)

@@ -395,9 +395,7 @@ namespace Utility
 								playerCont.SetCoinSizesToArray(root);
 
 								isInSplash = true;
-								// g.Balance is still its default here, since the register branch
-								// never sets it.
-								AdController.Initialize ((string)root ["TrackId"],_gameId,(float)g.Balance);
+								AdController.Initialize ((string)root ["TrackId"],_gameId,(float)root ["Balance"].AsDouble);
 							} else {
 								g.IsSuccess = root ["IsSuccess"].AsBool;
 								g.Message = (string)root ["Message"];
@@ -504,10 +502,10 @@ namespace Utility
 			// Starts at 0 and is updated before each resend so the server sees the attempt number.
 			headers ["retry-count"] = tries.ToString();
 			WWW serviceCall = new WWW (url, Encoding.ASCII.GetBytes (json), headers);
+			startTime = DateTime.Now;
 
 			while (!serviceCall.isDone && (tries <= retryCount)) 
 			{
-				// Uses the shared static startTime, which this method sets only on a resend.
 				long stop = (long)(DateTime.Now - startTime).TotalMilliseconds;
 				if (stop >= timeoutLength)
 				{
