@@ -263,6 +263,7 @@ namespace Casino.Tests
                 shown = run.Do("click Chip4\nwait 1");
                 Assert.Contains("Title = \"Insufficient Balance\"", shown);
                 Assert.Contains("Description = \"You do not have enough credits to place this bet.\"", shown);
+                Assert.Contains("Button/Text = \"OK\"", shown);
                 shown = run.Do("click ErrorDialog(Clone)/Button\nwait 1");
                 Assert.Equal("", run.Show("ErrorDialog"));
                 shown = run.Do("click Chip3\nwait 1");
@@ -271,6 +272,7 @@ namespace Casino.Tests
                 run.Server.SetNext(GameId, "{\"Fail\":\"Game Error|The table is closed|Error #1002\"}");
                 shown = run.Do("click DealButton\nwait 1");
                 Assert.Contains("Description = \"The table is closed\\nError #1002\"", shown);
+                // Restart reloads scene "Main", which the program doesn't hold (see the README); the dialog closes
                 run.Do("click ErrorDialog(Clone)/Button\nwait 1");
                 Assert.Equal("", run.Show("ErrorDialog"));
             }

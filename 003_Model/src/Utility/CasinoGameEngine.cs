@@ -502,10 +502,10 @@ namespace Utility
 			// Starts at 0 and is updated before each resend so the server sees the attempt number.
 			headers ["retry-count"] = tries.ToString();
 			WWW serviceCall = new WWW (url, Encoding.ASCII.GetBytes (json), headers);
-			startTime = DateTime.Now;
 
 			while (!serviceCall.isDone && (tries <= retryCount)) 
 			{
+				// Uses the shared static startTime, which this method sets only on a resend.
 				long stop = (long)(DateTime.Now - startTime).TotalMilliseconds;
 				if (stop >= timeoutLength)
 				{
