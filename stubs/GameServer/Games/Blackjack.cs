@@ -20,8 +20,6 @@ namespace GameServer
         public override string Title { get { return "Blackjack"; } }
         public override string SceneName { get { return "Blackjack"; } }
         public override string Description { get { return "Blackjack against the dealer: hit, stand, double, split and insurance."; } }
-        /// <summary>One entry (layers 0 and 0 collide): the lobby's parser takes no empty settings.</summary>
-        public override string PhysicsSettings { get { return "0-0|0"; } }
 
         sealed class Seat
         {
