@@ -149,10 +149,10 @@ namespace Casino.Tests
                 Cards(run, "10d 10c");
                 string shown = run.Do("click DoubleButton");
                 Assert.Contains("BetTxt = \"50.00\"", shown);
-                Assert.Contains("BalanceTxt = \"950.00\"", shown);
-                // The reply's balance (the round is over) is shown as it stands, without a second bet taken off
-                shown = run.Do("wait 1");
-                Assert.Contains("BalanceTxt = \"1050.00\"", shown);
+                // While the dealer plays, the reply's balance (the round is over) shows as it stands, no second bet taken off
+                run.Do("wait 1");
+                Assert.Contains("BalanceTxt \"1050.00\"", run.Show("BalanceTxt"));
+                Assert.Equal("", run.Show("HandResult"));
                 shown = run.Do("wait 4");
                 Assert.Contains("HandResult/Text = \"WIN\"", shown);
                 Assert.Contains("WinTxt = \"100.00\"", shown);
