@@ -7,6 +7,8 @@ namespace Casino.Tests
     public class BlackjackTests
     {
         const int GameId = 4;
+        /// <summary>The advert events the shared AdController asks for.</summary>
+        const string CreditsX2 = "8CEA34EF-0177-4BAC-90A6-7A18F61A03ED", Time2MinPlay = "83819E7A-0087-4E56-B7C1-7EA3BD286C7E";
 
         /// <summary>Starts the program, plays for free (or logs in as a new user with this balance) and opens the blackjack past its splash.</summary>
         static ProgramRun Open(string user = null, decimal balance = 1000m)
@@ -318,19 +320,19 @@ namespace Casino.Tests
                 // A win that does not double the starting balance asks for no advert
                 Deal(run, "10c 9s 10h 8d");
                 run.Do("click StandButton\nwait 4");
-                Assert.DoesNotContain(run.Server.AdRequests, a => a.Event.Contains("CREDITS_X2"));
+                Assert.DoesNotContain(run.Server.AdRequests, a => a.Event == CreditsX2);
 
                 run.Server.SetBalance("cid", 2500m);
                 Deal(run, "10c 9s 10h 8d");
                 string shown = run.Do("click StandButton\nwait 4");
-                Assert.Contains(run.Server.AdRequests, a => a.Event.Contains("CREDITS_X2"));
+                Assert.Contains(run.Server.AdRequests, a => a.Event == CreditsX2);
                 Assert.Contains("AdController/AdImage [rawimage", run.Show("AdController"));
                 run.Do("click AdController/AdClose");
                 Assert.Equal("", run.Show("AdController"));
 
                 // Two minutes after register
                 run.Do("wait 120");
-                Assert.Contains(run.Server.AdRequests, a => a.Event.Contains("TIME_2_MIN_PLAY"));
+                Assert.Contains(run.Server.AdRequests, a => a.Event == Time2MinPlay);
                 Assert.Contains("AdController/AdImage [rawimage", run.Show("AdController"));
                 run.Do("click AdController/AdClose");
 
