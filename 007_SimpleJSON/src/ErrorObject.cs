@@ -40,9 +40,8 @@ public class ErrorObject : MonoBehaviour {
 		// The int is cast without checking, so a state other than 1 or 2 leaves CurrentAction
 		// unchanged from the previous error.
 		ErrorState = (GameErrorState)state;
-		// Expects at least three pipe-separated parts (Header|Description|Code); fewer throws an
-		// index error before the dialog is shown.
-		string[] errorParams = pipedError.Split('|');
+		// Expects three pipe-separated parts (Header|Description|Code); missing parts show empty.
+		string[] errorParams = (pipedError + "||").Split('|');
 		ECode = errorParams[2];
 
 		ErrorHeader.text = errorParams[0];

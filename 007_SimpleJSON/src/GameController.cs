@@ -50,11 +50,12 @@ public class GameController : MonoBehaviour
 	void Awake()
 	{
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
+		// Reset in Awake, so SplashScreen.Start's Init (which starts the login) comes after it in any order.
+		CurrentGameState = State.Idle;
 	}
 
 	void Start()
 	{
-		CurrentGameState = State.Idle;
 		cardsComplete = true;
 	}
 

@@ -4,8 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// LanguageDictionary is never created here, and SetupLanguageStrings is never called from this
-/// file. GetText throws until both have run and a language is set.
+/// The strings are built when the store starts; GetText throws until a language is set.
 /// </summary>
 public class LanguageStore : MonoBehaviour
 {
@@ -15,6 +14,8 @@ public class LanguageStore : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
+		LanguageDictionary = new Dictionary<string, Dictionary<string, string>>();
+		SetupLanguageStrings();
 	}
 	
 	// Update is called once per frame

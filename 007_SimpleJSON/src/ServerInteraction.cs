@@ -88,6 +88,7 @@ public class ServerInteraction : MonoBehaviour
 		var  jsonData = gdata.ToJson();
 		string result = "";
         Server.instance.Call(Endpoint.CGE, System.Text.Encoding.ASCII.GetBytes(jsonData), callback => {
+            if (CallFailed(callback)) return;
             result = callback.Message;
             ProcessResponse(JSON.Parse(result));
             IsCalling = false;
@@ -118,6 +119,7 @@ public class ServerInteraction : MonoBehaviour
         var jsonData = gdata.ToJson();
         string result = "";
         Server.instance.Call(Endpoint.CGE, System.Text.Encoding.ASCII.GetBytes(jsonData), callback => {
+            if (CallFailed(callback)) return;
             result = callback.Message;
             ProcessResponse(JSON.Parse(result));
             IsCalling = false;
@@ -138,6 +140,7 @@ public class ServerInteraction : MonoBehaviour
         var jsonData = gdata.ToJson();
         string result = "";
         Server.instance.Call(Endpoint.CGE, System.Text.Encoding.ASCII.GetBytes(jsonData), callback => {
+            if (CallFailed(callback)) return;
             result = callback.Message;
             ProcessResponse(JSON.Parse(result));
             IsCalling = false;
@@ -173,6 +176,7 @@ public class ServerInteraction : MonoBehaviour
         var jsonData = gdata.ToJson();
         string result = "";
         Server.instance.Call(Endpoint.CGE, System.Text.Encoding.ASCII.GetBytes(jsonData), callback => {
+            if (CallFailed(callback)) return;
             result = callback.Message;
             ProcessResponse(JSON.Parse(result));
             IsCalling = false;
@@ -192,6 +196,7 @@ public class ServerInteraction : MonoBehaviour
         var jsonData = gdata.ToJson();
         string result = "";
         Server.instance.Call(Endpoint.CGE, System.Text.Encoding.ASCII.GetBytes(jsonData), callback => {
+            if (CallFailed(callback)) return;
             result = callback.Message;
             ProcessResponse(JSON.Parse(result));
             IsCalling = false;
@@ -227,6 +232,7 @@ public class ServerInteraction : MonoBehaviour
 		string result = "";
 		Server.instance.Call(Endpoint.CGE, System.Text.Encoding.ASCII.GetBytes(jsonData),
 		callback => {
+				if (CallFailed(callback)) return;
 				result = callback.Message;
 				JSONNode jdat = JSON.Parse(result);
 				// A failed reply is still parsed below. Token, balance and bet sizes are read from
@@ -267,6 +273,19 @@ public class ServerInteraction : MonoBehaviour
 				Paytable.Instance.SetLabels();
 				IsCalling = false;
 		});
+	}
+
+	/// <summary>
+	/// A call that got no reply has no Message to parse: the connection error is shown and the call ends.
+	/// </summary>
+	bool CallFailed(ServiceCallResult callback)
+	{
+		if (callback.Success)
+			return false;
+		CurrentState.HasError = true;
+		CurrentState.LastErrorMessage = "Connection Error|Please ensure that you are connected to the internet.|Error #0004";
+		IsCalling = false;
+		return true;
 	}
 
     void ProcessResponse(JSONNode response)

@@ -37,7 +37,7 @@ public class WinningCard : MonoBehaviour {
     public void HideHold()
     {
         HoldObject.GetComponent<Image>().enabled = false;
-        HoldObject.GetComponentInChildren<Text>().enabled = false;
+        HoldObject.GetComponentInChildren<Text>(true).enabled = false;
         // Image and text are disabled as well as the object, so UnhideHold only re-enables them
         // and leaves the object itself inactive.
         HoldObject.SetActive(false);
@@ -46,7 +46,7 @@ public class WinningCard : MonoBehaviour {
     public void UnhideHold()
     {
         HoldObject.GetComponent<Image>().enabled = true;
-        HoldObject.GetComponentInChildren<Text>().enabled = true;
+        HoldObject.GetComponentInChildren<Text>(true).enabled = true;
     }
 
     public void SetLose()
