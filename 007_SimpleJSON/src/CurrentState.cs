@@ -74,6 +74,8 @@ public class CurrentState : MonoBehaviour
             }
 
             MainCanvas.enabled = false;
+            // RestartGame hides the error canvas; the next error shows it again.
+            ErrorCanvas.enabled = true;
             // Clears the flag so the error screen is not set up again on the next frame.
             HasError = !HasError;
 
