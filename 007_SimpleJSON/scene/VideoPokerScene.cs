@@ -260,7 +260,6 @@ public static class VideoPokerScene
 		// On top: the loading spinner and the advert
 		Canvas overlay = CanvasNode("OverlayCanvas", true);
 		GameObject loading = Picture("Loading", overlay.transform, "loading").gameObject;
-		loading.AddComponent<RotateTestScript>();
 		loading.SetActive(false);
 		GameObject advert = Ui("Advert", overlay.transform, typeof(AdController));
 		AdController adController = advert.GetComponent<AdController>();

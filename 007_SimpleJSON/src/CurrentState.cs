@@ -38,7 +38,12 @@ public class CurrentState : MonoBehaviour
 
     void Start()
     {
-        
+        // The flags are static: a table loaded again (after leaving mid-hand) starts with no hand, as
+        // RestartGame leaves it.
+        CanCollect = false;
+        CanDouble = false;
+        CanDraw = false;
+        isDoubling = false;
     }
 
     void Update()

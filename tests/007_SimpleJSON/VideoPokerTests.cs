@@ -193,15 +193,20 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void Escape_LeavesTheGameForTheLobby()
+        public void Escape_MidHandLeavesTheGameForTheLobby_PlayAgainDeals()
         {
             using (ProgramRun run = Play())
             {
+                run.Do("click DealButton\nwait 1.5");
                 string shown = run.Do("key Escape\nwait 1");
                 Assert.Contains("MainCanvas/DealButton/Label (gone)", shown);
                 Assert.DoesNotContain("MainCanvas", run.Show());
                 Assert.Contains("GameInfoPanel/PlayBtn [button]", run.Show("PlayBtn"));
                 Assert.Equal("", run.Errors);
+
+                run.Do("click PlayBtn\nwait 5");
+                Assert.Contains("MainCanvas/DealButton [button]", run.Show("DealButton"));
+                Assert.Contains("MainCanvas/Balance = \"999.5\"", run.Do("click DealButton\nwait 1.5"));
             }
         }
 
