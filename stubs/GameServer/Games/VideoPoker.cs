@@ -35,8 +35,6 @@ namespace GameServer
         public override string Title { get { return "Video Poker"; } }
         public override string SceneName { get { return "VideoPoker"; } }
         public override string Description { get { return "Jacks or Better video poker: hold, draw, and double up against the dealer's card."; } }
-        /// <summary>The game uses no physics: one entry that ignores nothing (the lobby reads at least one).</summary>
-        public override string PhysicsSettings { get { return "0-0|0"; } }
 
         public override bool Handle(GameCall call, JsonObject reply)
         {
