@@ -239,14 +239,18 @@ namespace Casino.Tests
         {
             using (ProgramRun run = Play())
             {
+                int requests = 0;
                 for (int deal = 1; deal <= 10; deal++)
                 {
+                    if (deal == 10)
+                        requests = run.Server.AdRequests.Count;
                     Cards(run, "DealButton", 0, 2, 1, 5, 2, 7, 3, 9, 0, 11);
-                    if (deal == 9)
-                        Assert.DoesNotContain(run.Server.AdRequests, ad => ad.Event == "YOUR_SPINS_10_EVENT_ID");
                     Cards(run, "DrawButton", 1, 3, 2, 4, 3, 8, 0, 10, 1, 13);
+                    if (deal == 9)
+                        Assert.Equal("", run.Show("OverlayCanvas/Advert"));
                 }
-                Assert.Contains(run.Server.AdRequests, ad => ad.Event == "YOUR_SPINS_10_EVENT_ID" && ad.App == "ValnoTia");
+                Assert.Equal(requests + 1, run.Server.AdRequests.Count);
+                Assert.Equal("ValnoTia", run.Server.AdRequests.Last().App);
                 Assert.Contains("OverlayCanvas/Advert/AdImage [rawimage", run.Show("Advert"));
                 run.Do("click OverlayCanvas/Advert/AdClose");
                 Assert.Equal("", run.Show("OverlayCanvas/Advert"));
