@@ -273,6 +273,15 @@ public class AdController : MonoBehaviour
     {
         TrackId = trackId ?? "0";
     }
+
+    /// <summary>
+    /// The track id the ad requests carry, for games that take a new one from each reply.
+    /// </summary>
+    public static string trackId
+    {
+        get { return TrackId; }
+        set { TrackId = value; }
+    }
     #endregion
 
     #region Ad events
