@@ -53,7 +53,7 @@ public class SlotOnlineCalls : MonoBehaviour
 
     bool isSpinning = false;
     public bool failedSpin = false;
-    public bool isInSplashScreen = false;
+    public bool isInSplashScreen = true;
 
     public static bool IsCalling = false;
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Utility;
+using SimpleJSON = Utility.SimpleJSON;
 using UnityStandardAssets.ImageEffects;
 
 public class SlotsEngineControl : MonoBehaviour
