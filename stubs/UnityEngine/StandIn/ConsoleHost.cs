@@ -358,7 +358,8 @@ namespace UnityEngine.StandIn
                 RawImage raw = go.GetComponent<RawImage>();
                 if (raw != null && raw.enabled && raw.texture != null) parts.Add("[rawimage " + (raw.texture.name.Length > 0 ? raw.texture.name : raw.texture.width + "x" + raw.texture.height) + "]");
                 SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
-                if (sr != null && sr.enabled && sr.sprite != null) parts.Add("[sprite " + SpriteName(sr.sprite) + "]");
+                // A sprite faded out (alpha 0) is not seen
+                if (sr != null && sr.enabled && sr.sprite != null && sr.color.a > 0f) parts.Add("[sprite " + SpriteName(sr.sprite) + "]");
                 if (parts.Count == 0) continue;
                 string line = p.Key + " " + string.Join(" ", parts);
                 if (filter == null || line.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0) sb.AppendLine(line);
