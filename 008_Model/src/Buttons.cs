@@ -434,7 +434,9 @@ public class Buttons : MonoBehaviour {
                     case (2):
                         {
                             if (PlayerPrefs.GetInt("Sound") == 0) { PlaySound("BtnHit"); }
-                            UnityEngine.SceneManagement.SceneManager.LoadScene("JuicyFruit_Game");
+                            // Only the game's own scene is reloaded; the lobby that loaded it stays.
+                            UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(gameObject.scene);
+                            UnityEngine.SceneManagement.SceneManager.LoadScene("JuicyFruit_Game", UnityEngine.SceneManagement.LoadSceneMode.Additive);
                             break;
                         }
                     case (3):
