@@ -27,8 +27,16 @@ namespace Casino.Tests
                 run.RegisterAccount(user, "secret");
                 run.Login(user, "secret");
             }
-            run.Do("click AllGames\nwait 1\nclick AllGamesMain/Grid1/GameIcon(Clone)\nwait 1\nclick DownloadBtn\nwait 3");
-            return Play(run);
+            return Play(Download(run));
+        }
+
+        /// <summary>Finds JuicyFruit among all games and downloads it, leaving its info panel open.</summary>
+        static ProgramRun Download(ProgramRun run)
+        {
+            run.Do("click AllGames\nwait 1\ntype AllGamesMain/Search JuicyFruit\nwait 1");
+            string title = run.Show("AllGamesMain").Split('\n').First(l => l.Contains("/TitleBar/Title \"JuicyFruit\""));
+            run.Do("click " + title.Substring(0, title.IndexOf("/TitleBar/Title")) + "\nwait 1\nclick DownloadBtn\nwait 3");
+            return run;
         }
 
         /// <summary>Plays the game from its open info panel.</summary>
@@ -147,7 +155,7 @@ namespace Casino.Tests
                 run.Do("click QuickPass\nwait 2");
                 Assert.Contains("CamBtns/PayTableBtn", run.Show("CamBtns"));
                 Assert.Contains("WinNum_Txt \"160\"", run.Show("WinNum_Txt"));
-                Assert.Contains(run.Server.AdRequests, a => a.Event == "YOUR_BIG_WIN_EVENT_ID");
+                Assert.Contains(run.Server.AdRequests, a => a.Event == "2451198E-F92A-4A82-9051-0BCB278ACE7D");
                 run.Do("click AdController/AdClose");
                 Next(run, "{\"Stops\":[0,3,0]}");
                 run.Do("click Spin_BtnObj\nwait 3");
@@ -223,7 +231,7 @@ namespace Casino.Tests
                 // Type 1: register fails on the splash; OK goes back to the lobby
                 run.RegisterAccount("bob", "secret");
                 run.Login("bob", "secret");
-                run.Do("click AllGames\nwait 1\nclick AllGamesMain/Grid1/GameIcon(Clone)\nwait 1\nclick DownloadBtn\nwait 3");
+                Download(run);
                 Next(run, "{\"Message\":\"Login Failed|Your session has expired.|Error #1004\"}");
                 Play(run);
                 Assert.Contains("InfoTxt \"Login Failed:\\nYour session has expired.\\nError #1004\"", run.Show("Notice"));
@@ -272,7 +280,7 @@ namespace Casino.Tests
                     run.Do("click Spin_BtnObj\nwait 3");
                 }
                 // The tenth spin asks for an advert, shown once the machine is idle; taps wait until it is closed
-                Assert.Contains(run.Server.AdRequests, a => a.Event == "YOUR_SPINS_10_EVENT_ID");
+                Assert.Contains(run.Server.AdRequests, a => a.Event == "843AED0F-0223-49C0-BD8E-173D54EDD928");
                 Assert.Contains("AdController/AdImage [button] [rawimage", run.Show("AdController"));
                 run.Do("click Spin_BtnObj\nwait 3");
                 Assert.Contains("\"1990\"", Credits(run));

@@ -22,8 +22,6 @@ namespace GameServer.Games
         public override string Title { get { return "JuicyFruit"; } }
         public override string SceneName { get { return "JuicyFruit_Game"; } }
         public override string Description { get { return "A classic 3-reel fruit machine: bet 1 to 3 coins, spin or pull the lever."; } }
-        /// <summary>One entry (the lobby reads at least one): the default layer collides with itself, as the coins need.</summary>
-        public override string PhysicsSettings { get { return "0-0|0"; } }
 
         /// <summary>The symbol at a stop of a reel; each reel runs the strip from its own offset.</summary>
         public static int Symbol(int reel, int stop)
