@@ -6,7 +6,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The EnumeratorManager members its callers use beyond 002's copy: cached waits to yield, the short
-/// forms that fade from the current colour, and moving a RectTransform's offsets.
+/// forms that fade from the current colour, 022's short and named forms, and moving a RectTransform's
+/// offsets.
 /// </summary>
 public partial class EnumeratorManager {
 
@@ -35,6 +36,35 @@ public partial class EnumeratorManager {
 
     public void AddColorText(Text text, Color? fromColor, Color toColor, float speed) {
         AddColorText(text, fromColor, toColor, speed, false, fromColor.HasValue);
+    }
+
+    // The short and named forms of 022's callers. 002's tweens always advance by Time.deltaTime, the adaptable
+    // (frame) time these callers ask for; a start that is given is set first, a null one starts where the target is.
+
+    public void AddMoveTransform(Transform transform, Vector3? fromPosition, Vector3 toPosition, float speed, bool useAdaptableTime = false,
+        UnityAction<object> call = null) {
+        AddMoveTransform(transform, fromPosition, toPosition, speed, false, fromPosition.HasValue, false, call);
+    }
+
+    public void AddMoveRotateTransform(Transform transform, Vector3? fromPosition, Vector3? fromEuler, Vector3 toPosition, Vector3 toEuler,
+        float speed, bool useAdaptableTime = false, UnityAction<object> nextCall = null) {
+        AddMoveRotateTransform(transform, fromPosition, fromEuler, toPosition, toEuler, speed, false, fromEuler.HasValue, fromPosition.HasValue,
+            true, false, nextCall);
+    }
+
+    /// <summary>
+    /// Turns the plain way, not the shortest, so a turn from 0 to -360 is a whole turn.
+    /// </summary>
+    public void AddRotateTransform(Transform transform, Vector3? fromEuler, Vector3 toEuler, float speed, bool useAdaptableTime,
+        UnityAction<object> nextCall = null) {
+        AddRotateTransform(transform, fromEuler, toEuler, speed, false, fromEuler.HasValue, false, false, nextCall);
+    }
+
+    /// <summary>
+    /// Scales from the current scale to toScale in 'time' seconds.
+    /// </summary>
+    public void AddScaleTransform(Transform transform, Vector3 toScale, float time, UnityAction<object> callback = null) {
+        AddScaleTransform(transform, null, toScale, 1f / time, false, false, false, callback);
     }
 
     public void AddMoveRectTransformOffset(RectTransform rectTransform, Vector2? fromOffsetMin, Vector2? fromOffsetMax, Vector2 toOffsetMin, Vector2 toOffsetMax,
