@@ -13,7 +13,7 @@ namespace UnityEngine.StandIn
     {
         public const string Help =
             "commands: show [FILTER] | click NAME | press NAME | release [NAME] | drag NAME DX DY | type NAME TEXT |\n" +
-            "          key KEYCODE | wait SECONDS | orient portrait|landscape | help | quit\n" +
+            "          key KEYCODE | wait SECONDS | sleep SECONDS (real time) | orient portrait|landscape | help | quit\n" +
             "NAME is an object's path as 'show' prints it, a unique object name, or the end of a path.";
 
         readonly TextWriter m_Out;
@@ -50,6 +50,17 @@ namespace UnityEngine.StandIn
                     case "wait":
                         Runtime.Run(Math.Max(0f, Number(words, 1)));
                         break;
+                    case "sleep":
+                        {
+                            // Frames at the wall clock's pace, for code that times a hold with DateTime or a Stopwatch
+                            DateTime end = DateTime.UtcNow.AddSeconds(Math.Max(0f, Number(words, 1)));
+                            do
+                            {
+                                Runtime.Step();
+                                System.Threading.Thread.Sleep((int)(Runtime.FrameTime * 1000f));
+                            } while (DateTime.UtcNow < end && !Runtime.QuitRequested);
+                            break;
+                        }
                     case "key":
                         {
                             KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), Word(words, 1), true);
@@ -199,7 +210,7 @@ namespace UnityEngine.StandIn
         static IEnumerable<KeyValuePair<string, GameObject>> Active()
         {
             foreach (GameObject root in SceneRegistry.Roots())
-                if (root.activeInHierarchy)
+                if (Shown(root))
                     foreach (KeyValuePair<string, GameObject> p in Walk(root, Segment(root)))
                         yield return p;
         }
@@ -208,9 +219,16 @@ namespace UnityEngine.StandIn
         {
             yield return new KeyValuePair<string, GameObject>(path, go);
             foreach (Transform c in go.transform)
-                if (c.gameObject.activeInHierarchy)
+                if (Shown(c.gameObject))
                     foreach (KeyValuePair<string, GameObject> p in Walk(c.gameObject, path + "/" + Segment(c.gameObject)))
                         yield return p;
+        }
+
+        /// <summary>Active and not under a disabled Canvas (a disabled Canvas draws nothing and takes no clicks).</summary>
+        static bool Shown(GameObject go)
+        {
+            Canvas canvas = go.GetComponent<Canvas>();
+            return go.activeInHierarchy && (canvas == null || canvas.enabled);
         }
 
         static string Segment(GameObject go)
@@ -335,7 +353,8 @@ namespace UnityEngine.StandIn
                 Slider s = go.GetComponent<Slider>();
                 if (s != null) parts.Add("[slider " + s.value.ToString("0.###", CultureInfo.InvariantCulture) + "]");
                 Image img = go.GetComponent<Image>();
-                if (img != null && img.enabled && img.sprite != null) parts.Add("[image " + SpriteName(img.sprite) + "]");
+                // The sprite drawn: overrideSprite when one is set, else sprite
+                if (img != null && img.enabled && img.overrideSprite != null) parts.Add("[image " + SpriteName(img.overrideSprite) + "]");
                 RawImage raw = go.GetComponent<RawImage>();
                 if (raw != null && raw.enabled && raw.texture != null) parts.Add("[rawimage " + (raw.texture.name.Length > 0 ? raw.texture.name : raw.texture.width + "x" + raw.texture.height) + "]");
                 SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
