@@ -23,8 +23,11 @@ namespace GameServer
         public virtual int ScreenShotCount { get { return 2; } }
         /// <summary>Bytes of scene content in the game's bundle (the download's size).</summary>
         public virtual int BundleSize { get { return 1536 * 1024; } }
-        /// <summary>Physics.txt of the settings bundle: entries "L1-L2|0/1" joined by '~' (empty = no entries).</summary>
-        public virtual string PhysicsSettings { get { return ""; } }
+        /// <summary>
+        /// Physics.txt of the settings bundle: entries "L1-L2|0/1" joined by '~'. The lobby reads every entry before
+        /// it plays a game, so there is at least one (by default: layer 0 collides with itself, as it does anyway).
+        /// </summary>
+        public virtual string PhysicsSettings { get { return "0-0|0"; } }
 
         /// <summary>
         /// Called, under the host's lock, for every POST whose "gameid" item equals GameId or, without one, whose
