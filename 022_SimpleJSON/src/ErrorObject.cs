@@ -55,9 +55,12 @@ public class ErrorObject : MonoBehaviour {
                 {
                     ErrorBase.SetActive(false);
                     // The flag is cleared before reloading so the fresh scene does not start in an
-                    // error state.
+                    // error state. The game plays as a scene added to the lobby, so its own scene is
+                    // reloaded beside the lobby.
                     GameState.HasError = false;
-                    UnityEngine.SceneManagement.SceneManager.LoadScene("Main");
+                    UnityEngine.SceneManagement.Scene scene = gameObject.scene;
+                    UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(scene);
+                    UnityEngine.SceneManagement.SceneManager.LoadScene(scene.name, UnityEngine.SceneManagement.LoadSceneMode.Additive);
                 } break;
             case ButtonAction.ReturnToGame:
                 {

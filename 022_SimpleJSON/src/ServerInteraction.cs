@@ -96,10 +96,12 @@ public class ServerInteraction : MonoBehaviour
 				GameState.LastErrorAction = 2;
 				GameState.LastErrorMessage = "Connection Error|Please ensure that you are connected to the internet.|Error #0004";
 			}
-
-			// Still runs after a connection error, and IsCalling is cleared afterwards, so the
-			// spin sequence carries on in either case.
-			ProcessSlotSpin(result);
+			else
+			{
+				// Only a reply is parsed; IsCalling is cleared in either case, so the spin
+				// sequence carries on.
+				ProcessSlotSpin(result);
+			}
 			
 			IsCalling = false;
 		});
