@@ -93,7 +93,7 @@ public static class WarpSpeedMillionsScene
         return source;
     }
 
-    static SpriteRenderer Sprite(string name, Transform parent, string art, Vector3 position)
+    static SpriteRenderer WorldSprite(string name, Transform parent, string art, Vector3 position)
     {
         SpriteRenderer sr = Node(name, parent, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
         sr.sprite = SceneKit.Art(art);
@@ -145,9 +145,9 @@ public static class WarpSpeedMillionsScene
         for (int slot = 0; slot < Rows * Reels; slot++)
         {
             int row = slot / Reels, reel = slot % Reels;
-            SpriteRenderer symbol = Sprite("R" + row + "C" + reel, reels.transform, "Symbol" + (slot % (Symbols - 1)), new Vector3(reel * 2f - 4f, 2f - row * 2f, 0f));
+            SpriteRenderer symbol = WorldSprite("R" + row + "C" + reel, reels.transform, "Symbol" + (slot % (Symbols - 1)), new Vector3(reel * 2f - 4f, 2f - row * 2f, 0f));
             symbols.SymbolSprites[slot] = symbol;
-            paylines.SymbolIndicators[slot] = Sprite("Indicator", symbol.transform, "Indicator", symbol.transform.position).gameObject;
+            paylines.SymbolIndicators[slot] = WorldSprite("Indicator", symbol.transform, "Indicator", symbol.transform.position).gameObject;
             paylines.SymbolIndicators[slot].SetActive(false);
         }
         paylines.Paylines = new string[Lines.Length];
@@ -157,7 +157,7 @@ public static class WarpSpeedMillionsScene
             for (int reel = 0; reel < Reels; reel++) stops[reel] = (Lines[i][reel] * Reels + reel).ToString();
             paylines.Paylines[i] = string.Join(",", stops);
         }
-        paylines.WinObj = Sprite("WinFrame", reels.transform, "WinFrame", Vector3.zero).gameObject;
+        paylines.WinObj = WorldSprite("WinFrame", reels.transform, "WinFrame", Vector3.zero).gameObject;
         paylines.WinObj.SetActive(false);
         paylines.WinObjShift = new Vector3(0f, 1f, -1f);
         paylines.DimColor = new Color(0.4f, 0.4f, 0.4f, 1f);

@@ -23,7 +23,8 @@ namespace GameServer
         /// <summary>A line of 3, 4 or 5 of symbol s from the left pays coin size × coins × BaseValues[s] × 1, 2 or 3.</summary>
         public static readonly int[] BaseValues = { 5, 5, 10, 10, 15, 20, 25, 40, 50, 100 };
 
-        /// <summary>The paylines: the visible row of each reel (the scene draws the same lines).</summary>
+        /// <summary>The paylines: the visible row of each reel (the scene draws the same lines; the last five start as
+        /// five of the first do, so the client shows such wins as one).</summary>
         public static readonly int[][] Lines =
         {
             new[] { 1, 1, 1, 1, 1 }, new[] { 0, 0, 0, 0, 0 }, new[] { 2, 2, 2, 2, 2 }, new[] { 0, 1, 2, 1, 0 },
