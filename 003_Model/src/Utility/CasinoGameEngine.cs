@@ -395,9 +395,7 @@ namespace Utility
 								playerCont.SetCoinSizesToArray(root);
 
 								isInSplash = true;
-								// g.Balance is still its default here, since the register branch
-								// never sets it.
-								AdController.Initialize ((string)root ["TrackId"],_gameId,(float)g.Balance);
+								AdController.Initialize ((string)root ["TrackId"],_gameId,(float)root ["Balance"].AsDouble);
 							} else {
 								g.IsSuccess = root ["IsSuccess"].AsBool;
 								g.Message = (string)root ["Message"];
