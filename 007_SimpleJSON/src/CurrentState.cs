@@ -38,7 +38,12 @@ public class CurrentState : MonoBehaviour
 
     void Start()
     {
-        
+        // The flags are static: a table loaded again (after leaving mid-hand) starts with no hand, as
+        // RestartGame leaves it.
+        CanCollect = false;
+        CanDouble = false;
+        CanDraw = false;
+        isDoubling = false;
     }
 
     void Update()
@@ -74,6 +79,8 @@ public class CurrentState : MonoBehaviour
             }
 
             MainCanvas.enabled = false;
+            // RestartGame hides the error canvas; the next error shows it again.
+            ErrorCanvas.enabled = true;
             // Clears the flag so the error screen is not set up again on the next frame.
             HasError = !HasError;
 
