@@ -239,7 +239,7 @@ public static class WizardSlotScene
         walkIn.startUp = startUp;
         walkIn.animSpriteHold = holder;
         AnimationClip sideIn = sideAnim.GetClip("SideElementsIn");
-        sideIn.AddEvent(new AnimationEvent { time = 0.01f, functionName = "SetWizardWalk" });
+        sideIn.AddEvent(new AnimationEvent { time = 0f, functionName = "SetWizardWalk" });
         sideIn.AddEvent(new AnimationEvent { time = 1f, functionName = "SetWizardIdle" });
 
         // The feature explanation shown on start until "don't show again"
@@ -396,7 +396,7 @@ public static class WizardSlotScene
         wizard2.waitTime = 0.05f;
         Animation wizard2Anim = Clips(wizard2Go, "BonusWizardMoveTOBonus", "BonusWizardAway");
         AnimationClip moveIn = wizard2Anim.GetClip("BonusWizardMoveTOBonus");
-        moveIn.AddEvent(new AnimationEvent { time = 0.01f, functionName = "SetWizard2Walk" });
+        moveIn.AddEvent(new AnimationEvent { time = 0f, functionName = "SetWizard2Walk" });
         moveIn.AddEvent(new AnimationEvent { time = 1f, functionName = "SetWizard2Idle" });
         SetWizardToIdle walk2 = wizard2Go.GetComponent<SetWizardToIdle>();
         walk2.gameEngine = engine;
