@@ -64,7 +64,7 @@ public class GameEngine : MonoBehaviour
     public float maxCoinValueAmm = 1;
     public float coinPerLineAmm = 1;
     public float maxcoinPerLineAmm = 5;
-    public int paylines = 20;
+    int paylines = 20;
     float[] coinSizes = { 0.1f };
 
     public int[,] displaySymbols = new int[5, 3];
