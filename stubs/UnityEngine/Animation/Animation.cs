@@ -145,10 +145,23 @@ namespace UnityEngine
         // A state already playing goes on where it is; otherwise it starts from the beginning.
         internal void Start()
         {
+            // A new play sends the clip's events again, from its start (an event at time 0 too)
+            if (!Playing) m_EventTime = -1f;
             m_Base = Playing ? Raw : 0f;
             m_Since = Time.time;
             m_Enabled = true;
             weight = 1f;
+        }
+
+        float m_EventTime = -1f;
+
+        /// <summary>Sends the clip's events up to where the state has played (a clip that doesn't loop stops at its end).</summary>
+        internal void SendEvents(GameObject target)
+        {
+            if (!m_Enabled) return;
+            float t = Loops ? Raw : Math.Min(Raw, length);
+            m_Clip.FireEvents(target, m_EventTime, t);
+            m_EventTime = t;
         }
 
         internal void Halt()
@@ -297,6 +310,12 @@ namespace UnityEngine
         void OnEnable()
         {
             if (playAutomatically && m_Clip != null) Play();
+        }
+
+        /// <summary>Once a frame: the events of the clips playing are sent, as Unity sends a legacy clip's events.</summary>
+        internal void Tick()
+        {
+            foreach (AnimationState s in States) s.SendEvents(gameObject);
         }
 
         void OnDisable() { Stop(); }

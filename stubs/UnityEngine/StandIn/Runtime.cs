@@ -78,6 +78,8 @@ namespace UnityEngine.StandIn
             {
                 Animator a = c as Animator;
                 if (a != null && !a.m_Destroyed && a.isActiveAndEnabled) a.Tick();
+                Animation legacy = c as Animation;
+                if (legacy != null && !legacy.m_Destroyed && legacy.isActiveAndEnabled) legacy.Tick();
             }
             ForEachBehaviour("LateUpdate");
             InEndOfFrame = true;
