@@ -231,7 +231,9 @@ public class Buttons : MonoBehaviour
                     }
                     else if (menuCont.noticeType_Int == 2)
                     {
-                        SceneManager.LoadScene("Roulette_Game");
+                        // Only the game's own scene is reloaded; the lobby that loaded it stays.
+                        SceneManager.UnloadSceneAsync(gameObject.scene);
+                        SceneManager.LoadScene("Roulette_Game", LoadSceneMode.Additive);
                     }
                 }
                 break;
@@ -266,7 +268,9 @@ public class Buttons : MonoBehaviour
                     }
                     else if(menuCont.noticeType_Int == 2)
                     {
-                        SceneManager.LoadScene("Roulette_Game");
+                        // Only the game's own scene is reloaded; the lobby that loaded it stays.
+                        SceneManager.UnloadSceneAsync(gameObject.scene);
+                        SceneManager.LoadScene("Roulette_Game", LoadSceneMode.Additive);
                     }
                 }
 

@@ -215,6 +215,12 @@ namespace Casino.Tests
                 string shown = run.Do("click Spin_Btn\nwait 5");
                 Assert.Contains("Notice_Info = \"Insufficient Credits:\\nYou do not have enough credits for this bet.\\nError #1001\"", shown);
                 Assert.Contains("MiniMenu/Continue_Btn/Txt = \"Continue\"", shown);
+
+                // Continue reloads the table beside the lobby, which the game then registers with again
+                run.Server.SetBalance("alice", 50m);
+                shown = run.Do("click Continue_Btn\nwait 8");
+                Assert.Contains("Credits_Num = \"50.00\"", shown);
+                Assert.DoesNotContain("Notice_Info", run.Show("Notice_Info"));
             }
         }
 
