@@ -322,3 +322,9 @@ namespace UnityEngine
         public float spotAngle = 30f;
     }
 }
+
+namespace UnityEngine.Rendering
+{
+    /// <summary>Which faces a material's shader culls (its _Cull property).</summary>
+    public enum CullMode { Off = 0, Front = 1, Back = 2 }
+}

@@ -326,11 +326,23 @@ namespace UnityEngine.StandIn
         static string VisibleText(GameObject go)
         {
             Text t = go.GetComponent<Text>();
-            if (t != null && t.enabled && t.text.Length > 0 && t.color.a > 0f && t.canvasRenderer.GetAlpha() > 0f) return t.text;
+            if (t != null && t.enabled && t.text.Length > 0 && t.color.a > 0f && t.canvasRenderer.GetAlpha() > 0f && !TurnedAway(go, t.material)) return t.text;
             TextMesh tm = go.GetComponent<TextMesh>();
             MeshRenderer mr = go.GetComponent<MeshRenderer>();
-            if (tm != null && (mr == null || mr.enabled) && tm.text.Length > 0 && tm.color.a > 0f) return tm.text;
+            if (tm != null && (mr == null || mr.enabled) && tm.text.Length > 0 && tm.color.a > 0f && (mr == null || !TurnedAway(go, mr.sharedMaterial))) return tm.text;
             return null;
+        }
+
+        /// <summary>
+        /// A face whose material culls back faces (_Cull = CullMode.Back, as on a 3-D card or drum) can't be seen
+        /// from behind: its front, the side its forward axis points away from, is turned away from the main camera.
+        /// </summary>
+        static bool TurnedAway(GameObject go, Material material)
+        {
+            Camera cam = Camera.main;
+            if (material == null || cam == null || material.GetInt("_Cull") != (int)Rendering.CullMode.Back) return false;
+            Vector3 view = cam.orthographic ? cam.transform.forward : go.transform.position - cam.transform.position;
+            return Vector3.Dot(go.transform.forward, view) < 0f;
         }
 
         /// <summary>What 'show' prints: texts, buttons, inputs, toggles, sliders and named sprites, by path.</summary>
@@ -353,13 +365,13 @@ namespace UnityEngine.StandIn
                 Slider s = go.GetComponent<Slider>();
                 if (s != null) parts.Add("[slider " + s.value.ToString("0.###", CultureInfo.InvariantCulture) + "]");
                 Image img = go.GetComponent<Image>();
-                // The sprite drawn: overrideSprite when one is set, else sprite
-                if (img != null && img.enabled && img.overrideSprite != null) parts.Add("[image " + SpriteName(img.overrideSprite) + "]");
+                // The sprite drawn: overrideSprite when one is set, else sprite; one faded out (alpha 0) is not seen
+                if (img != null && img.enabled && img.color.a > 0f && img.overrideSprite != null && !TurnedAway(go, img.material)) parts.Add("[image " + SpriteName(img.overrideSprite) + "]");
                 RawImage raw = go.GetComponent<RawImage>();
                 if (raw != null && raw.enabled && raw.texture != null) parts.Add("[rawimage " + (raw.texture.name.Length > 0 ? raw.texture.name : raw.texture.width + "x" + raw.texture.height) + "]");
                 SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
                 // A sprite faded out (alpha 0) is not seen
-                if (sr != null && sr.enabled && sr.sprite != null && sr.color.a > 0f) parts.Add("[sprite " + SpriteName(sr.sprite) + "]");
+                if (sr != null && sr.enabled && sr.sprite != null && sr.color.a > 0f && !TurnedAway(go, sr.sharedMaterial)) parts.Add("[sprite " + SpriteName(sr.sprite) + "]");
                 if (parts.Count == 0) continue;
                 string line = p.Key + " " + string.Join(" ", parts);
                 if (filter == null || line.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0) sb.AppendLine(line);
