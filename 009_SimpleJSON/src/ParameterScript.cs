@@ -236,5 +236,7 @@ public enum NetworkEndpoint
 	AzureServer,
 	DevApiServer,
 	LiveServer,
-	EndpointConfigurationServer
+	EndpointConfigurationServer,
+	CornePC = FenneRex,
+	HannesPC = DalmetorPC
 }

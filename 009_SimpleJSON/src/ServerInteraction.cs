@@ -119,6 +119,11 @@ public class ServerInteraction : MonoBehaviour
         {
             Debug.Log(callback.Message);
             result = callback.Message;
+            if (!callback.Success)
+            {
+                ConnectionError();
+                return;
+            }
             ProcessResponse(JSON.Parse(result));
             IsCalling = false;
         });
@@ -151,6 +156,11 @@ public class ServerInteraction : MonoBehaviour
         {
             Debug.Log(callback.Message);
             result = callback.Message;
+            if (!callback.Success)
+            {
+                ConnectionError();
+                return;
+            }
             ProcessResponse(JSON.Parse(result));
             IsCalling = false;
         });
@@ -173,6 +183,11 @@ public class ServerInteraction : MonoBehaviour
         {
             Debug.Log(callback.Message);
             result = callback.Message;
+            if (!callback.Success)
+            {
+                ConnectionError();
+                return;
+            }
             ProcessResponse(JSON.Parse(result));
             IsCalling = false;
         });
@@ -211,6 +226,11 @@ public class ServerInteraction : MonoBehaviour
         {
             Debug.Log(callback.Message);
             result = callback.Message;
+            if (!callback.Success)
+            {
+                ConnectionError();
+                return;
+            }
             ProcessResponse(JSON.Parse(result));
             IsCalling = false;
             // Reads HasWin after ProcessResponse has set it from this reply's WinAmount.
@@ -242,6 +262,11 @@ public class ServerInteraction : MonoBehaviour
         {
             Debug.Log(callback.Message);
             result = callback.Message;
+            if (!callback.Success)
+            {
+                ConnectionError();
+                return;
+            }
             ProcessResponse(JSON.Parse(result));
             IsCalling = false;
         });
@@ -285,6 +310,11 @@ public class ServerInteraction : MonoBehaviour
         {
             Debug.Log(callback.Message);
             result = callback.Message;
+            if (!callback.Success)
+            {
+                ConnectionError();
+                return;
+            }
             JSONNode node = JSON.Parse(result);
             if(!node["IsSuccess"].AsBool)
             {
@@ -333,6 +363,17 @@ public class ServerInteraction : MonoBehaviour
             IsCalling = false;
         });
 	}
+
+    /// <summary>
+    /// A failed call has no reply to read: the connection error shows instead, and the call ends.
+    /// </summary>
+    private void ConnectionError()
+    {
+        IsCalling = false;
+        GameState.HasError = true;
+        GameState.LastErrorMessage = "Connection Error|Please ensure that you are connected to the internet.|Error #0004";
+        GameState.Instance.ShowError();
+    }
 
     private void ProcessResponse(JSONNode response)
     {
