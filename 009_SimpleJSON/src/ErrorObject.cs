@@ -54,8 +54,9 @@ public class ErrorObject : MonoBehaviour {
 				break;
 			case ButtonAction.Reload:
 				ErrorBase.SetActive (false);
-				// Reloading scene 0 restarts the game from its first scene.
-				SceneManager.LoadScene (0);
+				// Reloading the game's own scene restarts it; the lobby that loaded it stays.
+				SceneManager.UnloadSceneAsync (gameObject.scene);
+				SceneManager.LoadScene (gameObject.scene.name, LoadSceneMode.Additive);
 				break;
 			case ButtonAction.ReturnToGame:
 				ErrorBase.SetActive (false);

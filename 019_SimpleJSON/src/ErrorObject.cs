@@ -60,12 +60,13 @@ public class ErrorObject : MonoBehaviour
                 ParameterScript.Quit();
                 break;
 
-            // HasError is cleared before reloading scene 0, so GameState.Update does not show the
-            // error again straight away.
+            // HasError is cleared before the game's own scene is reloaded (the lobby that loaded it
+            // stays), so GameState.Update does not show the error again straight away.
             case ButtonAction.Reload:
                 ErrorBase.SetActive(false);
                 GameState.HasError = false;
-                SceneManager.LoadScene(0);
+                SceneManager.UnloadSceneAsync(gameObject.scene);
+                SceneManager.LoadScene(gameObject.scene.name, LoadSceneMode.Additive);
                 break;
 
             case ButtonAction.ReturnToGame:

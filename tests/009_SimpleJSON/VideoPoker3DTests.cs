@@ -265,17 +265,18 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void ARefusedDeal_ShowsTheErrorDialog_WhoseButtonReloads()
+        public void ARefusedDeal_ShowsTheErrorDialog_WhoseButtonReloadsTheGame()
         {
             using (ProgramRun run = Open("cy", 0m))
             {
                 string shown = run.Do("click Deal\nwait 3");
                 Assert.Contains("ErrorHeader = \"Insufficient Balance\"", shown);
                 Assert.Contains("ErrorCode = \"Error #1001\"", shown);
-                // In the game the button reloads the program's first scene: the lobby, logged out
-                run.Do("click ErrorButton\nwait 2");
-                Assert.Equal("", run.Show("Table/"));
-                Assert.Contains("LoginPanel/LoginBtn", run.Show("LoginBtn"));
+                // The button reloads the game's own scene, which registers again beside the lobby
+                run.Server.SetBalance("cy", 1000m);
+                run.Do("click ErrorButton\nwait 8");
+                Assert.Contains("Panel/Balance \"1000\"", run.Show("Balance"));
+                Assert.Equal("", run.Show("LoginBtn"));
             }
         }
 

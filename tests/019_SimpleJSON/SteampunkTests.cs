@@ -197,7 +197,7 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void ARefusedSpin_ShowsTheServersErrorDialog_WhoseButtonLeavesTheGame()
+        public void ARefusedSpin_ShowsTheServersErrorDialog_WhoseButtonReloadsTheGame()
         {
             using (ProgramRun run = Open("alice"))
             {
@@ -206,9 +206,10 @@ namespace Casino.Tests
                 Assert.Contains("ErrorHeader = \"Insufficient funds\"", shown);
                 Assert.Contains("ErrorDescription = \"Your balance is too low for this bet.\"", shown);
                 Assert.Contains("ErrorCode = \"#1011\"", shown);
-                run.Do("wait 12\nclick ErrorOk\nwait 2");
-                Assert.Equal("", run.Show("Steampunk/"));
-                Assert.Contains("LoginPanel", run.Show("LoginBtn"));
+                // The button reloads the game's own scene beside the lobby
+                run.Do("wait 12\nclick ErrorOk\nwait 8");
+                Assert.NotEqual("", run.Show("Steampunk/"));
+                Assert.Equal("", run.Show("LoginBtn"));
             }
         }
 
