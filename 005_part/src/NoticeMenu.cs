@@ -165,7 +165,9 @@ public class NoticeMenu : MonoBehaviour
 
             Debug.Log("RestartGame");
 
-            SceneManager.LoadScene("Game", LoadSceneMode.Single);
+            // Only the game's own scene is reloaded; the lobby that loaded it stays.
+            SceneManager.UnloadSceneAsync(gameObject.scene);
+            SceneManager.LoadScene("Game", LoadSceneMode.Additive);
         }
         else if (action == "Back to game")
         {

@@ -366,11 +366,13 @@ namespace Casino.Tests
                 run.Server.SetBalance("alice", 100m);
                 run.Server.SetNext(Game, "{\"Error\":\"Game Closed|The game is being updated.|Error #1003\"}");
                 Assert.Contains("Error #1003   Action: 'Restart'", run.Do("click SpinBtn\nwait 3"));
-                // The game's scene is loaded again, alone (LoadSceneMode.Single), and starts from its logo
+                // The game's scene is loaded again beside the lobby: from its logo it registers again
                 shown = run.Do("click NoticeOkBtn\nwait 2");
                 Assert.Contains("TopBar/BalanceTxt (gone)", shown);
                 Assert.Contains("Main Camera/StartLogo [sprite StartLogo]", run.Show("StartLogo"));
-                Assert.Equal("", run.Show("LobbyCanvas"));
+                Assert.Contains("TopBar/BalanceTxt = \"100.00\"", run.Do("wait 10"));
+                Assert.Contains("LobbyCanvas/GameInfoPanel/PlayBtn", run.Show("PlayBtn"));
+                Assert.Equal("", run.Errors);
             }
         }
 
