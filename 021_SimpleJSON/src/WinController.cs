@@ -118,7 +118,7 @@ public class WinController : MonoBehaviour
         EnumeratorManager.instance.AddAnimationDoneCallback(WinBanner, "WinBannerPopIn", AnimationDone);
         EnumeratorManager.instance.AddColorImage(Black, null, BackColor, FadeSpeed, false, false, true);
 
-        HudController.instance.Hide(false);
+        HudController.instance.Hide(false, false);
 
         // The feather limit rises with each tier, 2, 3 then 4.
         FeatherLimit = 2;
