@@ -50,6 +50,17 @@ public partial class EnumeratorManager {
         AddMoveRectTransform(rectTransform, fromPosition, toPosition, speed, false, fromPosition.HasValue);
     }
 
+    // 021's short forms: a text counted in whole numbers from a number to another, and an object destroyed once
+    // nothing runs on one object of its own (a symbol still fading).
+
+    public void AddCountText(Text text, double fromValue, double toValue, float speed) {
+        AddCountText(text, (decimal)fromValue, (decimal)toValue, speed, false);
+    }
+
+    public void AddDestroyWhenPossibleSingle(GameObject destroyTarget, object obj, float checkDelay) {
+        AddDestroyWhenPossible(destroyTarget, checkDelay, null, obj);
+    }
+
     // The short and named forms of 022's callers. 002's tweens always advance by Time.deltaTime, the adaptable
     // (frame) time these callers ask for; a start that is given is set first, a null one starts where the target is.
 

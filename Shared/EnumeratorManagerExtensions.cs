@@ -3,8 +3,9 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
-/// EnumeratorManager's call forms that take a TargetedEvent as the done callback (019's callers). They are
-/// extensions, not overloads, so a null callback still binds to 002's UnityAction&lt;object&gt; methods.
+/// EnumeratorManager's call forms that take a TargetedEvent as the done callback (019's callers), and 021's count
+/// with a float step. They are extensions, not overloads, so a null callback still binds to 002's
+/// UnityAction&lt;object&gt; methods.
 /// </summary>
 public static class EnumeratorManagerExtensions {
 
@@ -48,6 +49,15 @@ public static class EnumeratorManagerExtensions {
                 doneEvent.Invoke(target);
             }
         });
+    }
+
+    /// <summary>
+    /// Counts a float with a step that takes the float (021's sliders). An extension, so a step that takes an
+    /// object still binds to 002's method.
+    /// </summary>
+    public static void AddCountFloat(this EnumeratorManager manager, GameObject cancelTarget, float from, float to, float speed,
+        UnityAction<float> step, UnityAction<object> callback = null) {
+        manager.AddCountFloat(cancelTarget, from, to, speed, value => step((float)value), callback);
     }
 
     private static UnityAction<object> Call(TargetedEvent callback) {
