@@ -200,7 +200,6 @@ public static class TotemSlotScene
         hud.PaylineViewerLandscapeRect = viewerLandscape;
         hud.PaylineViewerLandscape = Viewer(viewerLandscape, true).GetComponent<ValueSliderVertical>();
         hud.InactiveColor = new Color(0.5f, 0.5f, 0.5f, 1f);
-        Color hidden = new Color(1f, 1f, 1f, 0f);
 
         foreach (bool landscape in new[] { false, true })
         {
@@ -213,9 +212,9 @@ public static class TotemSlotScene
             Image autospin = Picture("ArrowAutospin" + side, arrow.transform, "autospin arrow");
             autospin.fillAmount = 0f;
             GameObject texts = Ui("HudText" + side, hud.transform);
-            Text balance = Label("Balance", texts.transform, "0", hidden);
-            Text bet = Label("Bet", texts.transform, "0", hidden);
-            Text win = Label("Win", texts.transform, "0", hidden);
+            Text balance = Label("Balance", texts.transform, "0", Color.white);
+            Text bet = Label("Bet", texts.transform, "0", Color.white);
+            Text win = Label("Win", texts.transform, "0", Color.white);
 
             if (landscape)
             {

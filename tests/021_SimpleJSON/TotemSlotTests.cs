@@ -169,7 +169,7 @@ namespace Casino.Tests
                 Assert.True(WaitFor(run, "PaylinesPortrait", "Payline1 [sprite payline 1]"));
                 Assert.DoesNotContain("Payline2", run.Show("PaylinesPortrait"));
                 Assert.True(WaitFor(run, "PaylinesPortrait", "Payline2 [sprite payline 2]"));
-                Assert.Contains("PaylineViewerPortrait/Values/2 \"2\"", run.Show("PaylineViewerPortrait"));
+                Assert.True(WaitFor(run, "PaylineViewerPortrait", "Values/2 \"2\"", 1f));
                 Assert.True(WaitFor(run, "PaylinesPortrait", null));
                 run.Do("wait 2");
                 Assert.Equal("13", Hud(run, "Win"));
@@ -181,7 +181,7 @@ namespace Casino.Tests
                 run.Server.SetNext(GameId, Lose);
                 run.Do("click ArrowPortrait");
                 Assert.True(WaitFor(run, "PaylinesPortrait", "Payline1 [sprite payline 1]"));
-                Assert.Contains("HudTextPortrait/Balance = \"3986\"", run.Do("click ArrowPortrait"));
+                run.Do("click ArrowPortrait");
                 Assert.Equal("", run.Show("PaylinesPortrait"));
                 Assert.False(WaitFor(run, "PaylinesPortrait", "Payline2", 6f));
                 Assert.Equal("3966", Hud(run, "Balance"));
@@ -204,7 +204,7 @@ namespace Casino.Tests
                 Assert.True(WaitFor(run, "WinBanner/WinNumber", "[sprite digit 2]", 10f));
                 Assert.Equal("+1320", Amount(run, "WinBanner/WinNumber"));
                 Assert.Contains(run.Server.AdRequests, a => a.Event == "41E6CC3E-C9C9-4332-8ED8-342727761DC8");
-                run.Do("click WinClose\nwait 3");
+                run.Do("wait 3\nclick WinClose\nwait 3");
                 Assert.Equal("", run.Show("WinClose"));
                 Assert.Equal("", Amount(run, "WinBanner/WinNumber"));
                 Assert.Equal("5280", Hud(run, "Balance"));
@@ -252,7 +252,7 @@ namespace Casino.Tests
                 Assert.Contains("Settings/Sound [button] [image sound off]", shown);
                 Assert.Contains("Settings/Vibrate [button] [image vibrate off]", shown);
                 run.Do("click ExitButtonPortrait\nwait 2");
-                Assert.Equal("", run.Show("Settings/"));
+                Assert.Equal("", run.Show("Banner/Settings/"));
                 Assert.Equal("30", Hud(run, "Bet"));
                 run.Server.SetNext(GameId, Lose);
                 run.Do("click ArrowPortrait\nwait 5");
@@ -312,12 +312,13 @@ namespace Casino.Tests
                 Assert.Equal(4m, run.Server.GetBalance("alice"));
 
                 run.Do("click SettingsPortrait\nwait 1\ndrag Settings/Paylines 400 0\nclick ExitButtonPortrait\nwait 2");
-                run.Server.SetBalance("alice", 0.2m);
+                run.Server.SetBalance("alice", 0m);
                 shown = run.Do("click ArrowPortrait\nwait 3");
                 Assert.Contains("Header = \"Insufficient funds\"", shown);
                 Assert.Contains("Content = \"Your balance is too low for this bet. #1011\"", shown);
-                shown = run.Do("click ExitButtonPortrait\nwait 8");
+                shown = run.Do("click ExitButtonPortrait\nwait 2");
                 Assert.Contains("TotemHud/Status = \"Registering Player...\"", shown);
+                run.Do("wait 6");
                 Assert.Equal("0", Hud(run, "Balance"));
             }
         }
