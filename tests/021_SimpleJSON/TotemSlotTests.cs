@@ -324,15 +324,19 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void ALostConnection_ShowsTheConnectionError()
+        public void ALostConnection_ShowsTheConnectionError_WhoseExitQuitsWhenTheRegisterFailed()
         {
-            using (ProgramRun run = Open())
+            using (ProgramRun run = new ProgramRun())
             {
+                run.Do("click FreeplayBtn\nwait 1\nclick AllGames\nwait 1\ntype AllGamesMain/Search Totem\nwait 1\nclick AllGamesMain/Grid1/GameIcon(Clone)\nwait 1\nclick DownloadBtn\nwait 5");
                 run.Server.Stop();
-                string shown = run.Do("click ArrowPortrait\nwait 15");
+                string shown = run.Do("click PlayBtn\nwait 10");
                 Assert.Contains("Header = \"Connection Error\"", shown);
                 Assert.Contains("Content = \"Please ensure that you are connected to the internet. Error #4\"", shown);
                 Assert.Contains("[image signal bad]", run.Show("Signal"));
+                Assert.False(run.HasQuit);
+                run.Do("click ExitButtonPortrait\nwait 2");
+                Assert.True(run.HasQuit);
             }
         }
 
