@@ -58,6 +58,16 @@ namespace Casino.Tests
             return false;
         }
 
+        static bool WaitForReels(ProgramRun run, string reels)
+        {
+            for (float t = 0f; t < 20f; t += 0.25f)
+            {
+                if (Reels(run) == reels) return true;
+                run.Do("wait 0.25");
+            }
+            return false;
+        }
+
         static string Prefs(ProgramRun run)
         {
             return File.ReadAllText(Path.Combine(run.DataFolder, "playerprefs.json"));
@@ -253,8 +263,8 @@ namespace Casino.Tests
                 run.Server.SetNext(Game, "{\"Display\":[[9,0,1],[10,2,3],[1,11,5],[12,6,7],[13,8,0]]}");
                 run.Server.SetNext(Game, Lose);
                 run.Do("click SpinBtn");
-                Assert.True(WaitFor(run, "Reel_2/Symbol_0", "[sprite Symbol11"));
-                Assert.Equal("9 0 1|10 2 3|11 11 11|12 6 7|13 8 0", Reels(run));
+                // The reels stop on the reply, and then the fire wild fills its reel
+                Assert.True(WaitForReels(run, "9 0 1|10 2 3|11 11 11|12 6 7|13 8 0"));
                 // The ice wild's free spin keeps reel 4
                 run.Do("wait 10");
                 Assert.Equal("0 1 2|3 4 5|6 7 8|0 1 2|13 8 0", Reels(run));
