@@ -1,4 +1,4 @@
-using Common;
+using static Common;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

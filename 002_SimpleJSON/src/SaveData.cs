@@ -1,4 +1,3 @@
-using Common;
 using UnityEngine;
 
 /// <summary>
@@ -18,15 +17,15 @@ public class SaveData
 
     public void LoadData()
     {
-        Common.Common.IsMuteSound = IsMuteSound();
-        Common.Common.IsMuteMusic = IsMuteMusic();
-        Common.Common.IsVibrate = IsVibrate();
-        Common.Common.IsFirstRun = IsFirstRun();
+        Common.IsMuteSound = IsMuteSound();
+        Common.IsMuteMusic = IsMuteMusic();
+        Common.IsVibrate = IsVibrate();
+        Common.IsFirstRun = IsFirstRun();
     }
 
     public void ResetKeys()
     {
-        Common.Common.DebugLog("Reset Keys");
+        Common.DebugLog("Reset Keys");
         // DeleteAll clears every PlayerPrefs key in the app, not just these four.
         PlayerPrefs.DeleteAll();
 
@@ -40,50 +39,50 @@ public class SaveData
 
     public void SetIsMuteSound(bool IsMute)
     {
-        Common.Common.IsMuteSound = IsMute;
-        PlayerPrefs.SetInt("IsMuteSound", Common.Common.BoolToInt(IsMute));
+        Common.IsMuteSound = IsMute;
+        PlayerPrefs.SetInt("IsMuteSound", Common.BoolToInt(IsMute));
         // Saved at once so a change survives the app being killed.
         PlayerPrefs.Save();
     }
 
     public bool IsMuteSound()
     {
-        return Common.Common.IntToBool(PlayerPrefs.GetInt("IsMuteSound"));
+        return Common.IntToBool(PlayerPrefs.GetInt("IsMuteSound"));
     }
 
     public void SetIsMuteMusic(bool IsMute)
     {
-        Common.Common.IsMuteMusic = IsMute;
-        PlayerPrefs.SetInt("IsMuteMusic", Common.Common.BoolToInt(IsMute));
+        Common.IsMuteMusic = IsMute;
+        PlayerPrefs.SetInt("IsMuteMusic", Common.BoolToInt(IsMute));
         PlayerPrefs.Save();
     }
 
     public bool IsMuteMusic()
     {
-        return Common.Common.IntToBool(PlayerPrefs.GetInt("IsMuteMusic"));
+        return Common.IntToBool(PlayerPrefs.GetInt("IsMuteMusic"));
     }
 
     public void SetIsVibrate(bool IsVibrate)
     {
-        Common.Common.IsVibrate = IsVibrate;
-        PlayerPrefs.SetInt("IsVibrate", Common.Common.BoolToInt(IsVibrate));
+        Common.IsVibrate = IsVibrate;
+        PlayerPrefs.SetInt("IsVibrate", Common.BoolToInt(IsVibrate));
         PlayerPrefs.Save();
     }
 
     public bool IsVibrate()
     {
-        return Common.Common.IntToBool(PlayerPrefs.GetInt("IsVibrate"));
+        return Common.IntToBool(PlayerPrefs.GetInt("IsVibrate"));
     }
 
     public void SetIsFirstRun(bool IsFirstRun)
     {
-        Common.Common.IsFirstRun = IsFirstRun;
-        PlayerPrefs.SetInt("IsFirstRun", Common.Common.BoolToInt(IsFirstRun));
+        Common.IsFirstRun = IsFirstRun;
+        PlayerPrefs.SetInt("IsFirstRun", Common.BoolToInt(IsFirstRun));
         PlayerPrefs.Save();
     }
 
     public bool IsFirstRun()
     {
-        return Common.Common.IntToBool(PlayerPrefs.GetInt("IsFirstRun"));
+        return Common.IntToBool(PlayerPrefs.GetInt("IsFirstRun"));
     }
 }

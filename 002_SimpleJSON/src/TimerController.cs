@@ -106,7 +106,7 @@ public class TimerController : MonoBehaviour
         if(Callback != null)
         {
             // The callback receives Pos, so one handler can tell which seat's timer expired.
-            Callback(Pos);
+            Callback.Invoke(Pos);
         }
         Playing = false;
         yield break;
