@@ -271,9 +271,9 @@ public class CardController : MonoBehaviour
 
         bool isPlaceholder = suit == Common.Suit.Placeholder;
 
-        // While a placeholder is held, the next card dealt to Player destroys it and plays the
-        // turn-around animation instead of a flip.
-        bool turnAroundPlaceholder = player == Common.Players.Player && PlaceHolder != null;
+        // While a placeholder is held, the next card dealt to the dealer (its hidden card) destroys it
+        // and plays the turn-around animation instead of a flip.
+        bool turnAroundPlaceholder = player == Common.Players.Dealer && PlaceHolder != null;
 
         // Throws unless Cards holds a prefab with this exact suit and rank, including the
         // placeholder suit.
