@@ -1260,9 +1260,8 @@ public class GameController : MonoBehaviour
     {
         ErrorScreen.instance.SetErrorAction(Common.ErrorAction.MainScreen);
         bool StateWasChanged = false;
-        // Success is read from GameAction, not from resp. Only the message text comes from the
-        // lobby response.
-        if (!GameAction.IsSuccess)
+        // Success and the message text both come from the lobby response.
+        if (!resp.IsSuccess)
         {
             string Message = resp.Message;
             if (Message.IndexOf("|") >= 0)

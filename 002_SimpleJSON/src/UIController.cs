@@ -109,6 +109,7 @@ public class UIController : MonoBehaviour
             GameController.instance.SetGameState();
             BetPanel.SetActive(false);
             ChipSliderController.instance.Hide();
+            SetBet(ChipSliderController.instance.PlayerBetAmount);
             return;
         }
         GameController.instance.State = Common.State.PickASeat;

@@ -196,6 +196,7 @@ namespace Casino.Tests
                 Assert.Equal("", run.Show("CardTray/"));
                 Assert.Equal("", run.Show("Bets/"));
 
+                NextCards(run, "10C", "10H", "10D", "7S", "KC", "9H", "QD", "10S");
                 shown = run.Do("click BetPoint1\nclick DealBtn\nwait 8");
                 Assert.Contains("GameCanvas/TopBar/BalanceTxt = \"1005.00\"", shown);
                 Assert.Contains("GameCanvas/Actions/StandBtn/Label = \"STAND\"", shown);
