@@ -47,11 +47,18 @@ public class ErrorController : MonoBehaviour
     }
 
     /// <summary>
-    /// Expects "header|name|description" with at least two pipes; name and description are joined
-    /// with a space.
+    /// Reads "header|name|description"; name and description are joined with a space. A message
+    /// with fewer than two pipes is shown whole.
     /// </summary>
     public void ShowError(ErrorAction Action, string ErrorMessage)
     {
+        // A message without its two pipes shows whole, under a plain header.
+        if ((ErrorMessage ?? "").Split('|').Length < 3)
+        {
+            SetErrorAction(Action);
+            ShowError("Error", ErrorMessage ?? "");
+            return;
+        }
         string ErrNameHeader = ErrorMessage.Substring(0, (ErrorMessage.IndexOf("|")));
         ErrorMessage = ErrorMessage.Substring(ErrorMessage.IndexOf("|") + 1);
         string ErrNameBody = ErrorMessage.Substring(0, (ErrorMessage.IndexOf("|")));

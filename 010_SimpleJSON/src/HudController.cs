@@ -85,7 +85,7 @@ public class HudController : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
 
 		BottomBarDetailInvisible = new Color (BottomBarDetailColor.r, BottomBarDetailColor.g, BottomBarDetailColor.b, 0f);
 		HeaderColourInvisible = new Color (HeaderColour.r, HeaderColour.g, HeaderColour.b, 0f);
-		TextColourInvisible = new Color (TextColourInvisible.r, TextColourInvisible.g, TextColourInvisible.b, 0f);
+		TextColourInvisible = new Color (TextColour.r, TextColour.g, TextColour.b, 0f);
 
 		// Invisible sets CanSpin to false. Because of this, the first ShowScreen leads to ShowSpin
 		// through BarShowDone.

@@ -39,9 +39,9 @@ public class RotateWheel : MonoBehaviour
         // The wheel stays still for 0.6 seconds before it starts turning.
         yield return new WaitForSeconds(0.6f);
 
-        // A MinSpinSpeed of zero would keep the speed at zero forever, since growth is by
-        // multiplication.
-        float speed = MinSpinSpeed;
+        // Growth is by multiplication, so a MinSpinSpeed of zero starts from one degree per step
+        // instead of staying at zero.
+        float speed = MinSpinSpeed > 0f ? MinSpinSpeed : 1f;
 
         while (spinning)
         {

@@ -117,10 +117,6 @@ public class ServerInteractionAsync : MonoBehaviour
                     SplashController.instance.RegisterPlayerDone(null);
                 }
 
-                // The balance arrives in server units; dividing by the current coin size gives
-                // coins. This happens before the coin size below is replaced, so it uses the
-                // previous value.
-                HudController.instance.SetBalance(o["Balance"].AsDouble / Common.CoinSize);
                 AdController.Initialize((string)o["TrackId"], _gameId, (float)o["Balance"].AsDouble);
                 // The server issues a new token, and later requests must send it.
                 _playerToken = (string)o["Playertoken"];
@@ -137,9 +133,14 @@ public class ServerInteractionAsync : MonoBehaviour
 
                     // Always falls back to the first coin size the server lists; an empty list
                     // makes this throw.
+                    Common.CoinSizes = newCoinSize;
                     Common.CoinSizeIndex = 0;
                     Common.CoinSize = newCoinSize[Common.CoinSizeIndex];
                 }
+
+                // The balance arrives in server units; dividing by the coin size just set gives
+                // coins.
+                HudController.instance.SetBalance(o["Balance"].AsDouble / Common.CoinSize);
             }
             else
             {
@@ -179,6 +180,11 @@ public class ServerInteractionAsync : MonoBehaviour
             try
             {
                 spinResult = new SpinResult(callbackResult.Message);
+                // A refused spin has no result to play: it goes to the error below and keeps the token.
+                if (!spinResult.IsSuccess)
+                {
+                    throw new Exception(spinResult.Message);
+                }
                 // Each spin reply replaces the token used for the next request.
                 _playerToken = spinResult.NewPlayerToken;
                 GameController.instance.SpinResult = spinResult;
