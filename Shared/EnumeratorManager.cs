@@ -61,6 +61,17 @@ public partial class EnumeratorManager {
         AddDestroyWhenPossible(destroyTarget, checkDelay, null, obj);
     }
 
+    // 010's short forms: an image that fades and may switch off at the end, and a rect scaled from where it is
+    // (or from fromScale).
+
+    public void AddColorImage(Image image, Color? fromColor, Color toColor, float speed, bool disableAfterAnimate) {
+        AddColorImage(image, fromColor, toColor, speed, disableAfterAnimate, fromColor.HasValue);
+    }
+
+    public void AddScaleRectTransform(RectTransform rectTransform, Vector3? fromScale, Vector3 toScale, float speed) {
+        AddScaleRectTransform(rectTransform, fromScale, toScale, speed, false, fromScale.HasValue);
+    }
+
     // The short and named forms of 022's callers. 002's tweens always advance by Time.deltaTime, the adaptable
     // (frame) time these callers ask for; a start that is given is set first, a null one starts where the target is.
 

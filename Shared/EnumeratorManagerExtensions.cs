@@ -3,9 +3,9 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
-/// EnumeratorManager's call forms that take a TargetedEvent as the done callback (019's callers), and 021's count
-/// with a float step. They are extensions, not overloads, so a null callback still binds to 002's
-/// UnityAction&lt;object&gt; methods.
+/// EnumeratorManager's call forms that take a TargetedEvent as the done callback (019's callers), 021's count
+/// with a float step and 010's count to a double. They are extensions, not overloads, so a null callback still binds
+/// to 002's UnityAction&lt;object&gt; methods, and the counts of ints to 002's decimal count.
 /// </summary>
 public static class EnumeratorManagerExtensions {
 
@@ -58,6 +58,15 @@ public static class EnumeratorManagerExtensions {
     public static void AddCountFloat(this EnumeratorManager manager, GameObject cancelTarget, float from, float to, float speed,
         UnityAction<float> step, UnityAction<object> callback = null) {
         manager.AddCountFloat(cancelTarget, from, to, speed, value => step((float)value), callback);
+    }
+
+    /// <summary>
+    /// Counts a text to a double value (010's balance), which 002's decimal count takes only as a decimal. An
+    /// extension, so the calls with int values still bind to 002's method.
+    /// </summary>
+    public static void AddCountText(this EnumeratorManager manager, Text text, double fromValue, double toValue, float speed,
+        bool disableAfterAnimate, bool smooth = false, UnityAction<object> callback = null) {
+        manager.AddCountText(text, (decimal)fromValue, (decimal)toValue, speed, disableAfterAnimate, smooth, callback);
     }
 
     private static UnityAction<object> Call(TargetedEvent callback) {
