@@ -6,8 +6,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The EnumeratorManager members its callers use beyond 002's copy: cached waits to yield, the short
-/// forms that fade from the current colour, 022's short and named forms, and moving a RectTransform's
-/// offsets.
+/// forms that fade, fill or move from where the target is, 022's short and named forms, and moving a
+/// RectTransform's offsets.
 /// </summary>
 public partial class EnumeratorManager {
 
@@ -36,6 +36,18 @@ public partial class EnumeratorManager {
 
     public void AddColorText(Text text, Color? fromColor, Color toColor, float speed) {
         AddColorText(text, fromColor, toColor, speed, false, fromColor.HasValue);
+    }
+
+    public void AddColorGraphic(Graphic graphic, Color? fromColor, Color toColor, float speed) {
+        AddColorGraphic(graphic, fromColor, toColor, speed, false, fromColor.HasValue);
+    }
+
+    public void AddFillImage(Image image, float? fromFill, float toFill, float speed) {
+        AddFillImage(image, fromFill, toFill, speed, false, fromFill.HasValue);
+    }
+
+    public void AddMoveRectTransform(RectTransform rectTransform, Vector3? fromPosition, Vector3 toPosition, float speed) {
+        AddMoveRectTransform(rectTransform, fromPosition, toPosition, speed, false, fromPosition.HasValue);
     }
 
     // The short and named forms of 022's callers. 002's tweens always advance by Time.deltaTime, the adaptable

@@ -11,5 +11,7 @@ public enum NetworkEndpoint {
     LiveServer,
     EndpointConfigurationServer,
     CornePC = BrarerexPC,
-    HannesPC = DalmetorPC
+    HannesPC = DalmetorPC,
+    FenneRex = BrarerexPC,
+    ZentaDor = DalmetorPC
 }
