@@ -35,6 +35,19 @@ public class SoundController : MonoBehaviour
     public float SpinLoopVolume;
     public float AutospinOnVolume;
 
+    [Header("Wind Reels")]
+    public float WindPitch = 3;
+    [HideInInspector]
+    public bool SpinWinded;
+
+    /// <summary>
+    /// A winding reel raises the spin loop's pitch once a spin; StopSpinLoop allows it again.
+    /// </summary>
+    public bool ShouldWindSpinSound
+    {
+        get { return !SpinWinded; }
+    }
+
     // Use this for initialization
     void Awake()
     {
@@ -111,7 +124,7 @@ public class SoundController : MonoBehaviour
             SFX.PlayOneShot(ScatterWinSnd, ScatterVolume);
     }
 
-    public void ReelStop()
+    public void ReelStop(int ReelPos)
     {
         if (!Common.IsMuteSound)
             SFX.PlayOneShot(ReelStopSnd, ReelStopVolume);
@@ -123,7 +136,7 @@ public class SoundController : MonoBehaviour
         SpinLoop.Play();
     }
 
-    public void SetPitch(float pitch)
+    public void SetSpinPitch(float pitch)
     {
         SpinLoop.pitch = pitch;
     }
@@ -131,8 +144,9 @@ public class SoundController : MonoBehaviour
     public void StopSpinLoop()
     {
         SpinLoop.Stop();
-        // Pitch is reset so a SetPitch from this spin does not carry into the next play.
+        // Pitch is reset so a SetSpinPitch from this spin does not carry into the next play.
         SpinLoop.pitch = 1f;
+        SpinWinded = false;
     }
 
 }

@@ -74,7 +74,7 @@ public class BonusSymbol : MonoBehaviour
                 {
                     BonusTextObject.SetLose();
                 }
-                BonusTextObject.GetComponent<PingPongScaler>().ScaleUp();
+                BonusTextObject.GetComponent<PingPongScaler>().ScaleUp(null);
                 BonusGameController.Instance.CanPlayPick = true;
 
                 // Only the card that completes the last allowed pick raises SelectedAllEvent.
@@ -120,6 +120,15 @@ public class BonusSymbol : MonoBehaviour
         // reveals.
         BonusIndex = BonusGameController.Instance.CardSelected;
         BonusGameController.Instance.CardSelected++;
+
+        ClickButton.interactable = false;
+        StopMovement = true;
+        // A pick beyond the limit only locks the card and plays no flip.
+        if (BonusIndex == BonusGameController.Instance.MaxSelection)
+        {
+            return;
+        }
+
         if (GameController.instance.BonusPicks[BonusIndex] > 0)
         {
             SymbolLevel = 0;
@@ -129,14 +138,6 @@ public class BonusSymbol : MonoBehaviour
         {
             SymbolLevel = 1;
             SoundController.instance.BonusLose();
-        }
-
-        ClickButton.interactable = false;
-        StopMovement = true;
-        // A pick beyond the limit only locks the card and plays no flip.
-        if (BonusIndex == BonusGameController.Instance.MaxSelection)
-        {
-            return;
         }
 
 

@@ -31,12 +31,18 @@ public class ErrorController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Expects "code|message|number" with at least two '|' separators; fewer makes IndexOf return
-    /// -1 and Substring throw. Text after the second '|' stays whole, so "E1|Bad token|7" shows
-    /// header "E1" and content "Bad token 7".
+    /// Expects "code|message|number"; a message with fewer than two '|' separators is shown whole.
+    /// Text after the second '|' stays whole, so "E1|Bad token|7" shows header "E1" and content
+    /// "Bad token 7".
     /// </summary>
     public void ShowError(Common.ErrorAction Action, string ErrorMessage)
     {
+        if (ErrorMessage == null || ErrorMessage.Split('|').Length < 3)
+        {
+            Show(Action, "Error", ErrorMessage);
+            return;
+        }
+
         string CodeSection = ErrorMessage.Substring(0, ErrorMessage.IndexOf("|"));
         ErrorMessage = ErrorMessage.Substring(ErrorMessage.IndexOf("|") + 1);
 

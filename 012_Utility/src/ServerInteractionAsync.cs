@@ -46,6 +46,7 @@ public class ServerInteractionAsync : MonoBehaviour {
         // Both host events and StartLogin lead here; registration runs only after both parameters
         // are ready, and StartLogin also retries after an error.
         showTitle = DateTime.Now;
+        LoginComplete = false;
         CheckContinueToRegister();
     }
 
@@ -200,6 +201,9 @@ public class ServerInteractionAsync : MonoBehaviour {
         }
         else
         {
+            // The reels stop again on the last result's symbols, which frees the spin button.
+            SpinCompleteEvent.Invoke();
+
             if (result_node != null)
             {
 				ErrorController.instance.ShowError (Common.ErrorAction.Splash, (string)result_node ["Message"]);

@@ -21,6 +21,14 @@ public class SplashAnim : MonoBehaviour {
 		EnumeratorManager.instance.AddDelayCallback(this.gameObject, 0.2f, StartAnim);
 	}
 
+	/// <summary>
+	/// Shown again (an error's re-login), the splash hides again once that login completes.
+	/// </summary>
+	void OnEnable()
+	{
+		TriggerHide = true;
+	}
+
 	public void StartAnim(object sender)
 	{
 		IsAnimating = true;

@@ -54,9 +54,9 @@ public class PaytableController : MonoBehaviour, IDragHandler, IPointerDownHandl
     void Awake()
     {
         instance = this;
-        // Integer division runs before CeilToInt, so the ceiling does nothing; 9 payments give 1 +
-        // 2 = 3, and 8 give 1 + 2 = 3 as well.
-        Slides = 1 + Mathf.CeilToInt((Manager.SymbolPayments.Length / 4));
+        // Slides is the last position: slide 0, then one slide per four payments; 9 payments give
+        // 3, and 8 give 2.
+        Slides = Mathf.CeilToInt(Manager.SymbolPayments.Length / 4f);
         // The loop runs to Slides inclusive, so Slides + 1 markers exist, matching positions
         // 0..Slides that Left and Right cycle through.
         for (int i = 0; i <= Slides; i++)

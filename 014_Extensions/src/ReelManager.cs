@@ -14,6 +14,7 @@ public class ReelManager : MonoBehaviour {
 	public int WildSymbol = 13;
 	public float SpinSpeed = 3;
 	public float AnimationFPS = 3;
+	public float WindReelDelayBase = 1;
 
 	[HideInInspector]
 	public bool Spinning = false;
