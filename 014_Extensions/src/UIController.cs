@@ -8,8 +8,8 @@ using UnityEngine.UI;
 public class UIController : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
     /// <summary>
-    /// Set in Awake; other scripts reach this controller through it (SettingsController's Awake
-    /// already updates the bet through it).
+    /// Set in Start; other scripts reach this controller through it, so it is unset before Start
+    /// runs.
     /// </summary>
     public static UIController instance;
     /// <summary>
@@ -35,13 +35,9 @@ public class UIController : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 
     private List<string> DebugLines = new List<string>();
 
-    void Awake()
-    {
-        instance = this;
-    }
-
     void Start()
     {
+        instance = this;
         // Screen-dependent layouts are rebuilt on every resolution change. TutorialController can
         // be absent, so it is null-checked.
         DeviceChange.OnResolutionChange += MyResolutionChange;
