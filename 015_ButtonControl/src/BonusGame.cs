@@ -242,7 +242,7 @@ public class BonusGame : MonoBehaviour {
 
         // Resets the spin only when the total win is below one full bet, which is coins per line
         // times pay lines.
-        if (SlotEngineControl.SlotGameEngine.win < slotGameEngine.player.coinsPerLine * Slot_Type_SetUp_Control.Slot_Type_SetUp.payLinesTot) {
+        if (SlotEngineControl.SlotGameEngine.win < slotGameEngine.player.coinsPerLine * slotTypeSetUp.payLinesTot) {
             slotGameEngine.GameState.State = Model.State.ResetSpin;
         }
     }

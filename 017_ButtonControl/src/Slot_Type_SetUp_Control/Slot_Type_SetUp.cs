@@ -104,6 +104,7 @@ namespace Slot_Type_SetUp_Control
         [HideInInspector] public AudioSource soundSource_3;
         [HideInInspector] public AudioSource soundSource_4;
         [HideInInspector] public AudioSource soundSource_5;
+        [HideInInspector] public AudioSource soundSource_6;
         [HideInInspector] public AudioSource music_1;
         [HideInInspector] public AudioSource music_2;
 
@@ -118,6 +119,7 @@ namespace Slot_Type_SetUp_Control
 
         [HideInInspector] public GameObject rain;
         [HideInInspector] public GameObject mist;
+        public GameObject grassParticles;
 
         private Button_Control.Buttons effectsBtn;
 
@@ -137,6 +139,7 @@ namespace Slot_Type_SetUp_Control
             soundSource_3 = GameObject.Find("SoundEffects_3").GetComponent<AudioSource>();
             soundSource_4 = GameObject.Find("SoundEffects_4").GetComponent<AudioSource>();
             soundSource_5 = GameObject.Find("SoundEffects_5").GetComponent<AudioSource>();
+            soundSource_6 = GameObject.Find("SoundEffects_6").GetComponent<AudioSource>();
             music_1 = GameObject.Find("Music_1").GetComponent<AudioSource>();
             music_2 = GameObject.Find("Music_2").GetComponent<AudioSource>();
 
