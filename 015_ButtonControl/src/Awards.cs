@@ -70,6 +70,9 @@ public class Awards : MonoBehaviour {
 		slotGameEngine = GameObject.Find("SlotGameEngine").GetComponent<SlotEngineControl.SlotGameEngine> ();
 
 		textFile = GameObject.Find ("Text").GetComponent<TextFile> ();
+
+		levelObj = GameObject.Find ("Level_Obj").GetComponent<Level_Obj> ();
+		newMissionIndi = GameObject.Find ("NewMissionIndi");
 		
 		//Mini Mission
 		levelNumber_Img = GameObject.Find ("Full_Menu").transform.Find ("Awards_MiniMenu").transform.Find ("Level_Num").GetComponent<SpriteRenderer> ();

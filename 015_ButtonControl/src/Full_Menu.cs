@@ -75,6 +75,7 @@ public class Full_Menu : MonoBehaviour {
 		
 		back_Btn = transform.Find("Back_Btn").gameObject;
 		cam = GameObject.Find("CamHolder").gameObject;
+		newMissionIndi = GameObject.Find("NewMissionIndi");
 		
 		//Get Sprite Texts
 		winUpTo_ImgTxt = pays_Menu.transform.Find("Pages").transform.Find("WinUpTo_ImgTxt").GetComponent<SpriteRenderer>();
@@ -310,8 +311,6 @@ public class Full_Menu : MonoBehaviour {
 				blackFade.fadeInOutType = "FullMenu";
 				blackFade.openMenuType = "Awards";
 				menuTypeString = "Awards";
-				// newMissionIndi is never assigned in the code shown, so this line needs it set
-				// elsewhere before Awards opens.
 				newMissionIndi.SetActive(false);
 				break;
 		}

@@ -142,6 +142,8 @@ namespace Slot_Type_SetUp_Control
             soundSource_6 = GameObject.Find("SoundEffects_6").GetComponent<AudioSource>();
             music_1 = GameObject.Find("Music_1").GetComponent<AudioSource>();
             music_2 = GameObject.Find("Music_2").GetComponent<AudioSource>();
+            rain = GameObject.Find("Rain");
+            mist = GameObject.Find("Mist");
 
             bet_Obj = GameObject.Find("Bet_Obj").GetComponent<Bet_Obj>();
             credits_Obj = GameObject.Find("Credits_Obj").GetComponent<Credits_Obj>();
