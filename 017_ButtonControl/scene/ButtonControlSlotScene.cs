@@ -79,12 +79,12 @@ namespace ButtonControlSlotGame
             return b;
         }
 
-        /// <summary>Digit sprites Num_0 .. Num_(count-1) and a Comma under a new object.</summary>
-        static Transform Digits(string name, Transform parent, int count)
+        /// <summary>Digit sprites Num_0 .. Num_(count-1), hidden until a number is shown, and a Comma under a new object.</summary>
+        static Transform Digits(string name, Transform parent, int count, bool comma)
         {
             Transform holder = Node(name, parent).transform;
-            for (int i = 0; i < count; i++) Picture("Num_" + i, holder, "Digit_0");
-            Picture("Comma", holder, "Comma");
+            for (int i = 0; i < count; i++) Picture("Num_" + i, holder, "Digit_0").gameObject.SetActive(false);
+            if (comma) Picture("Comma", holder, "Comma").gameObject.SetActive(false);
             return holder;
         }
 
@@ -185,14 +185,14 @@ namespace ButtonControlSlotGame
             Transform credits = Node("Credits_Obj", null, typeof(Credits_Obj)).transform;
             Label("Credits_Num_Txt", credits, "0");
             credits.GetComponent<Credits_Obj>().waitTime = 0.01f;
-            credits.GetComponent<Credits_Obj>().addMinusAmm = 5;
+            credits.GetComponent<Credits_Obj>().addMinusAmm = 25;
 
             Win_Obj winObj = Node("Win_Obj", null, typeof(Win_Obj)).GetComponent<Win_Obj>();
             Numbers(winObj);
             Node("Sparkles", winObj.transform, typeof(ParticleSystem)).SetActive(false);
             GameObject chest = Picture("3D_Chest", winObj.transform, "WinChest").gameObject;
             Clips(chest, "Chest_Open", "Chest_Close");
-            Digits("Win_Num_Imgs", chest.transform, 4);
+            Digits("Win_Num_Imgs", chest.transform, 4, true);
             Label("PreviousWin_Txt", Node("Previous_Win", winObj.transform).transform, "");
 
             Transform level = Node("Level_Obj", null, typeof(Level_Obj)).transform;
@@ -244,7 +244,7 @@ namespace ButtonControlSlotGame
             BigWin bigWin = Node("BigWin_Obj", menu, typeof(BigWin)).GetComponent<BigWin>();
             Numbers(bigWin);
             Clips(bigWin.gameObject, "BigWin_In", "BigWin_Out");
-            Digits("Win_Num_Imgs", bigWin.transform, 5);
+            Digits("Win_Num_Imgs", bigWin.transform, 5, true);
             Node("CoinStart", bigWin.transform);
             Clips(Picture("BigWinTxt", bigWin.transform, null).gameObject, "BigWinTxtBounce");
             Node("BigWinParticles", bigWin.transform, typeof(ParticleSystem));
@@ -252,7 +252,7 @@ namespace ButtonControlSlotGame
             bigWin.gameObject.SetActive(false);
             FreeSpins freeSpins = Node("FreeSpins_Obj", menu, typeof(FreeSpins)).GetComponent<FreeSpins>();
             Numbers(freeSpins);
-            Clips(Digits("Numbers", freeSpins.transform, 4).gameObject, "FreeSpinsNumsBounce");
+            Clips(Digits("Numbers", freeSpins.transform, 4, false).gameObject, "FreeSpinsNumsBounce");
             freeSpins.particles = Node("Particles", freeSpins.transform, typeof(ParticleSystem));
             freeSpins.gameObject.SetActive(false);
 
@@ -317,7 +317,7 @@ namespace ButtonControlSlotGame
             Numbers(bonusTotal);
             Label("FreeSpinsTitle", bonusTotal.transform, "");
             Label("Btn_Txt", Press("ContinueFreeSpins_Btn", bonusTotal.transform, Buttons.ButtonType.ContinueBonusShow, true).transform, "");
-            Digits("Win_Num_Imgs", bonusTotal.transform, 5);
+            Digits("Win_Num_Imgs", bonusTotal.transform, 5, true);
             bonusTotal.gameObject.SetActive(false);
 
             Awards awards = Node("Awards", null, typeof(Awards)).GetComponent<Awards>();
