@@ -702,7 +702,9 @@ namespace Button_Control
                     else if (NoticeMenu.noticeType_Int == 2)
                     {
                         Debug.Log("RestartGame");
-                        SceneManager.LoadScene("Slot_Game"); // restart the game
+                        // Only the game's own scene is reloaded; the lobby that loaded it stays.
+                        SceneManager.UnloadSceneAsync(gameObject.scene);
+                        SceneManager.LoadScene("Slot_Game", LoadSceneMode.Additive); // restart the game
                     }
                     PlaySound("BtnPress");
                     break;

@@ -921,6 +921,7 @@ namespace SlotEngineControl
 						missionDone_4 = true;
 					}
 
+					CheckForSymbolAndPayLineAwards();
 					skipPayLines = false;
 					quickPass.SetActive(true);
 
@@ -1172,6 +1173,13 @@ namespace SlotEngineControl
 				break; 
 			case Model.State.ResetSpin : 
 				
+				// A spin's award goals are counted once, before it is reset: LoopThroughAwards hands
+				// back to ResetSpin when awardCheckInt has passed the last goal.
+				if (awardCheckInt == 0 && !slotOnlineCalls.spinFailed) {
+					GameState.State = Model.State.LoopThroughAwards;
+					break;
+				}
+
 				statusTxt.text = "reset spin";
 
 				paylineWinDis.SetActive(false);

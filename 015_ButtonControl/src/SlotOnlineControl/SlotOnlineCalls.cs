@@ -249,6 +249,9 @@ namespace SlotOnlineControl
                     }
                     else
                     {
+                        // A refused spin stops the reels as a failed call does.
+                        spinFailed = true;
+                        slotGameEngine.GameState.State = Model.State.StopSpinning;
                         ProcessResponse(result);
                     }
                 }
