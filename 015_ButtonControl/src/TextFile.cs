@@ -163,6 +163,12 @@ public class TextFile : MonoBehaviour
             case "Collect":
                 text = "COLLECT";
                 break;
+            case "FreeSpinAmmTitle":
+                text = "FREE SPINS WIN";
+                break;
+            case "Continue":
+                text = "CONTINUE";
+                break;
         }
 
         return text;
