@@ -330,7 +330,9 @@ namespace ButtonControlSlotGame
             Clips(notice, "NoticeMenuShow", "NoticeMenuHide");
             Label("Heading_Txt", notice.transform, "");
             Label("Info_Txt", notice.transform, "");
-            Label("Btn_Txt", Press("Notice_Btn", notice.transform, Buttons.ButtonType.Notice_OK, false).transform, "");
+            Buttons noticeOk = Press("Notice_Btn", notice.transform, Buttons.ButtonType.Notice_OK, false);
+            Label("Btn_Txt", noticeOk.transform, "");
+            noticeOk.gameObject.SetActive(false);
 
             ButtonTutDisplay tut = Node("VT_Obj", Node("Visual_Tut", null).transform, typeof(BoxCollider), typeof(ButtonTutDisplay)).GetComponent<ButtonTutDisplay>();
             tut.tutCover = Picture("TutCover", tut.transform, "TutCover").gameObject;

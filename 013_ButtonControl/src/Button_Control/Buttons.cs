@@ -688,7 +688,7 @@ namespace Button_Control
                         Debug.Log("Game Quit");
                         // Playtime is the whole seconds since the app started, from Time.time. For
                         // example, 125.7 s is recorded as 126.
-                        StatTracker.instance.AddIntStat("si5R_playtime", System.Convert.ToInt32(Time.time));
+                        StatTracker.instance.AddIntStat("wk5R_playtime", System.Convert.ToInt32(Time.time));
                         StatTracker.instance.OverrideUpload();
                         ParameterScript.Quit();
                     }
