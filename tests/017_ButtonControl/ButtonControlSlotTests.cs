@@ -212,6 +212,24 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void Bonus_LeftMidwayShowsItsTotalAtTheNextStart_WhoseContinueAndEnterOpenTheGame()
+        {
+            using (ProgramRun run = Ready(Open()))
+            {
+                Next(run, Scatters, "[[[1,1,1],[1,2,3],[1,4,5],[6,7,8],[9,10,11]]" + string.Concat(Enumerable.Repeat("," + NoWin, 9)) + "]");
+                run.Do("click Spin_Btn\nwait 25\nkey Escape\nwait 2\nclick GameInfoPanel/PlayBtn\nwait 10");
+                string total = run.Show("FreeSpinsTotalBonus");
+                Assert.Contains("FreeSpinsTitle \"FREE SPINS WIN\"", total);
+                Assert.Contains("ContinueFreeSpins_Btn/Btn_Txt \"CONTINUE\"", total);
+                Assert.Contains("Win_Num_Imgs/Num_0 [sprite Digit_6]", total);
+                Assert.Contains("SplashScreen/Splash", run.Show("SplashScreen"));
+                run.Do("click ContinueFreeSpins_Btn\nwait 1\nclick Enter_Btn\nwait 4");
+                Assert.Equal("", run.Show("EnterScreen_Hold"));
+                Assert.Equal("", run.Show("FreeSpinsTotalBonus"));
+            }
+        }
+
+        [Fact]
         public void Menus_PayoutPagesTurnByButtonAndSwipe_SettingsToggleSoundMusicVibrateAndEffects()
         {
             using (ProgramRun run = Ready(Open()))
