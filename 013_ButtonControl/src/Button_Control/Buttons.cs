@@ -688,7 +688,7 @@ namespace Button_Control
                         Debug.Log("Game Quit");
                         // Playtime is the whole seconds since the app started, from Time.time. For
                         // example, 125.7 s is recorded as 126.
-                        StatTracker.instance.AddIntStat("si5R_playtime", System.Convert.ToInt32(Time.time));
+                        StatTracker.instance.AddIntStat("wk5R_playtime", System.Convert.ToInt32(Time.time));
                         StatTracker.instance.OverrideUpload();
                         ParameterScript.Quit();
                     }
@@ -702,7 +702,9 @@ namespace Button_Control
                     else if (NoticeMenu.noticeType_Int == 2)
                     {
                         Debug.Log("RestartGame");
-                        SceneManager.LoadScene("Slot_Game"); // restart the game
+                        // Only the game's own scene is reloaded; the lobby that loaded it stays.
+                        SceneManager.UnloadSceneAsync(gameObject.scene);
+                        SceneManager.LoadScene("Slot_Game", LoadSceneMode.Additive); // restart the game
                     }
                     PlaySound("BtnPress");
                     break;
