@@ -274,9 +274,11 @@ namespace Casino.Tests
                 run.Server.SetNext(GameId, "{\"Fail\":\"Game Error|The table is closed|Error #1002\"}");
                 shown = run.Do("click DealButton\nwait 1");
                 Assert.Contains("Description = \"The table is closed\\nError #1002\"", shown);
-                // Restart reloads scene "Main", which the program doesn't hold (see the README); the dialog closes
-                run.Do("click ErrorDialog(Clone)/Button\nwait 1");
+                // Restart reloads the game's own scene beside the lobby; the table registers again
+                run.Server.SetBalance("bob", 30m);
+                shown = run.Do("click ErrorDialog(Clone)/Button\nwait 4");
                 Assert.Equal("", run.Show("ErrorDialog"));
+                Assert.Contains("BalanceTxt = \"30.00\"", shown);
             }
         }
 

@@ -1443,7 +1443,9 @@ namespace Controller
         public void Restart()
         {
             Destroy(error);
-            SceneManager.LoadScene("Main");
+            // Only the game's own scene is reloaded; the lobby that loaded it stays.
+            SceneManager.UnloadSceneAsync(gameObject.scene);
+            SceneManager.LoadScene(gameObject.scene.name, LoadSceneMode.Additive);
         }
 
         public void Quit()
@@ -1507,7 +1509,8 @@ namespace Controller
             loadingSym.SetActive(true);
             CasinoGameEngine.UpdateplayerSession();
             loadingSym.SetActive(false);
-            SceneManager.LoadScene("Main");
+            SceneManager.UnloadSceneAsync(gameObject.scene);
+            SceneManager.LoadScene(gameObject.scene.name, LoadSceneMode.Additive);
 
         }
     }
