@@ -24,6 +24,8 @@ namespace ValnoTia
         private List<Data> Saving = new List<Data>();
         private Thread SaveQueueThread;
         private bool SaveRunning;
+        // The save thread and the main thread share the lists, the dictionary and SaveRunning
+        private readonly object SaveLock = new object();
 
         public FileList() { }
         public FileList(JSONNode fileListNode)
@@ -41,11 +43,12 @@ namespace ValnoTia
 
         public bool HasKey(string Key)
         {
-            return FilesDict.ContainsKey(Key);
+            lock (SaveLock) return FilesDict.ContainsKey(Key);
         }
 
         public void DeleteKey(string Key)
         {
+            lock (SaveLock)
             if (FilesDict.ContainsKey(Key))
             {
                 string Value = FilesDict[Key];
@@ -74,6 +77,8 @@ namespace ValnoTia
 
         public void DeleteAll()
         {
+            lock (SaveLock)
+            {
             // Resetting Id lets new file names restart at p_1, which is only sound because every
             // existing file was deleted above.
             Id = 0;
@@ -84,12 +89,15 @@ namespace ValnoTia
             FilesDict = new Dictionary<string, string>();
             Files = new List<Data>();
             Saving = new List<Data>();
+            }
         }
 
         public void Set(string Key, string Value)
         {
             // Writes are queued and flushed off the main thread; a new thread starts only when
             // none is already draining the queue.
+            lock (SaveLock)
+            {
             Saving.Add(new Data(Key, Value));
             if (!SaveRunning)
             {
@@ -101,17 +109,29 @@ namespace ValnoTia
                 SaveQueueThread.Priority = System.Threading.ThreadPriority.AboveNormal;
                 SaveQueueThread.Start();
             }
+            }
         }
 
         private void SaveQueue()
         {
             // Entries are applied in order, so repeated Sets of one key end with the last value on
-            // disk.
-            while (Saving.Count > 0)
+            // disk. The queue is checked and SaveRunning cleared under the lock, so a Set arriving
+            // as the queue empties is never left unwritten.
+            while (true)
             {
-                string Key = Saving[0].Key;
-                string Value = Saving[0].Value;
-                if (FilesDict.ContainsKey(Key))
+                Data item;
+                lock (SaveLock)
+                {
+                    if (Saving.Count == 0)
+                    {
+                        SaveRunning = false;
+                        break;
+                    }
+                    item = Saving[0];
+                }
+                string Key = item.Key;
+                string Value = item.Value;
+                if (HasKey(Key))
                 {
                     ModifyFile(Key, Value);
                 }
@@ -121,10 +141,9 @@ namespace ValnoTia
                 }
                 // Removed only after the write so a Set arriving meanwhile is still picked up by
                 // this loop.
-                Saving.RemoveAt(0);
+                lock (SaveLock) Saving.Remove(item);
                 Thread.Sleep(1);
             }
-            SaveRunning = false;
             // The index is written once per drained queue, not per entry.
             Save();
         }
@@ -133,7 +152,8 @@ namespace ValnoTia
         {
             try
             {
-                string Json = UnityEngine.JsonUtility.ToJson(this);
+                string Json;
+                lock (SaveLock) Json = UnityEngine.JsonUtility.ToJson(this);
                 File.WriteAllText(AsyncPlayerPrefs.FileListFileName, Json);
             }
             catch { }
@@ -148,8 +168,11 @@ namespace ValnoTia
                 File.WriteAllText(GetFileNameWithPath(FileName), Value);
                 // Registered only after the file write succeeds; a failed write leaves the key
                 // absent and returns false.
-                FilesDict.Add(Key, FileName);
-                Files.Add(new Data(Key, FileName));
+                lock (SaveLock)
+                {
+                    FilesDict.Add(Key, FileName);
+                    Files.Add(new Data(Key, FileName));
+                }
                 return true;
             }
             catch { }
@@ -160,7 +183,9 @@ namespace ValnoTia
         {
             try
             {
-                File.WriteAllText(GetFileNameWithPath(FilesDict[Key]), Value);
+                string FileName;
+                lock (SaveLock) FileName = FilesDict[Key];
+                File.WriteAllText(GetFileNameWithPath(FileName), Value);
                 return true;
             }
             catch { }
@@ -172,7 +197,9 @@ namespace ValnoTia
             try
             {
                 // Returns null for an unknown key or an unreadable file.
-                return File.ReadAllText(GetFileNameWithPath(FilesDict[Key]));
+                string FileName;
+                lock (SaveLock) FileName = FilesDict[Key];
+                return File.ReadAllText(GetFileNameWithPath(FileName));
             }
             catch { }
             return null;

@@ -55,14 +55,21 @@ namespace UnityEngine
         [Obsolete] public static string bundleIdentifier { get { return identifier; } }
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
+        static string s_DataPath;
+
+        /// <summary>The folder CASINO_DATA names when the program first asks (fixed for the program's run).</summary>
         public static string persistentDataPath
         {
             get
             {
-                string dir = Environment.GetEnvironmentVariable("CASINO_DATA");
-                if (string.IsNullOrEmpty(dir)) dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "casino");
-                Directory.CreateDirectory(dir);
-                return dir;
+                if (s_DataPath == null)
+                {
+                    string dir = Environment.GetEnvironmentVariable("CASINO_DATA");
+                    if (string.IsNullOrEmpty(dir)) dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "casino");
+                    Directory.CreateDirectory(dir);
+                    s_DataPath = dir;
+                }
+                return s_DataPath;
             }
         }
 
