@@ -52,6 +52,7 @@ namespace UnityEngine.StandIn
             public float StartTime;
             public readonly CancellationTokenSource Cancel = new CancellationTokenSource();
             public Task Task;
+            int m_SameFrameLooks;
 
             public long Visible
             {
@@ -67,6 +68,9 @@ namespace UnityEngine.StandIn
                 get
                 {
                     if (!Fetched) return false;
+                    // As over a real network, the first look in the frame that sent the request never sees the reply
+                    // (however fast it came); a loop that keeps looking does
+                    if (Time.unscaledTime <= StartTime && Interlocked.Increment(ref m_SameFrameLooks) == 1) return false;
                     if (Body == null || Body.Length <= Bandwidth * Runtime.FrameTime) return true;
                     return Visible >= Body.Length;
                 }
