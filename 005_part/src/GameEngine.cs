@@ -435,6 +435,8 @@ public class GameEngine : MonoBehaviour
         }
         islooping = false;
         wantsToSpinAgain = false;
+        // The spin button stays disarmed through a spin it did not start, as through one it did
+        spinBtn.actionMade = true;
         StartCoroutine(Spin());
     }
 

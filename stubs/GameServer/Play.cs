@@ -19,6 +19,59 @@ namespace GameServer
         public override string ToString() { return Rank + "/" + Suit; }
     }
 
+    /// <summary>Poker hands (the video pokers).</summary>
+    public static class Poker
+    {
+        /// <summary>The rank with the ace high (14).</summary>
+        public static int High(int rank) { return rank == 1 ? 14 : rank; }
+
+        /// <summary>Jacks or Better: PaytableIndex 0..8 (Jacks or Better .. Royal Flush), -1 no win.</summary>
+        public static int Rank(Card[] cards)
+        {
+            int[] counts = new int[15];
+            bool flush = true;
+            foreach (Card card in cards)
+            {
+                counts[High(card.Rank)]++;
+                flush &= card.Suit == cards[0].Suit;
+            }
+            int pairs = 0, three = 0, four = 0, highPair = 0, run = 0;
+            bool straight = false;
+            for (int r = 2; r <= 14; r++)
+            {
+                if (counts[r] == 2)
+                {
+                    pairs++;
+                    if (r >= 11)
+                        highPair++;
+                }
+                else if (counts[r] == 3)
+                    three++;
+                else if (counts[r] == 4)
+                    four++;
+                run = counts[r] == 1 ? run + 1 : 0;
+                straight |= run == 5;
+            }
+            // the ace also counts low (A 2 3 4 5)
+            straight |= counts[14] == 1 && counts[2] == 1 && counts[3] == 1 && counts[4] == 1 && counts[5] == 1;
+            if (straight && flush)
+                return counts[14] == 1 && counts[13] == 1 ? 8 : 7;
+            if (four == 1)
+                return 6;
+            if (three == 1 && pairs == 1)
+                return 5;
+            if (flush)
+                return 4;
+            if (straight)
+                return 3;
+            if (three == 1)
+                return 2;
+            if (pairs == 2)
+                return 1;
+            return highPair == 1 ? 0 : -1;
+        }
+    }
+
     /// <summary>A shuffled shoe of one or more 52-card decks; a fresh shoe is shuffled when it runs out.</summary>
     public sealed class Deck
     {

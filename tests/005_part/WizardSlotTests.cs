@@ -336,6 +336,23 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void ChestBonus_FromAnIceWildsFreeSpin_ATapBeforeTheChestsComeStartsNoSpin()
+        {
+            using (ProgramRun run = Open())
+            {
+                run.Server.SetNext(Game, ScatterIce);
+                run.Server.SetNext(Game, "{\"Display\":[[9,0,1],[2,13,3],[9,0,1],[9,2,3],[9,1,2]],\"Bonus\":20}");
+                run.Server.SetNext(Game, Lose);
+                run.Do("click SpinBtn");
+                Assert.True(WaitForReels(run, "9 0 1|2 13 3|9 0 1|9 2 3|9 1 2"));
+                decimal afterFreeSpin = run.Server.GetBalance("alice");
+                run.Do("wait 0.5\nclick SpinBtn");
+                Assert.True(WaitFor(run, "ChestHolder/PickAChestTxt", "[sprite PickAChestTxt]"));
+                Assert.Equal(afterFreeSpin, run.Server.GetBalance("alice"));
+            }
+        }
+
+        [Fact]
         public void DoorBonus_ThreeScattersOpenThreeDoors_ThePickedOnePaysTheBonusWin()
         {
             using (ProgramRun run = Open())

@@ -113,7 +113,7 @@ namespace GameServer
                             Card[] drawn = Deal(new List<Card>(round.Dealt), fresh, next, call.Random);
                             for (int i = 0, d = 0; i < 5; i++)
                                 cards[i] = held[i] ? round.Dealt[i] : drawn[d++];
-                            int rank = Rank(cards);
+                            int rank = Poker.Rank(cards);
                             decimal win = rank < 0 ? 0m : Pays[round.Coin, rank] * CoinSizes[0];
                             round.Win += win;
                             hands.Add(HandResult(cards, rank, win));
@@ -146,7 +146,7 @@ namespace GameServer
                             Wire.Fail(reply, "Error", "Pick one of the four cards.", "Error #1002");
                             return true;
                         }
-                        int dealer = High(round.Double[0].Rank), player = High(round.Double[pick].Rank);
+                        int dealer = Poker.High(round.Double[0].Rank), player = Poker.High(round.Double[pick].Rank);
                         if (player > dealer)
                             round.Win *= 2;
                         else if (player < dealer)
@@ -231,66 +231,18 @@ namespace GameServer
             return cards;
         }
 
-        static int High(int rank) { return rank == 1 ? 14 : rank; }
-
-        /// <summary>Jacks or Better: PaytableIndex 0..8 (Jacks or Better .. Royal Flush), -1 no win.</summary>
-        static int Rank(Card[] cards)
-        {
-            int[] counts = new int[15];
-            bool flush = true;
-            foreach (Card card in cards)
-            {
-                counts[High(card.Rank)]++;
-                flush &= card.Suit == cards[0].Suit;
-            }
-            int pairs = 0, three = 0, four = 0, highPair = 0, run = 0;
-            bool straight = false;
-            for (int r = 2; r <= 14; r++)
-            {
-                if (counts[r] == 2)
-                {
-                    pairs++;
-                    if (r >= 11)
-                        highPair++;
-                }
-                else if (counts[r] == 3)
-                    three++;
-                else if (counts[r] == 4)
-                    four++;
-                run = counts[r] == 1 ? run + 1 : 0;
-                straight |= run == 5;
-            }
-            // the ace also counts low (A 2 3 4 5)
-            straight |= counts[14] == 1 && counts[2] == 1 && counts[3] == 1 && counts[4] == 1 && counts[5] == 1;
-            if (straight && flush)
-                return counts[14] == 1 && counts[13] == 1 ? 8 : 7;
-            if (four == 1)
-                return 6;
-            if (three == 1 && pairs == 1)
-                return 5;
-            if (flush)
-                return 4;
-            if (straight)
-                return 3;
-            if (three == 1)
-                return 2;
-            if (pairs == 2)
-                return 1;
-            return highPair == 1 ? 0 : -1;
-        }
-
         /// <summary>Per card 1 when it makes the win, -1 when not.</summary>
         static List<int> WinCards(Card[] cards, int rank)
         {
             int[] counts = new int[15];
             foreach (Card card in cards)
-                counts[High(card.Rank)]++;
+                counts[Poker.High(card.Rank)]++;
             List<int> marks = new List<int>();
             foreach (Card card in cards)
             {
-                int count = counts[High(card.Rank)];
+                int count = counts[Poker.High(card.Rank)];
                 bool part = rank >= 3 && rank != 6 || rank == 6 && count == 4 || (rank == 2 && count == 3)
-                    || (rank == 1 && count == 2) || (rank == 0 && count == 2 && High(card.Rank) >= 11);
+                    || (rank == 1 && count == 2) || (rank == 0 && count == 2 && Poker.High(card.Rank) >= 11);
                 marks.Add(part ? 1 : -1);
             }
             return marks;

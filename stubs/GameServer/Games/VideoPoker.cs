@@ -120,7 +120,7 @@ namespace GameServer
                         return Fail(reply, "Game Error", "There is no double-up to pick in", "Error #0002");
                     if (pick < 1)
                         return Fail(reply, "Game Error", "Pick one of the four cards beside the dealer's", "Error #0002");
-                    int player = AceHigh(hand.Cards[pick].Rank), dealer = AceHigh(hand.Cards[0].Rank);
+                    int player = Poker.High(hand.Cards[pick].Rank), dealer = Poker.High(hand.Cards[0].Rank);
                     if (player > dealer)
                         hand.Win *= 2;
                     else if (player < dealer)
@@ -184,7 +184,6 @@ namespace GameServer
             deck.Stack(top);
         }
 
-        static int AceHigh(int rank) { return rank == 1 ? 14 : rank; }
 
         /// <summary>
         /// The paytable row of a five-card hand (-1 when it pays nothing) and, per position, the position itself

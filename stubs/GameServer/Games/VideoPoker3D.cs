@@ -103,7 +103,7 @@ namespace GameServer
                                 round.Cards[i] = round.Deck.Draw();
                         }
                         round.Drawn = true;
-                        int rank = Rank(round.Cards);
+                        int rank = Poker.Rank(round.Cards);
                         round.Win = rank < 0 ? 0m : Pays[rank] * CoinSizes[round.Coin];
                         Answer(reply, round.Cards, rank, round.Win, rank);
                         Won(reply, session, round);
@@ -131,7 +131,7 @@ namespace GameServer
                         int pick = Array.IndexOf(call.Get("hold", "").Split(':'), "1");
                         if (pick < 1 || pick > 4)
                             return Refuse(reply, "Pick one of the four cards.");
-                        int dealer = High(round.Double[0].Rank), player = High(round.Double[pick].Rank);
+                        int dealer = Poker.High(round.Double[0].Rank), player = Poker.High(round.Double[pick].Rank);
                         if (player > dealer)
                             round.Win *= 2;
                         else if (player < dealer)
@@ -207,64 +207,16 @@ namespace GameServer
             return cards;
         }
 
-        static int High(int rank) { return rank == 1 ? 14 : rank; }
-
-        /// <summary>Jacks or Better: PaytableIndex 0..8 (Jacks or Better .. Royal Flush), -1 no win.</summary>
-        public static int Rank(Card[] cards)
-        {
-            int[] counts = new int[15];
-            bool flush = true;
-            foreach (Card card in cards)
-            {
-                counts[High(card.Rank)]++;
-                flush &= card.Suit == cards[0].Suit;
-            }
-            int pairs = 0, three = 0, four = 0, highPair = 0, run = 0;
-            bool straight = false;
-            for (int r = 2; r <= 14; r++)
-            {
-                if (counts[r] == 2)
-                {
-                    pairs++;
-                    if (r >= 11)
-                        highPair++;
-                }
-                else if (counts[r] == 3)
-                    three++;
-                else if (counts[r] == 4)
-                    four++;
-                run = counts[r] == 1 ? run + 1 : 0;
-                straight |= run == 5;
-            }
-            // the ace also counts low (A 2 3 4 5)
-            straight |= counts[14] == 1 && counts[2] == 1 && counts[3] == 1 && counts[4] == 1 && counts[5] == 1;
-            if (straight && flush)
-                return counts[14] == 1 && counts[13] == 1 ? 8 : 7;
-            if (four == 1)
-                return 6;
-            if (three == 1 && pairs == 1)
-                return 5;
-            if (flush)
-                return 4;
-            if (straight)
-                return 3;
-            if (three == 1)
-                return 2;
-            if (pairs == 2)
-                return 1;
-            return highPair == 1 ? 0 : -1;
-        }
-
         /// <summary>Per card its position when it makes the win, -1 when not.</summary>
         static List<int> WinCards(Card[] cards, int rank)
         {
             int[] counts = new int[15];
             foreach (Card card in cards)
-                counts[High(card.Rank)]++;
+                counts[Poker.High(card.Rank)]++;
             List<int> marks = new List<int>();
             for (int i = 0; i < cards.Length; i++)
             {
-                int high = High(cards[i].Rank), count = counts[high];
+                int high = Poker.High(cards[i].Rank), count = counts[high];
                 bool part = rank == 3 || rank == 4 || rank == 5 || rank == 7 || rank == 8 || (rank == 6 && count == 4)
                     || (rank == 2 && count == 3) || (rank == 1 && count == 2) || (rank == 0 && count == 2 && high >= 11);
                 marks.Add(part ? i : -1);
