@@ -260,10 +260,10 @@ public class AdController : MonoBehaviour
     {
         TrackId = trackId ?? "0";
 
-        // Appends to the current key, so calling Initialize twice would append gameId twice.
-        MainKey = string.Format("{0}{1}", MainKey, gameId);
-        InstallDateKey = string.Format("{0}{1}", InstallDateKey, gameId);
-        BetsKey = string.Format("{0}{1}", BetsKey, gameId);
+        // The game id is appended to the base key, so a game opened again reads the same keys.
+        MainKey = string.Format("{0}{1}", "AdVars", gameId);
+        InstallDateKey = string.Format("{0}{1}", "AdInstallDate", gameId);
+        BetsKey = string.Format("{0}{1}", "AdBets", gameId);
 
         // Must run after the keys are built, or another game's saved data is read.
         LoadVariables();

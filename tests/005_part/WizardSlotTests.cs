@@ -283,6 +283,19 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void Adverts_AGameOpenedAgainKeepsTheKeysOfItsInstallDate()
+        {
+            using (ProgramRun run = Open())
+            {
+                string installed = Regex.Match(Prefs(run), "\"AdInstallDate105\":\"[^\"]*\"").Value;
+                Assert.NotEqual("", installed);
+                run.Do("key Escape\nwait 2\nclick PlayBtn\nwait 12");
+                Assert.Contains(installed, Prefs(run));
+                Assert.DoesNotContain("AdInstallDate105105", Prefs(run));
+            }
+        }
+
+        [Fact]
         public void Settings_SoundMusicAndVibrateSwitchOffAndOn()
         {
             using (ProgramRun run = Open())

@@ -174,6 +174,23 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void ErrorScreen_ADrawTheServerRefuses_ShowsItsMessage_RestartLogsInAgain()
+        {
+            using (ProgramRun run = Play())
+            {
+                run.Do("click DealButton\nwait 1.5");
+                run.Server.SetNext(GameId, "{\"Message\":\"Invalid Token|The player token is not known.|#1004\"}");
+                string shown = run.Do("click DrawButton\nwait 3");
+                Assert.Contains("ErrorBase/Header = \"Invalid Token\"", shown);
+                Assert.Equal("", run.Errors);
+
+                shown = run.Do("click ErrorButton\nwait 5");
+                Assert.Contains("ErrorBase/Header (gone)", shown);
+                Assert.Contains("DealButton", run.Show("DealButton"));
+            }
+        }
+
+        [Fact]
         public void ErrorScreen_AnotherSessionAtLogin_UpdateRetries_OkLeavesTheGame()
         {
             using (ProgramRun run = Open())

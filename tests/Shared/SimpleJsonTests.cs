@@ -56,7 +56,7 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void MissingKey_ReadsAsDefaultsAndEqualsNull_WithoutAddingIt()
+        public void MissingKey_ReadsAsDefaultsAndEqualsNull_ReadAsAnArrayOrObjectItIsCreatedEmpty()
         {
             JSONNode root = JSON.Parse("{\"a\":1}");
             JSONNode missing = root["Configuration"];
@@ -71,13 +71,14 @@ namespace Casino.Tests
             Assert.Equal(0m, missing.AsDecimal);
             Assert.False(missing.AsBool);
             Assert.Equal(0, missing.Count);
-            // Callers test AsArray != null before looping over an optional array.
-            Assert.Null(missing.AsArray);
-            Assert.Null(missing.AsObject);
             Assert.True(missing["CoinSizes"][0]["Id"] == null);
             Assert.Equal("null", missing.ToString());
             Assert.Equal(1, root.Count);
             Assert.Equal("{\"a\":1}", root.ToString());
+            // Read as an array or object, a missing node is created empty (callers loop over optional lists)
+            Assert.Equal(0, missing.AsArray.Count);
+            Assert.Equal(0, root["Reply"].AsObject.Count);
+            Assert.Equal("{\"a\":1, \"Configuration\":[], \"Reply\":{}}", root.ToString());
         }
 
         [Fact]

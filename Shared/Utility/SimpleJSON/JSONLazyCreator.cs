@@ -6,8 +6,9 @@ namespace Utility.SimpleJSON
     /// <summary>
     /// Stands for a node that is not there: a missing key of an object, an index past the end of
     /// an array, or a path below such a node. It reads as missing (Value null, As* 0 or false,
-    /// AsArray and AsObject null, == null true) and adds nothing to its parent until something
-    /// is written to it. Then it puts the new node where it was read from (under its key, or at
+    /// == null true) and adds nothing to its parent until something is written to it, or it is
+    /// read as an array or object, which creates one, empty (a loop over a missing list runs no
+    /// times). Then it puts the new node where it was read from (under its key, or at
     /// the end of the array) and forwards later reads and writes to that node.
     /// </summary>
     public class JSONLazyCreator : JSONNode
@@ -107,12 +108,12 @@ namespace Utility.SimpleJSON
 
         public override JSONArray AsArray
         {
-            get { return m_Created as JSONArray; }
+            get { return (ReferenceEquals(m_Created, null) ? Create(new JSONArray()) : m_Created) as JSONArray; }
         }
 
         public override JSONClass AsObject
         {
-            get { return m_Created as JSONClass; }
+            get { return (ReferenceEquals(m_Created, null) ? Create(new JSONClass()) : m_Created) as JSONClass; }
         }
 
         internal override bool IsNull

@@ -10,7 +10,7 @@ namespace GameServer
     /// deck for the bet, draw replaces the cards not held and pays by the Jacks or Better table, double deals the
     /// dealer's card, doubleSelect turns the picked card against it (higher doubles, equal keeps, lower loses),
     /// collect adds the win to the balance. Cards go out as HandSuits (0..3) and HandRanks (1 ace .. 13 king).
-    /// A test may set the next cards dealt: {"HandSuits":[..],"HandRanks":[..]}, or a failed register: {"Message":".."}.
+    /// A test may set the next cards dealt: {"HandSuits":[..],"HandRanks":[..]}, or a failed register or draw: {"Message":".."}.
     /// </summary>
     public sealed class VideoPoker : GameHandler
     {
@@ -92,7 +92,14 @@ namespace GameServer
                 case "draw":
                     if (hand.Stage != Dealt)
                         return Fail(reply, "Game Error", "There is no hand to draw to", "Error #0002");
-                    Stack(call, hand.Deck);
+                    JsonObject next = call.TakeNext();
+                    if (next != null && next["Message"] != null)
+                    {
+                        reply["IsSuccess"] = false;
+                        reply["Message"] = Wire.Text(next["Message"]);
+                        return true;
+                    }
+                    Stack(next, hand.Deck);
                     for (int i = 0; i < 5; i++)
                     {
                         if (hold[i] == 0)
@@ -167,13 +174,12 @@ namespace GameServer
         static Deck NewDeck(GameCall call)
         {
             Deck deck = new Deck(call.Random);
-            Stack(call, deck);
+            Stack(call.TakeNext(), deck);
             return deck;
         }
 
-        static void Stack(GameCall call, Deck deck)
+        static void Stack(JsonObject next, Deck deck)
         {
-            JsonObject next = call.TakeNext();
             JsonArray suits = next == null ? null : next["HandSuits"] as JsonArray;
             JsonArray ranks = next == null ? null : next["HandRanks"] as JsonArray;
             if (suits == null || ranks == null)
