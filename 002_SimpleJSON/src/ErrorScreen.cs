@@ -19,6 +19,8 @@ public class ErrorScreen : MonoBehaviour
     void Awake()
     {
         instance = this;
+        // The game opened again starts with this panel closed, though a static keeps the flag
+        Common.PlayerInError = false;
     }
 
     public void SetErrorAction(Common.ErrorAction errorAction)

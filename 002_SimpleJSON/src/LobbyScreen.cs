@@ -25,6 +25,8 @@ public class LobbyScreen : MonoBehaviour
     void Awake()
     {
         instance = this;
+        // The game opened again starts with this panel closed, though a static keeps the flag
+        Common.PlayerInLobby = false;
     }
 
     public void Show()

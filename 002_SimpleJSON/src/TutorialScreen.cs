@@ -15,6 +15,8 @@ public class TutorialScreen : MonoBehaviour
     void Awake()
     {
         instance = this;
+        // The game opened again starts with this panel closed, though a static keeps the flag
+        Common.PlayerInTutorial = false;
     }
 
     public void Show()

@@ -55,6 +55,8 @@ public class UIController : MonoBehaviour
     {
         instance = this;
         saveData = new SaveData();
+        // The game opened again starts with the settings closed, though a static keeps the flag
+        Common.PlayerInSettings = false;
     }
 
     #region Top bar

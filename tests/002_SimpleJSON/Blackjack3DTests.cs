@@ -79,6 +79,13 @@ namespace Casino.Tests
                 Assert.Contains("Rows/Table 2/Seat2 [button, disabled] [image SeatTaken]", lobbies);
                 Assert.Contains("Rows/Table 3/Seat2 [button] [image SeatOpen]", lobbies);
                 Assert.Equal("", run.Errors);
+
+                // Left from the tables list, the game opened again still takes a seat
+                run.Do("key Escape\nwait 2");
+                Open(run);
+                if (run.Show("TutExitBtn").Contains("TutExitBtn"))
+                    run.Do("click TutExitBtn");
+                Assert.Contains("GameCanvas/Betting/DealBtn/Label = \"DEAL\"", run.Do("click Seat1\nwait 1"));
             }
         }
 
