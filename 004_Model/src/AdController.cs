@@ -261,9 +261,9 @@ public class AdController : MonoBehaviour
         TrackId = trackId ?? "0";
 
         // The game id is appended to the base key, so a game opened again reads the same keys.
-        MainKey = string.Format("{0}{1}", "AdVars", gameId);
-        InstallDateKey = string.Format("{0}{1}", "AdInstallDate", gameId);
-        BetsKey = string.Format("{0}{1}", "AdBets", gameId);
+        MainKey = "AdVars" + gameId;
+        InstallDateKey = "AdInstallDate" + gameId;
+        BetsKey = "AdBets" + gameId;
 
         // Must run after the keys are built, or another game's saved data is read.
         LoadVariables();

@@ -190,7 +190,6 @@ namespace GameServer
             deck.Stack(top);
         }
 
-
         /// <summary>
         /// The paytable row of a five-card hand (-1 when it pays nothing) and, per position, the position itself
         /// when the card is part of the paying hand or -1.
