@@ -11,11 +11,7 @@ public class DeviceChange : MonoBehaviour
     public static float CheckDelay = 0.1f;
     public static event Action<Vector2> OnResolutionChange;
     private static Vector2 resolution;
-    /// <summary>
-    /// Static, so once any instance is destroyed the loop ends for all instances and does not
-    /// restart.
-    /// </summary>
-    private static bool isAlive = true;
+    private bool isAlive = true;
 
     void Start()
     {

@@ -56,6 +56,10 @@ public class MummyController : MonoBehaviour {
 		HideClouds();
 	}
 
+	private void OnDestroy () {
+		DeviceChange.OnResolutionChange -= MyResolutionChangeCode;
+	}
+
 	/// <summary>
 	/// Handles resizing the game
 	/// </summary>

@@ -29,6 +29,11 @@ public class UIController : MonoBehaviour
 
         ConfigureScreens();
     }
+
+    private void OnDestroy()
+    {
+        DeviceChange.OnResolutionChange -= MyResolutionChangeCode;
+    }
     #endregion
 
     #region Functional Methods

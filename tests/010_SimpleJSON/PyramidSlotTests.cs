@@ -327,5 +327,17 @@ namespace Casino.Tests
                 Assert.Equal(990m, run.Server.GetBalance("alice"));
             }
         }
+
+        [Fact]
+        public void OpenedASecondTime_TurningToLandscape_StillSwitchesTheLayout()
+        {
+            using (ProgramRun run = Open())
+            {
+                run.Do("key Escape\nwait 2\nclick PlayBtn\nwait 12\norient landscape\nwait 1");
+                Assert.Contains("Hud/SpinHorizontal [image spin button]", run.Show("Spin"));
+                Assert.Contains("Hud/PaylinesLandscape/Line10", run.Show("Pyramid"));
+                Assert.Contains("Scenery/SceneryLandscape/Desert", run.Show("Scenery/"));
+            }
+        }
     }
 }
