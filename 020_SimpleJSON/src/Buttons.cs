@@ -241,7 +241,8 @@ public class Buttons : MonoBehaviour
                     }
                     else if (NC.noticeType_Int == 2)
                     {
-                        SceneManager.LoadScene("MultHandVidPokerGame", LoadSceneMode.Single);
+                        SceneManager.UnloadSceneAsync(gameObject.scene);
+                        SceneManager.LoadScene("MultHandVidPokerGame", LoadSceneMode.Additive);
                     }
                     else if (NC.noticeType_Int == 3)
                     {
@@ -365,40 +366,31 @@ public class Buttons : MonoBehaviour
                     break;
                 case "Deck_0":
                     SM.PlaySound("BtnClick");
-                    // Saves the deck choice before applying it so the selection survives a
-                    // restart.
-                    PlayerPrefs.SetInt("DeckInUse", 0);
-                    MC.SetDeckInUse(PlayerPrefs.GetInt("DeckInUse"));
+                    MC.SetDeckInUse(0);
                     break;
                 case "Deck_1":
                     SM.PlaySound("BtnClick");
-                    PlayerPrefs.SetInt("DeckInUse", 1);
-                    MC.SetDeckInUse(PlayerPrefs.GetInt("DeckInUse"));
+                    MC.SetDeckInUse(1);
                     break;
                 case "Deck_2":
                     SM.PlaySound("BtnClick");
-                    PlayerPrefs.SetInt("DeckInUse", 2);
-                    MC.SetDeckInUse(PlayerPrefs.GetInt("DeckInUse"));
+                    MC.SetDeckInUse(2);
                     break;
                 case "Deck_3":
                     SM.PlaySound("BtnClick");
-                    PlayerPrefs.SetInt("DeckInUse", 3);
-                    MC.SetDeckInUse(PlayerPrefs.GetInt("DeckInUse"));
+                    MC.SetDeckInUse(3);
                     break;
                 case "Deck_4":
                     SM.PlaySound("BtnClick");
-                    PlayerPrefs.SetInt("DeckInUse", 4);
-                    MC.SetDeckInUse(PlayerPrefs.GetInt("DeckInUse"));
+                    MC.SetDeckInUse(4);
                     break;
                 case "Deck_5":
                     SM.PlaySound("BtnClick");
-                    PlayerPrefs.SetInt("DeckInUse", 5);
-                    MC.SetDeckInUse(PlayerPrefs.GetInt("DeckInUse"));
+                    MC.SetDeckInUse(5);
                     break;
                 case "Deck_6":
                     SM.PlaySound("BtnClick");
-                    PlayerPrefs.SetInt("DeckInUse", 6);
-                    MC.SetDeckInUse(PlayerPrefs.GetInt("DeckInUse"));
+                    MC.SetDeckInUse(6);
                     break;
                 default:
                     break;

@@ -188,6 +188,7 @@ public class Menu_Control : MonoBehaviour {
         // SetUpDecks unlocks. Requests above that are ignored and leave the current selection as
         // it is. Negative values pass this check and would index out of range.
         if (deckToSet <= PlayerPrefs.GetInt("PlayerLevel") + 1) {
+            PlayerPrefs.SetInt("DeckInUse", deckToSet);
             // Every selection marker is cleared first so that only one deck ever shows as
             // selected.
             for (int i = 0; i < decksSpaceHold.Length; i++) {

@@ -361,6 +361,36 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void ServerErrorNotice_OkReloadsTheGameBesideTheLobby()
+        {
+            using (ProgramRun run = new ProgramRun())
+            {
+                ToTheTable(run);
+                run.Server.SetNext(GameId, "{\"Message\":\"Invalid Token|Please log in again.|Error #1004\"}");
+                Assert.Contains("Info_Txt = \"Invalid Token:\\nPlease log in again.\\nError #1004\"", run.Do("click Deal_Btn\nwait 2"));
+                run.Do("click NoticeOK_Btn\nwait 2\nclick Enter_Btn\nwait 1");
+                Assert.Contains("FirstPhaseBtns/Deal_Btn", run.Show("FirstPhaseBtns"));
+                run.Do("key Escape\nwait 2");
+                Assert.Contains("LobbyCanvas/GameInfoPanel/PlayBtn", run.Show("PlayBtn"));
+                Assert.Equal("", run.Errors);
+            }
+        }
+
+        [Fact]
+        public void LockedDeck_IsNeitherSavedNorDealt()
+        {
+            using (ProgramRun run = new ProgramRun())
+            {
+                ToTheTable(run);
+                run.Do("click FirstPhaseBtns/Sett_Btn\nwait 1\nclick DecksMenu_Btn\nwait 1\nclick DecksSpaceHold/Deck_5");
+                Assert.Contains("DecksSpaceHold/Deck_1/DeckSelect", run.Show("DeckSelect"));
+                run.Do("click Back_Btn\nwait 2");
+                Assert.Contains("\"DeckInUse\":\"i1\"", Prefs(run));
+                Assert.Equal(5, Count(run.Show("CardSetHold_0"), "[image CardBack_Deck1]"));
+            }
+        }
+
+        [Fact]
         public void ConnectionLost_NoticeAndOkBringsTheButtonsBack()
         {
             using (ProgramRun run = new ProgramRun())

@@ -13,7 +13,8 @@ namespace GameServer
     /// hand and fills each hand from its own shuffle of the 47 cards left; hands are paid by Jacks or Better
     /// on the paytable the game shows; the win waits in the session until collect, or is staked on double
     /// (dealer card against the one the player picks of four; higher doubles, equal keeps, lower loses, ace high).
-    /// A test's next outcome {"Cards":[[suit,rank],...]} gives the next cards dealt by one call, in order.
+    /// A test's next outcome {"Cards":[[suit,rank],...]} gives the next cards dealt by one call, in order, or
+    /// {"Message":"header|text|code"} refuses the next mvpplay call with that message.
     /// </summary>
     public sealed class MultiHandVideoPoker : GameHandler
     {
@@ -60,7 +61,14 @@ namespace GameServer
             }
             object saved;
             Round round = call.Session.Data.TryGetValue("round", out saved) ? (Round)saved : null;
-            Queue<Card> next = NextCards(call.TakeNext());
+            JsonObject outcome = call.TakeNext();
+            if (outcome != null && outcome["Message"] != null)
+            {
+                reply["IsSuccess"] = false;
+                reply["Message"] = Wire.Text(outcome["Message"]);
+                return true;
+            }
+            Queue<Card> next = NextCards(outcome);
             string play = call.Get("playaction", "");
             JsonObject result = new JsonObject();
             JsonArray hands = new JsonArray();
