@@ -275,6 +275,8 @@ public class SlotOnlineCalls : MonoBehaviour
                 }
                 else
                 {
+                    failedSpin = true;
+                    sEC.GameState.State = State.StopSpinning;
                     ProcessResponse(result);
                 }
             }

@@ -771,6 +771,10 @@ IEnumerator PlayLogo() {
 		toWait = timeCheck + 5f - Time.time;
 		yield return new WaitForSeconds(Mathf.RoundToInt(toWait));
 	}
+	// Play on the splash has already hidden it and started the opening.
+	if (!menu.transform.Find("Splash").gameObject.activeSelf) {
+		yield break;
+	}
 	menu.transform.Find("Splash").gameObject.SetActive(false);
 	menu.SetActive(false);
 	StartOpeningSequence();

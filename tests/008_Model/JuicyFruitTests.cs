@@ -333,6 +333,34 @@ namespace Casino.Tests
             }
         }
 
+        [Fact]
+        public void Spin_TheServerRefusesGivesTheCreditsBack_AndTheMachineSpinsAgain()
+        {
+            using (ProgramRun run = Ready(Open()))
+            {
+                Next(run, "{\"Message\":\"Not Enough Credits|Too few credits.|Error #1001\"}");
+                run.Do("click Spin_BtnObj\nwait 3");
+                Assert.Contains("InfoTxt \"Not Enough Credits:", run.Show("Notice"));
+                Assert.Contains("\"2000\"", Credits(run));
+                run.Do("click NoticeBtn\nwait 1");
+                Next(run, "{\"Stops\":[0,0,0]}");
+                run.Do("click Spin_BtnObj\nwait 3");
+                Assert.Contains("\"1999\"", Credits(run));
+            }
+        }
+
+        [Fact]
+        public void Play_OnTheSplashRunsTheOpeningOnce_ItsQuickPassStaysGone()
+        {
+            using (ProgramRun run = Open())
+            {
+                run.Do("wait 8\nkey Escape\nwait 2");
+                Play(run).Do("click Splash/PlayBtn\nwait 1.5\nclick QuickPass\nwait 8");
+                Assert.DoesNotContain("QuickPassExplainTxt", run.Show("QuickPass"));
+                Assert.Contains("CamBtns/PayTableBtn", run.Show("CamBtns"));
+            }
+        }
+
         [Theory]
         [InlineData(1, "WinFocus0 WinFocus1")]
         [InlineData(2, "WinFocus1")]
