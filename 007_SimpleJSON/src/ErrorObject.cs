@@ -76,8 +76,9 @@ public class ErrorObject : MonoBehaviour {
 				break;
 			case ButtonAction.Reload:
 				ErrorBase.SetActive(false);
-				// Reloads the first scene in the build, restarting the game from scratch.
-				SceneManager.LoadScene(0);
+				// Reloads the game's own scene, restarting the game; the lobby that loaded it stays.
+				SceneManager.UnloadSceneAsync(gameObject.scene);
+				SceneManager.LoadScene(gameObject.scene.name, LoadSceneMode.Additive);
 				break;
 			case ButtonAction.ReturnToGame:
 				ErrorBase.SetActive(false);

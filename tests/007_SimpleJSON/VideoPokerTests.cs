@@ -153,7 +153,7 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void ErrorScreen_NotEnoughCredits_RestartLogsInAgain_OkReloadsTheLobby()
+        public void ErrorScreen_NotEnoughCredits_RestartLogsInAgain_OkReloadsTheGame()
         {
             using (ProgramRun run = Play("alice", 0.3m))
             {
@@ -167,9 +167,9 @@ namespace Casino.Tests
                 Assert.Contains("MainCanvas/Balance [input \"0.3\"]", run.Show("Balance"));
 
                 Assert.Contains("ErrorBase/Header = \"Not Enough Credits\"", run.Do("click DealButton\nwait 0.5"));
-                run.Do("click ErrorAction\nwait 1");
-                Assert.DoesNotContain("MainCanvas", run.Show());
-                Assert.Contains("LoginPanel/LoginBtn", run.Show("LoginPanel"));
+                // OK reloads the game's own scene beside the lobby, which logs in again
+                Assert.Contains("MainCanvas/Balance = \"0.3\"", run.Do("click ErrorAction\nwait 5"));
+                Assert.Equal("", run.Show("LoginBtn"));
             }
         }
 
