@@ -47,8 +47,9 @@ public class ErrorScreen : MonoBehaviour
         switch (errorAction)
         {
             case Common.ErrorAction.MainScreen:
-                CardController.instance.TakeAllCards();
-                ChipSliderController.instance.ClearBets();
+                UIController.instance.ClearTable();
+                ChipSliderController.instance.PlayerBetAmount = 0;
+                UIController.instance.SetBet(0);
                 ChipSliderController.instance.Hide();
                 GameController.instance.State = Common.State.PickASeat;
                 UIController.instance.RegisterPlayerDone();

@@ -322,7 +322,7 @@ public class UIController : MonoBehaviour
         BetPanel.SetActive(true);
     }
 
-    private void ClearTable()
+    public void ClearTable()
     {
         ResultPanel.SetActive(false);
         SetWin(0);

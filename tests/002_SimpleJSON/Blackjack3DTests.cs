@@ -263,6 +263,21 @@ namespace Casino.Tests
             }
         }
 
+        [Fact]
+        public void AfterTheErrorsOk_TheBetStartsFromZero()
+        {
+            using (ProgramRun run = new ProgramRun())
+            {
+                run.RegisterAccount("alice", "secret");
+                run.Login("alice", "secret");
+                SitAndBet(run);
+                run.Server.SetBalance("alice", 3m);
+                run.Do("click DealBtn\nwait 3");
+                Assert.Contains("GameCanvas/TopBar/BetTxt = \"0.00\"", run.Do("click ErrorOkBtn\nwait 2"));
+                Assert.Contains("GameCanvas/TopBar/BetTxt = \"5.00\"", run.Do("click Seat1\nwait 1\nclick BetPoint1\nwait 1"));
+            }
+        }
+
         static Hand NewHand(int total, int cards, params int[] ranks)
         {
             Hand hand = new Hand { Total = total };
