@@ -283,6 +283,25 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void DuplicateSession_RegisterRefusedThenUpdateSessionReloadsTheGame()
+        {
+            using (ProgramRun run = new ProgramRun())
+            {
+                run.RegisterAccount("dan", "secret");
+                run.Login("dan", "secret");
+                run.Server.SetNext(GameId, "{\"Fail\":\"Session Error|Another game session open|Error #1006\"}");
+                OpenFromLobby(run);
+                string shown = run.Show("ErrorDialog");
+                Assert.Contains("Title \"Duplicate Session\"", shown);
+                Assert.Contains("Button/Text \"Update Session\"", shown);
+                shown = run.Do("click ErrorDialog(Clone)/Button\nwait 4");
+                Assert.Equal("", run.Show("ErrorDialog"));
+                Assert.Contains("BalanceTxt = \"1000.00\"", shown);
+                Assert.Contains("Chip4 [button]", run.Show("Chip4"));
+            }
+        }
+
+        [Fact]
         public void TutorialPagesThroughItsSlides_SettingsToggleSoundAndMusicAndKeepThem()
         {
             using (ProgramRun run = Open())

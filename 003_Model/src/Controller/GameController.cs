@@ -254,7 +254,7 @@ namespace Controller
 
         private void ShowDuplicateSession()
         {
-            SetupError("Duplicate Session", "You have another game session open. If you continue that session will be closed.", "Update Session", ErrorAction.Restart);
+            SetupError("Duplicate Session", "You have another game session open. If you continue that session will be closed.", "Update Session", ErrorAction.UpdateSession);
         }
 
         private void ShowLoginNotSuccessfull()

@@ -382,22 +382,22 @@ namespace Utility
 						if (gc.functionCalled == "Register")
 						{
 							JSONNode root = JSON.Parse (serviceCall.text);
+							// Cached for GetPlayerDetails, which the player controller reads
+							// during SetPlayer, on a refusal too.
+							serviceCallHold = serviceCall.text;
+							playerCont.SetPlayer();
 							if (root ["IsSuccess"].AsBool) {
 								_playerToken = (string)root ["Playertoken"];
 								g.IsSuccess = root ["IsSuccess"].AsBool;
 								g.Message = (string)root ["Message"];
 
-								// Cached for GetPlayerDetails, which the player controller may
-								// read during SetPlayer.
-								serviceCallHold = serviceCall.text;
-
-								playerCont.SetPlayer();
 								playerCont.SetCoinSizesToArray(root);
 
 								isInSplash = true;
 								AdController.Initialize ((string)root ["TrackId"],_gameId,(float)root ["Balance"].AsDouble);
 							} else {
-								g.IsSuccess = root ["IsSuccess"].AsBool;
+								// Another open session goes on to LoginState, which offers to update it.
+								g.IsSuccess = playerCont.Player.Name == "[ANOTHER_SESSION_OPEN]";
 								g.Message = (string)root ["Message"];
 							}
 						}
