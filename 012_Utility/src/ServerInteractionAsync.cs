@@ -201,7 +201,9 @@ public class ServerInteractionAsync : MonoBehaviour {
         }
         else
         {
-            // The reels stop again on the last result's symbols, which frees the spin button.
+            // The reels stop again on the last result's symbols, which frees the spin button; with no
+            // result the win cycle is skipped, so the last win is not shown again.
+            GameController.instance.SpinResult = null;
             SpinCompleteEvent.Invoke();
 
             if (result_node != null)

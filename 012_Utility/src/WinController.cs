@@ -53,6 +53,12 @@ public class WinController : MonoBehaviour {
 	{
 		Debug.Log("Spin done");
 		SpinResult Result = GameController.instance.SpinResult;
+		if (Result == null)
+		{
+			SpinButton.Instance.DoneSpinning();
+			SpinButton.Instance.SpinCycleActive = false;
+			return;
+		}
 
 		TriggerBonus = GameController.instance.HasBonus;
 

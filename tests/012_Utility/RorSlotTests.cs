@@ -252,6 +252,27 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void ErrorDialog_ASpinRefusedAfterABigWin_ShowsNoWin_AndTheNextSpinPlays()
+        {
+            using (ProgramRun run = Open())
+            {
+                Spin(run, "{\"Display\":[[5,5,0],[5,5,1],[5,5,2],[5,5,3],[5,5,4]]}", 13f);
+                run.Do("click GameAdClose");
+                // The big win's last frames stay on a strip turned out of view; no cell plays a win again
+                int winFrames = Count(run, "Reels/", " win]");
+                Spin(run, "{\"Message\":\"Insufficient funds|Your balance is too low.|#1011\"}", 6f);
+                Assert.Equal("Insufficient funds", Text(run, "Error/ErrorPanel/ErrorHeader"));
+                Assert.Equal("0.00", Text(run, "Win"));
+                Assert.Equal(winFrames, Count(run, "Reels/", " win]"));
+                Assert.Equal("", run.Show("Banner"));
+                Assert.Single(run.Server.AdRequests, a => a.Event == "2451198E-F92A-4A82-9051-0BCB278ACE7D");
+                run.Do("click ErrorOk\nwait 8");
+                Spin(run, ThreeThrees);
+                Assert.Equal("4.00", Text(run, "Win"));
+            }
+        }
+
+        [Fact]
         public void Adverts_TheTenthPressAsksForOne_ItsCrossClosesIt_AndEscapeQuitsWithThePlaytime()
         {
             using (ProgramRun run = Open("alice"))
