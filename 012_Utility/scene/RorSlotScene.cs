@@ -109,9 +109,6 @@ public static class RorSlotScene
         controller.PaylineValues = new int[Lines.Length];
         for (int i = 0; i < Lines.Length; i++) controller.PaylineValues[i] = i + 1;
         controller.CoinSizeValues = new[] { 0.1, 0.2, 0.5, 1, 2 };
-        // The result a reel stops on before the first spin's: the reels show it again after a refused spin
-        controller.SpinResult = new SpinResult(Utility.SimpleJSON.JSON.Parse(
-            "{\"IsSuccess\":true,\"GameResult\":{\"Display\":[],\"PaylineWinnings\":[],\"SymbolCounts\":[],\"PaytableIndexes\":[],\"Stops\":[]}}"));
         SoundController sound = Sounds(game);
         ReelOptions options = Node("ReelOptions", game, typeof(ReelOptions)).GetComponent<ReelOptions>();
         options.FramesPerSecond = 10;

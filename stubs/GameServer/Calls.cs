@@ -102,6 +102,12 @@ namespace GameServer
                 case "unsafebalanceupdate":
                 case "resetbalance":
                 case "updateplaysession":
+                    if (call.Session == null && action == "updateplaysession")
+                    {
+                        // The game's token from the lobby, its register refused: a new session as register makes.
+                        Register(call, reply);
+                        break;
+                    }
                     if (call.Session == null)
                     {
                         Wire.Fail(reply, "Invalid Token", "The player token is not known. Please log in again.", "#1004");
