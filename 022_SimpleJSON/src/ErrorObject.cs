@@ -49,6 +49,7 @@ public class ErrorObject : MonoBehaviour {
         {
             case ButtonAction.Exit:
                 {
+                    GameState.HasError = false;
                     ParameterScript.Quit();
                 } break;
             case ButtonAction.Reload:

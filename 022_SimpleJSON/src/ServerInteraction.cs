@@ -77,6 +77,10 @@ public class ServerInteraction : MonoBehaviour
 
 		BalanceText.Instance.SubBalance(GameState.LastBet);
 
+		// The spin before leaves no win or bonus for a refused or failed spin to show.
+		Array.Clear(GameState.PaylineWinnings, 0, GameState.PaylineWinnings.Length);
+		GameState.ScatterWin = false;
+
 		//Construct remaining request
 		string postJSON = postData.ToJson();
 
@@ -231,8 +235,7 @@ public class ServerInteraction : MonoBehaviour
 			
 			result = callback.Message;
 			
-			// Unlike Spin, this shows the error right away, and the response is still parsed
-			// afterwards.
+			// Unlike Spin, this shows the error right away; there is no response to parse.
 			if (string.IsNullOrEmpty(result))
 			{
 				GameState.HasError = true;
@@ -240,6 +243,8 @@ public class ServerInteraction : MonoBehaviour
 				GameState.LastErrorMessage = String.Format("Connection Error|Please ensure that you are connected to the internet.|Error #0004");
 				
 				GameState.Instance.ShowError();
+				IsCalling = false;
+				return;
 			}
 			
 			JSONNode jsonNode = JSON.Parse(result);

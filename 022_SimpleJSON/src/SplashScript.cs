@@ -26,6 +26,7 @@ public class SplashScript : MonoBehaviour
     {
         Instance = this;
         InSplash = true;
+        GameState.WaitForLogin = true;
     }
 
     // Update is called once per frame
