@@ -164,6 +164,7 @@ public class ServerCalls : MonoBehaviour {
 			callback(new ServiceCallResult(false, null));
 		}
 
+		isCalling = false;
 
 		loadingIndi.SetActive (false);
 
