@@ -264,10 +264,10 @@ public partial class EnumeratorManager : MonoBehaviour {
     
     public void AddMoveTransformLocalWhile(Transform transform, Func<bool> condition, Vector3 speed, bool disableAfterAnimate, UnityAction<object> callback = null) {
         
-        // This builds MoveTransformWhile rather than MoveTransformLocalWhile, so it runs the
-        // Translate-based coroutine.
+        // This builds MoveTransformLocalWhile, so it runs the coroutine that adds the offset in
+        // parent space.
         var action = new EnumeratorAction {
-            EnumeratorType = ActionTypes.MoveTransformWhile,
+            EnumeratorType = ActionTypes.MoveTransformLocalWhile,
             TargetName = transform.gameObject.name,
             EffectType = EffectType.Position,
             Target = transform,
