@@ -42,6 +42,7 @@ public class TextPulse : MonoBehaviour {
         if(run){
             runOnce = false;
             if(pulseColor){
+                StopAllCoroutines();
                 StartCoroutine(pulseColorEnum());
             }
         }
@@ -51,6 +52,7 @@ public class TextPulse : MonoBehaviour {
         runOnce = true;
         run = true;
         if(pulseColor){
+            StopAllCoroutines();
             StartCoroutine(pulseColorEnum());
         }
     }
