@@ -80,7 +80,7 @@ public class TouchController : MonoBehaviour
 
             // Upward movement is checked before sideways movement, so a diagonal drag past both
             // thresholds throws rather than swipes.
-            if (percentageUp > ChipThrowPercentage)
+            if (Tracking == Tracking.Bet && percentageUp > ChipThrowPercentage)
             {
                 // Dropping the finger reference ends tracking for this touch, so one drag triggers
                 // at most one throw or swipe.
