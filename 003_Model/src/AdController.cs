@@ -85,9 +85,12 @@ public class AdController : MonoBehaviour
     private static Texture2D returnTexture;
 
     // Keys
-    private static string MainKey = "AdVars";
-    private static string InstallDateKey = "AdInstallDate";
-    private static string BetsKey = "AdBets";
+    private const string MainKeyBase = "AdVars";
+    private const string InstallDateKeyBase = "AdInstallDate";
+    private const string BetsKeyBase = "AdBets";
+    private static string MainKey = MainKeyBase;
+    private static string InstallDateKey = InstallDateKeyBase;
+    private static string BetsKey = BetsKeyBase;
     private static string Time1DayShowedKey = "Ad1DayShowed";
     private static string Time5DayShowedKey = "Ad5DayShowed";
 
@@ -273,9 +276,9 @@ public class AdController : MonoBehaviour
     {
         TrackId = trackId ?? "0";
 
-        MainKey = string.Format("{0}{1}", MainKey, gameId);
-        InstallDateKey = string.Format("{0}{1}", InstallDateKey, gameId);
-        BetsKey = string.Format("{0}{1}", BetsKey, gameId);
+        MainKey = string.Format("{0}{1}", MainKeyBase, gameId);
+        InstallDateKey = string.Format("{0}{1}", InstallDateKeyBase, gameId);
+        BetsKey = string.Format("{0}{1}", BetsKeyBase, gameId);
 
         // Must run after the keys get the game id, or it reads the unsuffixed entries.
         LoadVariables();
