@@ -21,7 +21,7 @@ public class CoinToCurrencyDisplay : MonoBehaviour {
     public Text txt_Text;
 
 
-    void start()
+    void Start()
     {
         if (isUsingObjects)
         {
