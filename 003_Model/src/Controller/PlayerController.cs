@@ -3,6 +3,7 @@ using Model;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Debug = UnityEngine.Debug;
@@ -120,14 +121,14 @@ namespace Controller
 			coinSizes = new double[coinSizesArray.Count];
 			for(int i = 0; i < coinSizes.Length; i++){
 				Debug.Log("count = " + i);
-				// double.Parse throws on a missing or non-numeric entry, and it uses the device
-				// culture, so a comma-decimal locale reads "0.5" differently.
-				coinSizes[i] = double.Parse(result["Configuration"]["CoinSizes"][i]);
+				// double.Parse throws on a missing or non-numeric entry; values are read with the
+				// invariant culture, so a dot is always the decimal separator.
+				coinSizes[i] = double.Parse(result["Configuration"]["CoinSizes"][i], CultureInfo.InvariantCulture);
 				coinDisplays[i] = result["Configuration"]["CoinDisplays"][i];
 				betChips[i].displayTxt.text = coinDisplays[i];
 				betChips[i].BetAmount = coinSizes[i];
 			}
-			gC.betTotal = double.Parse(result["Configuration"]["MaxBet"]);
+			gC.betTotal = double.Parse(result["Configuration"]["MaxBet"], CultureInfo.InvariantCulture);
 		}
 		
         /// <summary>
