@@ -26,33 +26,33 @@ public class ImageSlider : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Moves a fraction of the remaining distance each frame, scaled by Time.deltaTime, until
-		// the current slide passes its target edge.
+		// the current slide is within one unit of its target edge.
 		if (runTransition) {
 			float lerpValue;
 			if (isLeft) {
-				lerpValue = Mathf.Lerp (Slides [currentSlide].transform.localPosition.x, LeftX, Time.deltaTime);
+				lerpValue = Mathf.Lerp (Slides [currentSlide].transform.localPosition.x, LeftX, Time.deltaTime) - Slides [currentSlide].transform.localPosition.x;
 				Slides [currentSlide].transform.Translate (lerpValue, 0, 0);
 				if (currentSlide > 0) {
-					lerpValue = Mathf.Lerp (Slides [currentSlide - 1].transform.localPosition.x, MiddelX, Time.deltaTime);
+					lerpValue = Mathf.Lerp (Slides [currentSlide - 1].transform.localPosition.x, MiddelX, Time.deltaTime) - Slides [currentSlide - 1].transform.localPosition.x;
 					Slides [currentSlide - 1].transform.Translate (lerpValue, 0, 0);
 				}
 				// Snaps the finished slide back to the middle before changing the index, so it is
 				// ready to return.
-				if (Slides [currentSlide].transform.localPosition.x <= LeftX) {
+				if (Slides [currentSlide].transform.localPosition.x <= LeftX + 1f) {
 					runTransition = false;
 					Slides [currentSlide].transform.position = new Vector3 (MiddelX, Slides [currentSlide].transform.position.y, Slides [currentSlide].transform.position.z);
-					// No lower bound is checked here; SlideLeft at the first slide lets the index
-					// go below 0.
+					// No lower bound is checked here; SlideLeft does not start a transition at
+					// the first slide.
 					currentSlide--;
 				}
 			} else {
-				lerpValue = Mathf.Lerp (Slides [currentSlide].transform.localPosition.x, RightX, Time.deltaTime);
+				lerpValue = Mathf.Lerp (Slides [currentSlide].transform.localPosition.x, RightX, Time.deltaTime) - Slides [currentSlide].transform.localPosition.x;
 				Slides [currentSlide].transform.Translate (lerpValue, 0, 0);
 				if (currentSlide < Slides.Length - 1) {
-					lerpValue = Mathf.Lerp (Slides [currentSlide + 1].transform.localPosition.x, MiddelX, Time.deltaTime);
+					lerpValue = Mathf.Lerp (Slides [currentSlide + 1].transform.localPosition.x, MiddelX, Time.deltaTime) - Slides [currentSlide + 1].transform.localPosition.x;
 					Slides [currentSlide + 1].transform.Translate (lerpValue, 0, 0);
 				}
-				if (Slides [currentSlide].transform.localPosition.x >= RightX) {
+				if (Slides [currentSlide].transform.localPosition.x >= RightX - 1f) {
 					runTransition = false;
 					Slides [currentSlide].transform.position = new Vector3 (MiddelX, Slides [currentSlide].transform.position.y, Slides [currentSlide].transform.position.z);
 					currentSlide++;
@@ -66,6 +66,8 @@ public class ImageSlider : MonoBehaviour {
 	/// </summary>
 	public void SlideLeft()
 	{
+		if (currentSlide <= 0)
+			return;
 		runTransition = true;
 		isLeft = true;
 	}
