@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Collections.Generic;
+using System.Globalization;
 
 using Model;
 using Utility.SimpleJSON;
@@ -165,7 +166,7 @@ namespace Utility
 			pd.AddValue ("gameid", _gameId);
 			pd.AddValue ("interaction", GameAction.DEAL);
 			// Bet goes out with two decimals, e.g. 5 becomes "5.00".
-			pd.AddValue ("bet", betAmount.ToString("F2"));
+			pd.AddValue ("bet", betAmount.ToString("F2", CultureInfo.InvariantCulture));
 			pd.AddValue ("rnd", UnityEngine.Random.value.ToString ());
 			json = pd.ToJson ();
 			tries = 0;
@@ -315,9 +316,9 @@ namespace Utility
 			if (this.isCalling) {
 				statusTxt.text = "tries = " + tries;
 
-				// Once tries reaches retryCount the else branch hands the call over as it stands,
-				// done or not.
-				if (!serviceCall.isDone && (tries < retryCount)) 
+				// Once tries reaches retryCount the last attempt still gets its timeout window
+				// before the call is handed over.
+				if (!serviceCall.isDone) 
 				{
 					// Elapsed milliseconds since this attempt began, e.g. 10,500 after 10.5
 					// seconds exceeds the 10,000 limit.
@@ -346,8 +347,8 @@ namespace Utility
 				} 
 				else
 				{
-					// Reached both on completion and when retries are used up;
-					// processGameActionResult2 treats an unfinished call as a connection error.
+					// Reached on completion; processGameActionResult2 treats an unfinished call
+					// as a connection error.
 					Debug.Log("CallIsDone");
 					isCalling = false;
 					processGameActionResult2(serviceCall);
@@ -502,10 +503,11 @@ namespace Utility
 			// Starts at 0 and is updated before each resend so the server sees the attempt number.
 			headers ["retry-count"] = tries.ToString();
 			WWW serviceCall = new WWW (url, Encoding.ASCII.GetBytes (json), headers);
+			startTime = DateTime.Now;
 
 			while (!serviceCall.isDone && (tries <= retryCount)) 
 			{
-				// Uses the shared static startTime, which this method sets only on a resend.
+				// Uses the shared static startTime, which this method sets on each send.
 				long stop = (long)(DateTime.Now - startTime).TotalMilliseconds;
 				if (stop >= timeoutLength)
 				{
