@@ -295,8 +295,9 @@ public class AdController : MonoBehaviour
 
     public static bool Bet()
     {
-        // Bets is never saved here; it is only written to PlayerPrefs when LoadVariables saves.
+        // Bets is written to PlayerPrefs on every bet so the count survives a restart.
         Bets++;
+        PlayerPrefs.SetInt(BetsKey, Bets);
 
         // Each count matches exactly once as Bets only grows; true tells the caller a request was
         // made.
