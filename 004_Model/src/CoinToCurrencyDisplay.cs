@@ -20,10 +20,7 @@ public class CoinToCurrencyDisplay : MonoBehaviour {
     public Image coinImage;
     public Text txt_Text;
 
-    /// <summary>
-    /// Lowercase start is not a Unity message, so this only runs if called directly.
-    /// </summary>
-    private void start()
+    private void Start()
     {
         //Check whether it's using object or UI
         if (isUsingObjects)
