@@ -168,7 +168,7 @@ public class DisplayVisualNumbers : MonoBehaviour
             runningNum.sprite = num_0;
         }
 
-        if(amm > 0)
+        if(amm > 0 && numSet < spriteRendArr.Length - 1)
         {
             numSet++;
             minusNum *= 10;
