@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Model;
@@ -259,10 +260,10 @@ public class Roulette_Control : MonoBehaviour
         JSONArray jsonArr = result["Configuration"]["CoinSizes"].AsArray;
         coinSizes = new double[jsonArr.Count];
 
-        // double.Parse uses the device culture and throws FormatException on missing or
+        // double.Parse uses the invariant culture and throws FormatException on missing or
         // non-numeric values.
-        maxBet = double.Parse((string)result["Configuration"]["MaxBet"]);
-        minBet = double.Parse((string)result["Configuration"]["MinBet"]);
+        maxBet = double.Parse((string)result["Configuration"]["MaxBet"], CultureInfo.InvariantCulture);
+        minBet = double.Parse((string)result["Configuration"]["MinBet"], CultureInfo.InvariantCulture);
 
         // Each betting area is capped at a tenth of the table maximum. For example, a MaxBet of
         // 500 gives 50 per area.
@@ -272,7 +273,7 @@ public class Roulette_Control : MonoBehaviour
         // must have as many entries as CoinSizes.
         for (int i = 0; i < coinSizes.Length; i++)
         {
-            coinSizes[i] = double.Parse((string)result["Configuration"]["CoinSizes"][i]);
+            coinSizes[i] = double.Parse((string)result["Configuration"]["CoinSizes"][i], CultureInfo.InvariantCulture);
             coinDisplays[i] = (string)result["Configuration"]["CoinDisplays"][i];
         }
 
