@@ -189,7 +189,7 @@ public class Roulette_OnlineCalls : MonoBehaviour
                     _playerToken = (string)(result["Playertoken"]);
 
                     /* Set Player Credits */
-                    rouletteCont.creditsNum = double.Parse(((string)result["Balance"]));
+                    rouletteCont.creditsNum = double.Parse(((string)result["Balance"]), System.Globalization.CultureInfo.InvariantCulture);
                     rouletteCont.creditsBeforeBet = rouletteCont.creditsNum;
 
                     /* Set coin size */
