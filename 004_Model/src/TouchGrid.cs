@@ -110,10 +110,11 @@ public class TouchGrid : MonoBehaviour {
       numIndiArr[num].SetActive(false);
     }
 
-    // The bound is 24, so only slots 0 to 23 are cleared here.
+    // The bound is 24, so the loop clears slots 0 to 23; slot 35 is cleared after it.
     for (int i = 0; i < 24; i++) {
       otherGridEle[i].SetOverrideOff();
     }
+    otherGridEle[35].SetOverrideOff();
 
     gridIsTouched = false;
   }
