@@ -148,7 +148,7 @@ public class AdController : MonoBehaviour
             var json = JSON.Parse(result.Message);
             string VideoUrl = json["video_url"];
             string ImgUrl = json["img_url"];
-            ClickUrl = json["click_url"];
+            string AdClickUrl = json["click_url"];
             // A false or missing show_advert means the server has declined, and nothing is loaded.
             bool Show = json["show_advert"].AsBool;
 
@@ -160,7 +160,7 @@ public class AdController : MonoBehaviour
                 }
                 else
                 {
-                    Server.instance.GetTexture(ImgUrl, TextureLoadDone, null);
+                    Server.instance.GetTexture(ImgUrl, TextureLoadDone, AdClickUrl);
                 }
             }
         }
@@ -174,6 +174,7 @@ public class AdController : MonoBehaviour
         {
             AdReady = true;
             AdImage.texture = tex;
+            ClickUrl = obj as string;
             // If listeners are wired in the inspector, they decide when to call ShowAd. Otherwise
             // the advert is shown at once.
             if(instance.AdReadyEvent.GetPersistentEventCount() > 0)
@@ -265,12 +266,13 @@ public class AdController : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns true only on the exact spin counts 10, 100, 500 and 1000. Bets is only written to
-    /// storage in SaveVariables, so the count stored there is not refreshed here.
+    /// Returns true only on the exact spin counts 10, 100, 500 and 1000. Each call also writes the
+    /// new count to storage.
     /// </summary>
     public static bool Bet()
     {
         Bets++;
+        PlayerPrefs.SetInt(BetsKey, Bets);
         if(Bets == 10)
         {
             TriggerAdEvent(AdEventIds[AdEventsType.Spins10]);
