@@ -250,8 +250,8 @@ public class ServerInteraction : MonoBehaviour
 		newData.Action = "nslotspin";
 		newData.AddValue("paylines", paylines.ToString());
 		newData.AddValue("multiplier", coinsPerLine.ToString());
-		// The coin size is formatted with the device's current culture.
-		newData.AddValue("coin_size", coinSize.ToString()); //use the coin size the user selected, not the one the ConfigApp gave us in registration
+		// The coin size is formatted with the invariant culture.
+		newData.AddValue("coin_size", coinSize.ToString(System.Globalization.CultureInfo.InvariantCulture)); //use the coin size the user selected, not the one the ConfigApp gave us in registration
 		newData.AddValue("playertoken", _playerToken);
 		newData.AddValue("gameid", gameID);
 		
