@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Shows an amount as up to eight digit sprites, laid out and scaled by how many digits the amount
@@ -48,10 +49,10 @@ public class SpriteNumbers : MonoBehaviour {
 		splitString = new string[amm.ToString ("F2").Length];
 		// Character i of the formatted text is drawn by slot i, so the string length decides how
 		// many slots get a sprite.
-		for (int i = 0; i < amm.ToString ("F2").Length; i++) {
-			splitString [i] = amm.ToString ("F2")[i].ToString ();
+		for (int i = 0; i < amm.ToString ("F2").Length && i < imageNums.Length; i++) {
+			splitString [i] = amm.ToString ("F2", CultureInfo.InvariantCulture)[i].ToString ();
             // Any character without a case here leaves that slot's previous sprite in place.
-            switch (amm.ToString ("F2")[i].ToString ()) {
+            switch (amm.ToString ("F2", CultureInfo.InvariantCulture)[i].ToString ()) {
 			case "0":
 				imageNums [i].sprite = numSprites [0];	
 				break;
