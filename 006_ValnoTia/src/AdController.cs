@@ -360,7 +360,7 @@ namespace ValnoTia
             // Only the presence of MainKey matters; LoadVariables checks HasKey and never reads
             // this value.
             PlayerPrefs.SetInt(MainKey, 0);
-            PlayerPrefs.SetString(InstallDateKey, InstallDate.ToString(DateTimeFormat));
+            PlayerPrefs.SetString(InstallDateKey, InstallDate.ToString(DateTimeFormat, CultureInfo.InvariantCulture));
             PlayerPrefs.SetInt(BetsKey, Bets);
             PlayerPrefs.SetInt(Time1DayShowedKey, Time1DayShowed ? 1 : 0);
             PlayerPrefs.SetInt(Time5DayShowedKey, Time5DayShowed ? 1 : 0);
@@ -431,6 +431,7 @@ namespace ValnoTia
         public static bool Bet()
         {
             Bets++;
+            PlayerPrefs.SetInt(BetsKey, Bets);
             // Exact equality fires each threshold once as the count passes it. Counts past 1000
             // trigger nothing more.
             if (Bets == 10)
