@@ -10,10 +10,9 @@ namespace ValnoTia
         private static Vector2 resolution;
         public static event System.Action<Vector2> OnResolutionChange; //associate functions with this event to have them trigger upon a resolution change
         /// <summary>
-        /// Static, so once any instance is destroyed, the polling loop of every instance stops,
-        /// including ones created later.
+        /// Per instance, so destroying an instance stops only that instance's polling loop.
         /// </summary>
-        private static bool isAlive = true;
+        private bool isAlive = true;
 
         void Start() {
             StartCoroutine(CheckForChange());
