@@ -73,11 +73,11 @@ namespace ValnoTia
 				float difference = TextWidth - MyWidth;
 
 				// Always remove two more, so the "..." can be appended
-				int removeChars = Mathf.CeilToInt (difference / ApproxCharWidth) + 2;
+				int removeChars = Mathf.Min (Mathf.CeilToInt (difference / ApproxCharWidth) + 2, Builder.Length);
 				// A very short title with a large overflow can make removeChars larger than the
-				// length.
+				// length, so it is capped at the length.
 				Builder.Remove (Builder.Length - removeChars, removeChars);
-				if (Builder [Builder.Length - 1] == ' ') {
+				if (Builder.Length > 0 && Builder [Builder.Length - 1] == ' ') {
 					// Remove any trailing spaces
 					Builder.Remove (Builder.Length - 1, 1);
 				}
