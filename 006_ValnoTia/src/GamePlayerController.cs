@@ -98,7 +98,11 @@ Exiting = true;
 SceneManager.UnloadSceneAsync(GameScenes[0]);
 // Delete game asset bundle
 GameBundle.Unload(true);
+if (SettingsBundle != null)
+{
 SettingsBundle.Unload(true);
+SettingsBundle = null;
+}
 // Hide transition fade
 GameLoading.Hide();
 for (int LayerMask1 = 0; LayerMask1 < 32; LayerMask1++)
