@@ -279,7 +279,7 @@ public void UnsafeUpdateBalance(float BalanceUpdateAmount)
 GamePostData gamePostData = new GamePostData();
 gamePostData.Action = _updatebalance;
 gamePostData.AddValue("playertoken", Token);
-gamePostData.AddValue("amount", BalanceUpdateAmount.ToString());
+gamePostData.AddValue("amount", BalanceUpdateAmount.ToString(System.Globalization.CultureInfo.InvariantCulture));
 string Json = gamePostData.ToJson();
 Server.instance.Call(Endpoint.CGEUtils, System.Text.Encoding.ASCII.GetBytes(Json), UnsafeUpdateBalanceDone);
 }
