@@ -128,7 +128,7 @@ public class AdController : MonoBehaviour
 	{
         // The stored value is unused. Only the key's existence matters.
         PlayerPrefs.SetInt(MainKey, 0);
-        PlayerPrefs.SetString(InstallDateKey, InstallDate.ToString(DateTimeFormat));
+        PlayerPrefs.SetString(InstallDateKey, InstallDate.ToString(DateTimeFormat, System.Globalization.CultureInfo.InvariantCulture));
         PlayerPrefs.SetInt(BetsKey, Bets);
         PlayerPrefs.SetInt(Time1DayShowedKey, Time1DayShowed ? 1 : 0);
         PlayerPrefs.SetInt(Time5DayShowedKey, Time5DayShowed ? 1 : 0);
@@ -228,6 +228,7 @@ public class AdController : MonoBehaviour
 		// Returns true only on the exact counts 10, 100, 500 and 1000, so each fires once as the
 		// count passes it.
 		Bets++;
+		PlayerPrefs.SetInt(BetsKey, Bets);
 		if (Bets == 10)
 		{
 			TriggerAdEvent(AdEventIds[AdEventsType.Spins10]);
