@@ -9,10 +9,13 @@ public class LanguageChanger : MonoBehaviour
 	public Text[] textObjects;
 	public string[] languageKeys;
 
+	private static int changeCount;
+	private int seenChangeCount;
+
 	// Use this for initialization
 	void Start ()
 	{
-
+		seenChangeCount = changeCount;
 	}
 	
 	// Update is called once per frame
@@ -21,6 +24,11 @@ public class LanguageChanger : MonoBehaviour
 		if (LanguageStore.HasChanged) 
 		{
 			LanguageStore.HasChanged = false;
+			changeCount++;
+		}
+		if (seenChangeCount != changeCount) 
+		{
+			seenChangeCount = changeCount;
 			for (int x = 0; x < textObjects.Length; x++) {
 				textObjects[x].text = LanguageStore.GetText(languageKeys[x]);
 			}

@@ -26,8 +26,8 @@ public class LanguageStore : MonoBehaviour
 	public void SetCurrentLanguage(string lang)
 	{
 		CurrentLanguage = lang;
-		// LanguageChanger objects all read and clear this one flag, so only the first one to run
-		// Update that frame refreshes its labels.
+		// The first LanguageChanger to run Update clears this flag and counts the change, so every
+		// LanguageChanger refreshes its labels.
 		HasChanged = true;
 	}
 
