@@ -77,7 +77,7 @@ public class ServiceCallResult
             parsedJsonNode = Utility.SimpleJSON.JSON.Parse(Message);
             // Runs before IsSuccess is checked, so the parsed texts are returned even when the
             // call succeeded.
-            ErrorMessage(parsedJsonNode["Message"].ToString(),out Header,out Content,out ErrorCode);
+            ErrorMessage(parsedJsonNode["Message"].Value,out Header,out Content,out ErrorCode);
 
             bool success = parsedJsonNode["IsSuccess"].AsBool;
 
