@@ -483,9 +483,9 @@ public class Buttons : MonoBehaviour {
     {
         isDragingLever = true;
         yield return new WaitForSeconds(0.2f);
-        // GetTouch(0) needs an active touch at this moment; it throws if the finger has already
-        // lifted.
-        mouseDragPos_2 = Input.GetTouch(0).position;
+        // GetTouch(0) needs an active touch at this moment; if the finger has already lifted the
+        // press position is reused, so no pull is counted.
+        mouseDragPos_2 = Input.touchCount > 0 ? (Vector3)Input.GetTouch(0).position : mouseDragPos_1;
         if (mouseDragPos_2.y < mouseDragPos_1.y - 50f)
         {
             StartCoroutine(PlayLeverAnim());
