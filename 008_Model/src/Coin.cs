@@ -15,9 +15,9 @@ public class Coin : MonoBehaviour
     void Update()
     {
         posZ -= 0.01f;
-        // The velocity is rebuilt every frame from the current X and Y position, plus a Z value
+        // The position is rebuilt every frame from the current X and Y position, plus a Z value
         // that falls by 0.01 per frame.
-        GetComponent<Rigidbody>().velocity = new Vector3(transform.position.x, transform.position.y, posZ);
+        transform.position = new Vector3(transform.position.x, transform.position.y, posZ);
         // The lifetime is counted in frames, not seconds, so a coin lasts longer on slower
         // devices.
         if (timerCount < 1000)
