@@ -247,8 +247,8 @@ public class SlotOnlineCalls : MonoBehaviour
         requestData.Action = "nslotspin";
         requestData.AddValue("paylines", paylines.ToString());
         requestData.AddValue("multiplier", coinsPerLine.ToString());
-        // Formatted with the current culture, so the decimal separator depends on device settings.
-        requestData.AddValue("coin_size", coinSize.ToString());
+        // Formatted with the invariant culture, so the decimal separator is always a period.
+        requestData.AddValue("coin_size", coinSize.ToString(System.Globalization.CultureInfo.InvariantCulture));
         requestData.AddValue("playertoken", _playerToken);
         requestData.AddValue("gameid", slotID);
 
