@@ -235,9 +235,9 @@ public void SetCoinSizesToArray(SimpleJSON.JSONNode result){
 		var coinsArr = result ["Configuration"] ["CoinSizes"].AsArray;
 		coinSizes = new double[coinsArr.Count];
 		for (int i = 0; i < coinSizes.Length; i++) {
-			// Each size is read as a string and parsed with the device culture, so a decimal point
-			// may not parse on locales that use a comma.
-			coinSizes [i] = double.Parse((string)result ["Configuration"] ["CoinSizes"][i]);
+			// Each size is read as a string and parsed with the invariant culture, so a decimal point
+			// parses the same on every device locale.
+			coinSizes [i] = double.Parse((string)result ["Configuration"] ["CoinSizes"][i], System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 }
