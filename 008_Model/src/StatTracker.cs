@@ -121,7 +121,7 @@ public class StatTracker : MonoBehaviour {
     {
         while (true)
         {
-            if (TrackStats && Stats.Count > 0 && !IsCalling && uploaded && ((DateTime.Now - LastUpload).TotalMilliseconds > uploadFreeze) && PlayerToken != null)
+            if (TrackStats && Stats.Count > 0 && !IsCalling && (!uploaded || (DateTime.Now - LastUpload).TotalMilliseconds > uploadFreeze) && PlayerToken != null)
             {
                 string jsonStats = GetStatsJSON();
                 StartCoroutine("UploadData", new object[] { ServerUrl, Encoding.ASCII.GetBytes(jsonStats) });
