@@ -129,7 +129,7 @@ public class AdController : MonoBehaviour
     {
         // The value is ignored; only the key's presence marks that variables were saved before.
         PlayerPrefs.SetInt(MainKey, 0);
-        PlayerPrefs.SetString(InstallDateKey, InstallDate.ToString(DateTimeFormat));
+        PlayerPrefs.SetString(InstallDateKey, InstallDate.ToString(DateTimeFormat, CultureInfo.InvariantCulture));
         PlayerPrefs.SetInt(BetsKey, Bets);
         PlayerPrefs.SetInt(Time1DayShowedKey, Time1DayShowed ? 1 : 0);
         PlayerPrefs.SetInt(Time5DayShowedKey, Time5DayShowed ? 1 : 0);
