@@ -246,13 +246,12 @@ public class EnumeratorManager : MonoBehaviour {
 
             if (!action.Smooth) {
                 transform.position = Vector3.Lerp(fromPosition, toPosition, delta);
-                // Each Euler angle is interpolated as a plain number here, unlike RotateTransform,
-                // which uses LerpAngle. Going from 350 to 10 turns back through 180 instead of
-                // taking the short 20 degree path.
-                transform.eulerAngles = Vector3.Lerp(fromEuler, toEuler, delta);
+                // Each Euler angle is interpolated with LerpAngle here, as in RotateTransform.
+                // Going from 350 to 10 passes through 0 and takes the short 20 degree path.
+                transform.eulerAngles = new Vector3(Mathf.LerpAngle(fromEuler.x, toEuler.x, delta), Mathf.LerpAngle(fromEuler.y, toEuler.y, delta), Mathf.LerpAngle(fromEuler.z, toEuler.z, delta));
             } else {
                 transform.position = Vector3.Lerp(fromPosition, toPosition, Mathf.SmoothStep(0.0f, 1.0f, delta));
-                transform.eulerAngles = Vector3.Lerp(fromEuler, toEuler, Mathf.SmoothStep(0.0f, 1.0f, delta));
+                transform.eulerAngles = new Vector3(Mathf.LerpAngle(fromEuler.x, toEuler.x, Mathf.SmoothStep(0.0f, 1.0f, delta)), Mathf.LerpAngle(fromEuler.y, toEuler.y, Mathf.SmoothStep(0.0f, 1.0f, delta)), Mathf.LerpAngle(fromEuler.z, toEuler.z, Mathf.SmoothStep(0.0f, 1.0f, delta)));
             }
 
             yield return new WaitForFixedUpdate();
