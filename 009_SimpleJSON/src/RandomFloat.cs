@@ -72,7 +72,7 @@ public class RandomFloat : MonoBehaviour
             newAngle = Random.Range(LowerAngle, UpperAngle);
             newAxis = new Vector3(Random.Range(CalculatedAxisLower.x, CalculatedAxisUpper.x),
                                   Random.Range(CalculatedAxisLower.y, CalculatedAxisUpper.y),
-                                  Random.Range(CalculatedAxisLower.y, CalculatedAxisUpper.y));
+                                  Random.Range(CalculatedAxisLower.z, CalculatedAxisUpper.z));
             target = Quaternion.AngleAxis(newAngle, newAxis);
 
             // A new random target every half second while Update keeps easing toward the latest
