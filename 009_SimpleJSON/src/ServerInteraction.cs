@@ -377,13 +377,13 @@ public class ServerInteraction : MonoBehaviour
 
     private void ProcessResponse(JSONNode response)
     {
-        // On a failed reply the error is shown, but the rest of this method still runs on that
-        // reply.
+        // On a failed reply the error is shown and the rest of this method is skipped.
         if(!response["IsSuccess"].AsBool)
         {
             GameState.HasError = true;
             GameState.LastErrorMessage = string.Format("{0}", response["Message"].Value);
             GameState.Instance.ShowError();
+            return;
         }
 
         // Each reply sends the token for the next request, so the stored token is replaced every
