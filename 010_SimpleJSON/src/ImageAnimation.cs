@@ -129,8 +129,9 @@ public class ImageAnimation : MonoBehaviour
             }
             else if (Clips[currentplay].fadeAfterPlay)
             {
-                // The frame index stays past the end, so each later Update that passes the frame
-                // time lands here again while the clip is still marked playing.
+                // The clip stops being marked playing, so later Updates do not land here again
+                // while the fade runs.
+                Clips[currentplay].isPlaying = false;
                 StartCoroutine(fadeOut());
             }
             else
