@@ -178,9 +178,9 @@ public class Movement : MonoBehaviour
             }
             else
             {
-                // With Loop set this coroutine never ends on its own, so OnDone only fires for
-                // non-looping paths.
-                if (point.Loop)
+                // With Loop set and waypoints present this coroutine never ends on its own, so
+                // OnDone only fires for non-looping or empty paths.
+                if (point.Loop && point.Points.Count > 0)
                     point.Pos = 0;
                 else
                     break;
