@@ -108,6 +108,9 @@ public class MummyController : MonoBehaviour {
 
 	// Happens after cloud alpha reaches visible
 	void CloudFadeInDone (object obj) {
+		if (State != MummyState.WalkingOnscreen) {
+			return;
+		}
 		SoundController.instance.Thunder();
 		EnumeratorManager.instance.AddColorImage(Lightning, Common.Visible, Common.Invisible, 1f, false, true);
 		EnumeratorManager.instance.AddWaitBeforeExecute(0.3f);
