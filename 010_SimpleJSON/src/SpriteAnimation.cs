@@ -146,8 +146,9 @@ public class SpriteAnimation : MonoBehaviour
                 }
                 else if (Clips[currentplay].fadeAfterPlay)
                 {
-                    // Flags are left as is, so Update keeps calling here each frame after the fade
-                    // starts.
+                    // The clip is marked stopped so Update does not call here again while the fade
+                    // runs.
+                    Clips[currentplay].isPlaying = false;
                     StartCoroutine(fadeOut());
                 }
                 else
