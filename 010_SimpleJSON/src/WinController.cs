@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using System.Collections;
 
@@ -83,8 +84,8 @@ public class WinController : MonoBehaviour
 			Vector2 tempVector;
 			tempVector = new Vector2(MainCanvas.sizeDelta.x + 5f, 220f);
 			WinBannerBg.rectTransform.sizeDelta = tempVector;
-			// This passes NextLevel as the completion callback, so a resize during a win also
-			// advances the win sequence.
+			// While the opening banner scale runs (WinType BigWin) this one replaces it, so it takes
+			// over its NextLevel; later a resize does not advance the win sequence.
 			EnumeratorManager.instance.AddScaleRectTransform(
 				WinBannerBg.rectTransform, 
 				null, 
@@ -93,7 +94,7 @@ public class WinController : MonoBehaviour
 				false, 
 				false, 
 				false, 
-				NextLevel);
+				WinType == WinType.BigWin ? NextLevel : (UnityAction<object>)null);
 
 			if(WinType == WinType.HugeWin || WinType == WinType.MegaWin)
 			{
@@ -129,8 +130,8 @@ public class WinController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Starts the sequence only when Common.Win is at least BigWin; below that WinShowing and
-	/// WinShowSequence are still set true but nothing clears WinShowSequence.
+	/// Starts the sequence only when Common.Win is at least BigWin; below that WinShowing is
+	/// still set true but WinShowSequence stays false.
 	/// </summary>
 	public void ShowWin(float delay = 0f)
 	{
@@ -138,7 +139,7 @@ public class WinController : MonoBehaviour
 		WinType = WinType.None;
 		
 		WinShowing = true;
-		WinShowSequence = true;
+		WinShowSequence = Common.Win >= BigWin;
 		if(Common.Win >= BigWin)
 		{
 			SoundController.instance.FadeToWinMusic();
