@@ -131,7 +131,7 @@ public class WinLetters : MonoBehaviour
             transform.position = position.Value;
         }
 
-        for (int i = 0; i < numberstring.Length; i++)
+        for (int i = 0; numberstring.Length <= Letters.Count && i < numberstring.Length; i++)
         {
             Letters[i].color = Common.Invisible;
             Letters[i].enabled = true;
