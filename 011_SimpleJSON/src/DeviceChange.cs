@@ -9,7 +9,7 @@ public class DeviceChange : MonoBehaviour
     /// The delay between checking if conditions have changed or not.
     /// </summary>
     public static float CheckDelay = 0.1f;
-    private static bool isAlive = true;
+    private bool isAlive = true;
     private static Action<Vector2> resolutionChanged;
     private static Vector2 resolution;
     public static event Action<Vector2> OnResolutionChange
