@@ -62,9 +62,7 @@ public class StatTracker : MonoBehaviour
 	{
 		if (PlayerToken != null && Stats.Count > 0)
 		{
-			// Coroutines started by name can only be stopped by name; this stops any running
-			// upload before sending the current batch.
-			StopCoroutine("UploadData");
+			// A running upload is left to finish, since its batch has already left Stats.
 			StopCoroutine("CheckUpload");
 			string statsToUpload = GetStatsJSON();
 			StartCoroutine("UploadData", new object[]{Endpoint.RALNONOStats, Encoding.ASCII.GetBytes(statsToUpload)});
