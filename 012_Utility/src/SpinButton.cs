@@ -25,7 +25,7 @@ public class SpinButton : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if (ButtonReleased)
+		if (ButtonReleased && !ButtonDown)
 		{
 			Clicked = false;
 			// Releasing before the hold fills the indicator cancels autospin.
