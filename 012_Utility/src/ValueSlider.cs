@@ -103,11 +103,11 @@ public class ValueSlider : MonoBehaviour, IDragHandler, IEventSystemHandler
 
 	/// <summary>
 	/// Converts an index to a fraction, e.g. index 24 of 25 values gives 1.0; a single value gives
-	/// 0/0.
+	/// 0.
 	/// </summary>
 	public void ChangePosition(int Index)
 	{
-		float num = (float)Index / (float)(Values.Count - 1);
+		float num = (Values.Count > 1) ? ((float)Index / (float)(Values.Count - 1)) : 0f;
 		Value = num;
 		ChangePositionPercentage(num);
 	}
