@@ -463,7 +463,7 @@ public class BigWin : MonoBehaviour {
 		
 		// Stops as soon as the remainder is 0, so lower places keep the num_0 set in SetVars; e.g.
 		// 3000 stops after the 3.
-		if (amm > 0)
+		if (amm > 0 && numSet < spriteRendArr.Length - 1)
 		{
 			numSet++;
 			minusNum *= 10;
