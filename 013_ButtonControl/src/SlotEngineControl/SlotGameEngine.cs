@@ -1356,7 +1356,7 @@ namespace SlotEngineControl
 
                 for (int i = 0; i < coinSizes.Length; i++)
                 {
-                    coinSizes[i] = double.Parse(result["Configuration"]["CoinSizes"][i]);
+                    coinSizes[i] = double.Parse(result["Configuration"]["CoinSizes"][i], System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
         }
