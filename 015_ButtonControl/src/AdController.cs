@@ -112,7 +112,7 @@ public class AdController : MonoBehaviour
 	{
 		// This key only marks that state exists; its value is never read.
 		PlayerPrefs.SetInt(MainKey, 0);
-		PlayerPrefs.SetString(InstallDateKey, InstallDate.ToString(DateTimeFormat));
+		PlayerPrefs.SetString(InstallDateKey, InstallDate.ToString(DateTimeFormat, CultureInfo.InvariantCulture));
 		PlayerPrefs.SetInt(BetsKey, Bets);
 		PlayerPrefs.SetInt(Time1DayShowedKey, Time1DayShowed ? 1 : 0);
 		PlayerPrefs.SetInt(Time5DayShowedKey, Time5DayShowed ? 1 : 0);
@@ -247,8 +247,8 @@ public class AdController : MonoBehaviour
 
     public static bool Bet() {
         Bets++;
-        // Milestones fire only when the count equals the value exactly. Bets counts up but is
-        // saved only when SaveVariables runs.
+        SaveVariables();
+        // Milestones fire only when the count equals the value exactly.
         if (Bets == 10) {
 			TriggerAdEvent (AdEventIds [AdEventsType.Spins10]);
 			return true;
