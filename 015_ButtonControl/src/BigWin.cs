@@ -373,7 +373,7 @@ public class BigWin : MonoBehaviour
 
     // Stops once the remainder is zero; any lower digits keep the zero sprite SetVars gave them.
     // numSet moves to the next renderer, from Num_4 down to Num_0.
-    if(amm > 0)
+    if(amm > 0 && numSet < spriteRendArr.Length - 1)
     {
       numSet++;
       minusNum = minusNum * 10;
