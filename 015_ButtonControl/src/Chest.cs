@@ -164,7 +164,7 @@ public class Chest : MonoBehaviour {
         }
         else { tmpSprRend.sprite = num_0; }
 
-        if (amm > 0) {
+        if (numSet < spriteRendArr.Length - 1) {
             numSet++;
             minusNum *= 10;
 
@@ -175,9 +175,8 @@ public class Chest : MonoBehaviour {
 
 
     /// <summary>
-    /// Unlike the bonus version, this sets no sprites and hides no comma, so the digit slots that
-    /// have not been written keep their prefab sprites. Amounts of 1000 or more keep the prefab
-    /// positions.
+    /// Unlike the bonus version, this sets no sprites and hides no comma. Amounts of 1000 or more
+    /// keep the prefab positions.
     /// </summary>
     void SetVars(int amm) {
         numSet = 0;
