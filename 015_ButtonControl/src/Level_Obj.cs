@@ -50,19 +50,21 @@ public class Level_Obj : MonoBehaviour {
 	public void AddXP_CheckForLevel(int newXP)
 	{
 		xpNum += newXP;
+		float savedXP = PlayerPrefs.GetFloat("PlayerXP") + newXP;
 		
-		if(xpNum >= xpNeeded)
+		if(savedXP >= xpNeeded)
 		{
 			levelNum++;
 			
 			PlayerPrefs.SetInt("PlayerLevel", levelNum);
-			PlayerPrefs.SetFloat("PlayerXP", xpNum - xpNeeded);
+			PlayerPrefs.SetFloat("PlayerXP", savedXP - xpNeeded);
 		}
 		else
 		{	
-			PlayerPrefs.SetFloat("PlayerXP", xpNum);
+			PlayerPrefs.SetFloat("PlayerXP", savedXP);
 		}
 		
+		StopAllCoroutines();
 		StartCoroutine(AnimateBar());
 	}
 	
