@@ -947,7 +947,7 @@ public class SlotGameEngine : MonoBehaviour
 		yield return new WaitForSeconds(0.5f);
 		
 		//- big Win
-		if(bonusWinAmm == 0 && win >= player.coinsPerLine * Slot_Type_SetUp.payLinesTot/coinSizes[player.coinValueSetNum] * 10)
+		if(bonusWinAmm == 0 && win >= player.coinsPerLine * Slot_Type_SetUp.payLinesTot * 10)
 		{
 			if(spinBtn.isAutoSpinning)
 			{
@@ -961,7 +961,7 @@ public class SlotGameEngine : MonoBehaviour
 			StartCoroutine(bigWin.OpenCloseChest(true, win));
 			GameState.State = State.WaitingForAction;
 		}
-		else
+		else if(!bonusGameDone)
 		{
 			GameState.State = State.ResetSpin;
 		}
@@ -1095,13 +1095,13 @@ public class SlotGameEngine : MonoBehaviour
 		if(usingCoinSizes)
 		{
 			// Coin sizes come as strings in the configuration. They are parsed with double.Parse,
-			// which uses the device's culture settings.
+			// using the invariant culture.
 			JSONArray jarr = result["Configuration"]["CoinSizes"].AsArray;
 			coinSizes = new double[jarr.Count ];
 
 			for(int g = 0; g < coinSizes.Length ; g++)
 			{
-				coinSizes[g] = double.Parse((string)result["Configuration"]["CoinSizes"][g]);
+				coinSizes[g] = double.Parse((string)result["Configuration"]["CoinSizes"][g], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			
 		}
