@@ -228,7 +228,7 @@ namespace SlotOnlineControl
             postObj.Action = "nslotspin";
             postObj.AddValue("paylines", paylines.ToString());
             postObj.AddValue("multiplier", coinsPerLine.ToString());
-            postObj.AddValue("coin_size", coinSize.ToString());
+            postObj.AddValue("coin_size", coinSize.ToString(System.Globalization.CultureInfo.InvariantCulture));
             postObj.AddValue("playertoken", _playerToken);
             postObj.AddValue("gameid", gameID);
 
