@@ -182,7 +182,7 @@ public class Win_Obj : MonoBehaviour {
 			curSpriteRend.sprite = num_0;
 		}
 
-		if(amm>0){
+		if(amm>0 && numSet < spriteRendArr.Length - 1){
 			numSet ++;
 			minusNum *=10;
 			CalcDisplayNumbers(amm);
