@@ -242,8 +242,9 @@ public class AdController : MonoBehaviour
 	public static bool Bet()
 	{
 		Bets++;
-		// Exact equality, so each spin milestone fires once per count; the count is not saved
-		// here, only when SaveVariables runs.
+		SaveVariables();
+		// Exact equality, so each spin milestone fires once per count; the count is saved on
+		// every bet.
 		if (Bets == 10)
 		{
 			TriggerAdEvent(AdEventIds[AdEventsType.Spins10]);
