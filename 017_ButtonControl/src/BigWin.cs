@@ -396,7 +396,7 @@ public class BigWin : MonoBehaviour {
 			currSpriteRenderer.sprite = num_0;
 		}
 
-		if(amm > 0){
+		if(amm > 0 && numSet + 1 < spriteRendArr.Length){
 			numSet += 1;
 			minusNum *= 10;
 			CalcDisplayNumbers (amm);
