@@ -190,7 +190,7 @@ public class BonusFreeSpinsTotAmm : MonoBehaviour {
 			currSpriteRenderer.sprite = num_0;
 		}
 
-		if(amm > 0){
+		if(amm > 0 && numSet < spriteRendArr.Length - 1){
 			numSet += 1;
 			minusNum *= 10;
 			CalcDisplayNumbers (amm);
