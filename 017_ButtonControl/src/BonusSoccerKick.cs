@@ -374,6 +374,7 @@ public class BonusSoccerKick : MonoBehaviour {
         num1.gameObject.SetActive(true);
         num2.gameObject.SetActive(true);
         num3.gameObject.SetActive(true);
+        num4.gameObject.SetActive(true);
         comma.gameObject.SetActive(true);
 
         // Each branch below positions only the digits needed for the value's width and hides the
