@@ -80,6 +80,7 @@ backdrop = this.transform.Find ("Backdrop").gameObject;
 back_Btn  = this.transform.Find ("Back_Btn").gameObject;
 payOutScatterSym = pays_Menu.transform.Find ("PayOutsScatterSym").gameObject;
 cam = GameObject.Find ("CamHolder").gameObject;
+newMissionIndi = GameObject.Find ("NewMissionIndi");
 tutBtnImg = sett_Menu.transform.Find ("Tutorial_Btn").transform.Find ("Btn_Img").GetComponent<SpriteRenderer>();
 tutBtnIcon = sett_Menu.transform.Find ("Tutorial_Btn").transform.Find ("Btn_Icon").GetComponent<SpriteRenderer> ();
 
