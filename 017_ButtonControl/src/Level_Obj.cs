@@ -52,19 +52,22 @@ xpNum += newXP;
 		if (xpNum >= xpNeeded) {
 				levelNum++; 
 				PlayerPrefs.SetInt ("PlayerLevel", levelNum);
-				PlayerPrefs.SetFloat ("PlayerXP", xpNum-xpNeeded);
+				xpNum -= xpNeeded;
+				PlayerPrefs.SetFloat ("PlayerXP", xpNum);
 		} else {
 				PlayerPrefs.SetFloat ("PlayerXP", xpNum);
 		}
 		
-		StartCoroutine (AnimateBar ());
+		StopCoroutine ("AnimateBar");
+		StartCoroutine ("AnimateBar");
 	}
 
 private IEnumerator AnimateBar () {
 
 		// Advances the shown XP one point every 0.01 s until it reaches the target, so gaining 30
 		// XP takes about 0.3 s.
-		for(;prevXPNum < xpNum;) {
+		float targetXP = xpNum + (levelNum - prevLevelNum) * xpNeeded;
+		for(;prevXPNum < targetXP;) {
 		prevXPNum ++;
 		xpPercentage_Txt.text = (((prevXPNum*100)/xpNeeded)).ToString() + "% " + textFile.GetText("Complete");
 		levelBarScale_X = ((prevXPNum*100)/xpNeeded)/100f;
@@ -75,7 +78,7 @@ private IEnumerator AnimateBar () {
 			if (prevXPNum >= xpNeeded) {
 			prevLevelNum ++;
 			levelNum_Txt.text = prevLevelNum.ToString();
-			xpNum = xpNum-xpNeeded;
+			targetXP -= xpNeeded;
 	prevXPNum = 0;
 		    	yield return new WaitForSeconds(.01f);
 					} // end if
