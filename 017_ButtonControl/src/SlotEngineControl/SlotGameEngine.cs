@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine;
 using PayLine_Control;
 using Symbol_Control;
@@ -675,6 +676,7 @@ namespace SlotEngineControl
                             win = 0;
                             resultTotPaylines = 0;
                             bonusWinAmm = 0;
+                            bonusAdd = 0;
                         }
 
                         StatTracker.instance.AddIntStat(slotTypeSetUp.statsID + "_playTotPL_" + slotTypeSetUp.payLinesTot, 1);
@@ -711,6 +713,7 @@ namespace SlotEngineControl
                         int[] winPayLinesTemp = new int[25];
                         int[] winSymNumTemp = new int[25];
                         int amountOfPayline = 0;
+                        resultTotPaylines = 0;
 
                         maybeScatter = false;
                         int scatterCount = 0;
@@ -767,9 +770,8 @@ namespace SlotEngineControl
                                 winSymNumTemp[amountOfPayline] = int.Parse((string)result["GameResult"]["SymbolCounts"][i]);
 
                                 amountOfPayline++;
-                                // resultTotPaylines is also reset only outside a bonus, while
-                                // winPayLinesTemp starts fresh each spin; holdPaylinesArr below
-                                // relies on the two counts matching.
+                                // resultTotPaylines is reset each spin, like winPayLinesTemp;
+                                // holdPaylinesArr below relies on the two counts matching.
                                 resultTotPaylines++;
                             }
                         }
@@ -853,10 +855,10 @@ namespace SlotEngineControl
                             }
                             else
                             {
-                                // In a bonus the shown win includes what earlier bonus spins added
-                                // up, then this spin's win is added for the next one.
-                                win_Obj.AddWin(win + bonusAdd);
-                                bonusAdd += win;
+                                // In a bonus win already includes what earlier bonus spins added
+                                // up, and bonusAdd keeps that running total.
+                                win_Obj.AddWin(win);
+                                bonusAdd = win;
                             }
 
 					        StartCoroutine(credits_Obj.AddBalance(Player.balance));
@@ -1155,9 +1157,9 @@ namespace SlotEngineControl
 
                 for (int i = 0; i < coinSizes.Length; i++)
                 {
-                    // Each value is parsed with the device's current culture, so a decimal
-                    // separator that does not match the culture fails or parses wrongly.
-                    coinSizes[i] = double.Parse(result["Configuration"]["CoinSizes"][i]);
+                    // Each value is parsed with the invariant culture, so a dot decimal
+                    // separator reads the same on every device.
+                    coinSizes[i] = double.Parse(result["Configuration"]["CoinSizes"][i], CultureInfo.InvariantCulture);
                 }
             }
         }
