@@ -201,7 +201,7 @@ public class ReelInstance : MonoBehaviour {
 		if (Stopping) {
 			// Near the stop target the step is shortened so the reel does not overshoot.
 			if(TargetPercentage - MoveAmount < 0) {
-				MoveAmount -= TargetPercentage;
+				MoveAmount = TargetPercentage;
 			}
 		}
 
