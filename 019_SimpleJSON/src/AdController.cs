@@ -122,7 +122,7 @@ public class AdController : MonoBehaviour {
 
 	private static void SaveVariables() {
 		PlayerPrefs.SetInt(MainKey, 0);
-		PlayerPrefs.SetString(InstallDateKey, InstallDate.ToString(DateTimeFormat));
+		PlayerPrefs.SetString(InstallDateKey, InstallDate.ToString(DateTimeFormat, CultureInfo.InvariantCulture));
 		PlayerPrefs.SetInt(BetsKey, Bets);
 		PlayerPrefs.SetInt(Time1DayShowedKey, Time1DayShowed ? 1 : 0);
 		PlayerPrefs.SetInt(Time5DayShowedKey, Time5DayShowed ? 1 : 0);
