@@ -88,7 +88,7 @@ public class OrientationTrack : MonoBehaviour
 	{
 		// A gap under half the ring goes the direct way, otherwise the other way round with
 		// wraparound. Example: 4 positions, 0 to 3 has gap 3, so it steps 0 to 3 by wrapping.
-		int halfway = Positions.Length / 2;
+		int halfway = (Positions.Length + 1) / 2;
 		if (Mathf.Abs (CurrentIndex - TargetIndex) < halfway)
 		{
 			if (CurrentIndex < TargetIndex)
@@ -126,7 +126,7 @@ public class OrientationTrack : MonoBehaviour
 	/// </summary>
 	int NextTarget(int from)
 	{
-		int halfway = Positions.Length / 2;
+		int halfway = (Positions.Length + 1) / 2;
 		int target = 0;
 		if (Mathf.Abs (from - TargetIndex) < halfway) {
 			if (from < TargetIndex) {
