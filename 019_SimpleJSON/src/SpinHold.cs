@@ -26,6 +26,7 @@ public class SpinHold : MonoBehaviour
     private Rect Bounds;
 	public float TriggerThreshold = 2f;
     private bool ClickedDown = false;
+    private bool CancelPress = false;
     public void PointerDown()
     {
     }
@@ -91,7 +92,8 @@ public class SpinHold : MonoBehaviour
             Running = true;
             AutoSpinPanel.SetActive(true);
             // A new press always cancels any running auto spin, so the stopped coroutine ends on
-            // its next loop check.
+            // its next loop check; released early, that press spins no more.
+            CancelPress = AutoSpinActive;
             if (AutoSpinActive)
             {
                 AutoSpinActive = false;
@@ -120,7 +122,7 @@ public class SpinHold : MonoBehaviour
                 StatTracker.instance.AddIntStat("set_autospin", 1);
                 RunAutoSpin();
             }
-            else
+            else if (!CancelPress)
             {
                 StatTracker.instance.AddIntStat("spin", 1);
                 RunNormalSpin();
