@@ -59,14 +59,11 @@ public class TransitionScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike SwitchToBonus, the guard here is checked only after the screen has already faded to
-    /// black, so a false CanSwitch leaves the transition canvas showing.
+    /// Called when the fade to black finishes; SwitchToGame checks CanSwitch before the fade starts,
+    /// like SwitchToBonus.
     /// </summary>
     public void FadeOutToNormal(object obj)
     {
-        if (!CanSwitch)
-            return;
-        
         MainCamera.transform.position = NormalPos;
         BonusCanvas.SetActive(false);
 
@@ -93,6 +90,9 @@ public class TransitionScript : MonoBehaviour
 
     public void SwitchToGame()
     {
+        if (!CanSwitch)
+            return;
+
         TransitionCanvas.SetActive(true);
 
         TargetedEvent te = new TargetedEvent();
