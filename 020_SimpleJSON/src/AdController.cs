@@ -274,11 +274,12 @@ public class AdController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Returns true only on the call that reaches 10, 100, 500 or 1000 bets; the count is not saved
-    /// here, only when SaveVariables next runs.
+    /// Returns true only on the call that reaches 10, 100, 500 or 1000 bets; the count is saved on
+    /// each call.
     /// </summary>
     public static bool Bet() {
         Bets += 1;
+        PlayerPrefs.SetInt(BetsKey, Bets);
         if (Bets == 10) {
             TriggerAdEvent(AdEventIds[AdEventsType.Spins10]);
             return true;
