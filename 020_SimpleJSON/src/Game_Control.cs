@@ -995,7 +995,7 @@ public class Game_Control : MonoBehaviour {
 
             for (int i = 0; i < coinSizes.Length; i++)
             {
-                coinSizes[i] = float.Parse(result["Configuration"]["CoinSizes"][i]);
+                coinSizes[i] = float.Parse(result["Configuration"]["CoinSizes"][i], System.Globalization.CultureInfo.InvariantCulture);
                 coinDisplays[i] = result["Configuration"]["CoinDisplays"][i];
             }
 
