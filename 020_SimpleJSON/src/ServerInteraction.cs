@@ -4,6 +4,7 @@ using System.Collections;
 using System.Text;
 using Utility.SimpleJSON;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Talks to the game server over WWW: registers the player, sends each play action as JSON, and
@@ -193,12 +194,12 @@ public class ServerInteraction : MonoBehaviour
                     StatTracker.instance.AddIntStat(GC.gameName + "_play", 1);
                     // Leaving splash mode lets later calls show the loading spinner.
                     inSplash = false;
-                    // Balance is parsed with float.Parse using the device culture. A missing field
+                    // Balance is parsed with float.Parse using the invariant culture. A missing field
                     // throws here.
-                    StartCoroutine(GC.StartGame(float.Parse(result["Balance"])));
+                    StartCoroutine(GC.StartGame(float.Parse(result["Balance"], CultureInfo.InvariantCulture)));
                     GC.SetCoinSizesToArray(result);
                     AdController.ScreenChange();
-                    AdController.Initialize(result["TrackId"], _gameId, float.Parse(result["Balance"]));
+                    AdController.Initialize(result["TrackId"], _gameId, float.Parse(result["Balance"], CultureInfo.InvariantCulture));
                 }
                 else
                 {
@@ -243,7 +244,10 @@ public class ServerInteraction : MonoBehaviour
             if (callSuccess)
             {
                 result = JSON.Parse(callback.Message);
-                _playerToken = result["Playertoken"];
+                if (result["IsSuccess"].AsBool)
+                {
+                    _playerToken = result["Playertoken"];
+                }
                 ProcessResponse(result);
             }
             IsCalling = false;
@@ -454,14 +458,14 @@ public class ServerInteraction : MonoBehaviour
                         }
                     }
 
-                    winAmount[i] = float.Parse(response["GameResult"]["HandResults"][i]["WinAmount"]);
+                    winAmount[i] = float.Parse(response["GameResult"]["HandResults"][i]["WinAmount"], CultureInfo.InvariantCulture);
                     paytableIndex[i] = response["GameResult"]["HandResults"][i]["PaytableIndex"].AsInt;
                 }
             }
 
             // Reads the shared result field, which every caller has set to this same response just
             // before the call.
-            balance = float.Parse(result["Balance"]);
+            balance = float.Parse(result["Balance"], CultureInfo.InvariantCulture);
             GC.StoreResponse(balance, winAmount, suits, ranks, fiveWinCards, paytableIndex, canDouble);
         }
 
