@@ -86,16 +86,16 @@ public class SpriteNumbers : MonoBehaviour {
             thisNum.sprite = numSprites[0];
         }
 
-        // Any remainder moves to the next slot. An amount under 10000 first fills slot 0 with a
+        // Any whole remainder moves to the next slot. An amount under 10000 first fills slot 0 with a
         // zero and carries the full amount down, which is why SetVars hides the unused leading
         // slots.
-        if (amm > 0)
+        if (amm >= 1)
         {
             numSet++;
             minusNum *= 10;
 
             // Integer division makes the threshold 0 after five levels, so a fractional remainder
-            // (for example 0.5) keeps recursing until numSet runs past the array.
+            // (for example 0.5) is not carried further.
             CalcDisplayNumbers(amm);
         }
 
