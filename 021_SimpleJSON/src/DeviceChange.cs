@@ -8,11 +8,7 @@ public class DeviceChange : MonoBehaviour
     public static float CheckDelay = 0.1f;
 
     private static Vector2 resolution;
-    /// <summary>
-    /// Static, so destroying any instance stops every running check, and nothing sets it back to
-    /// true.
-    /// </summary>
-    private static bool isAlive = true;
+    private bool isAlive = true;
 
     void Start()
     {
