@@ -122,7 +122,7 @@ public class ServerInteractionAsync : MonoBehaviour {
 			_playerToken = parsedJsonNode["Playertoken"];
 
 			JSONNode Config = parsedJsonNode["Configuration"];
-			if(Config.Value != null)
+			if(Config != null)
 			{
 				JSONArray CoinSizes = Config["CoinSizes"].AsArray;
 				
