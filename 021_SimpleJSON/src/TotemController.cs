@@ -200,14 +200,16 @@ public class TotemController : MonoBehaviour
 					if (Falling)
 					{
 						block.GoToPosition = block.FallPosition;
-						// Restarting the fall registers a second ClearBlocksDone for a block
-						// already being moved.
+						// ClearBlocks detaches falling blocks from both layouts, so no fall is
+						// restarted here.
 						EnumeratorManager.instance.AddMoveTransformLocal(block.SpawnedBlock.transform, null, block.GoToPosition, BlockFallSpeed, false, false, false, ClearBlocksDone);
 					}
 					else if (Spawning)
 					{
 						block.GoToPosition = Vector3.zero;
-						EnumeratorManager.instance.AddMoveTransformLocal(block.SpawnedBlock.transform, null, block.GoToPosition, BlockFallSpeed, false, false, false, BlockLand);
+						// This move replaces a drop still running, so that block keeps its BlockLand;
+						// a block that has landed is not landed again.
+						EnumeratorManager.instance.AddMoveTransformLocal(block.SpawnedBlock.transform, null, block.GoToPosition, BlockFallSpeed, false, false, false, EnumeratorManager.instance.EnumsOnObject(block.SpawnedBlock.transform) ? BlockLand : (UnityEngine.Events.UnityAction<object>)null);
 					}
 					else
 					{
@@ -291,6 +293,7 @@ public class TotemController : MonoBehaviour
 					// Detaching the object here lets a new block be spawned before the fall
 					// finishes.
 					block.SpawnedBlock = null;
+					(Common.IsLandscape ? BlocksPortrait : BlocksLandscape)[column].Blocks[Scolumn.Blocks.IndexOf(block)].SpawnedBlock = null;
 
 					blocksCount ++;
 				}
