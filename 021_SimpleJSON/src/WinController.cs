@@ -136,7 +136,7 @@ public class WinController : MonoBehaviour
     {
         // The chain ends once the count has reached the whole win. The overlay stays up until
         // Hide, which autospin calls after SignShowTime.
-        if (CurrentAmnt >= WinAmnt)
+        if (CurrentAmnt >= (int)WinAmnt)
         {
             Transitioning = false;
             SoundController.instance.StopCoinLoop();
