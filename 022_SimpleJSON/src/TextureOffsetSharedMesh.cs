@@ -47,7 +47,7 @@ public class TextureOffsetSharedMesh : MonoBehaviour
 
         // Original UVs are captured only once and serialized, so rerunning in edit mode maps from
         // them rather than from already shifted UVs.
-        if (UvsOriginal == null)
+        if (UvsOriginal == null || UvsOriginal.Length == 0)
             UvsOriginal = (Vector2[])mesh.uv.Clone();
 
         var renderer = GetComponent<Renderer>();
