@@ -74,6 +74,8 @@ public class ImageSlider : MonoBehaviour {
 
 	public void SlideRight()
 	{
+		if (currentSlide >= Slides.Length - 1)
+			return;
 		runTransition = true;
 		isLeft = false;
 	}
