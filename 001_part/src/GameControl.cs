@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Utility;
@@ -148,12 +149,12 @@ public class GameControl : MonoBehaviour
 
 		// The coin sizes are stored here, but SetChip uses its own fixed amounts.
 		coinValueArr = new float[jArr.Count];
-		var maxBet = float.Parse((string)result["Configuration"]["MaxBet"]);
-		var minBet = float.Parse((string)result["Configuration"]["MinBet"]);
+		var maxBet = float.Parse((string)result["Configuration"]["MaxBet"], CultureInfo.InvariantCulture);
+		var minBet = float.Parse((string)result["Configuration"]["MinBet"], CultureInfo.InvariantCulture);
 
 		for (int i = 0; i < coinValueArr.Length; i++)
 		{
-			coinValueArr[i] = float.Parse((string)result["Configuration"]["CoinSizes"][i]);
+			coinValueArr[i] = float.Parse((string)result["Configuration"]["CoinSizes"][i], CultureInfo.InvariantCulture);
 		}
 
 		minMaxTxt.text = "MIN " + minBet.ToString("F2") + "\nMAX " + maxBet.ToString("F2");
@@ -648,9 +649,9 @@ public class GameControl : MonoBehaviour
 
 				for (int j = 0; j < jArry1.Count; j++)
 				{
-					winAmm += float.Parse((string)result["GameResult"][i]["Winnings"][0]["BetResults"][j][1]);
+					winAmm += float.Parse((string)result["GameResult"][i]["Winnings"][0]["BetResults"][j][1], CultureInfo.InvariantCulture);
 
-					float holdFloat = (float.Parse((string)result["GameResult"][i]["Winnings"][0]["BetResults"][j][1]));
+					float holdFloat = (float.Parse((string)result["GameResult"][i]["Winnings"][0]["BetResults"][j][1], CultureInfo.InvariantCulture));
 
 					if (holdFloat > 0)
 					{
@@ -667,9 +668,9 @@ public class GameControl : MonoBehaviour
 
 				for (int j = 0; j < jArry2.Count; j++)
 				{
-					winAmm += float.Parse((string)result["GameResult"][i]["Winnings"][0]["BetResults"][j][1]);
+					winAmm += float.Parse((string)result["GameResult"][i]["Winnings"][0]["BetResults"][j][1], CultureInfo.InvariantCulture);
 
-					float holdFloat = (float.Parse((string)result["GameResult"][i]["Winnings"][0]["BetResults"][j][1]));
+					float holdFloat = (float.Parse((string)result["GameResult"][i]["Winnings"][0]["BetResults"][j][1], CultureInfo.InvariantCulture));
 
 					if (holdFloat > 0)
 					{
@@ -685,9 +686,9 @@ public class GameControl : MonoBehaviour
 
 				for (int j = 0; j < jArry3.Count; j++)
 				{
-					winAmm += float.Parse((string)result["GameResult"][i]["Winnings"][0]["BetResults"][j][1]);
+					winAmm += float.Parse((string)result["GameResult"][i]["Winnings"][0]["BetResults"][j][1], CultureInfo.InvariantCulture);
 
-					float holdFloat = (float.Parse((string)result["GameResult"][i]["Winnings"][0]["BetResults"][j][1]));
+					float holdFloat = (float.Parse((string)result["GameResult"][i]["Winnings"][0]["BetResults"][j][1], CultureInfo.InvariantCulture));
 
 					if (holdFloat > 0)
 					{
@@ -823,7 +824,7 @@ public class GameControl : MonoBehaviour
 		StartCoroutine(FadeOut(winOnBoardEle.GetComponent<Image>(), null, false, winOnBoardEle));
 
 		// The balance is taken from the server result, not from adding winAmm locally.
-		balanceAmm = float.Parse((string)result["Balance"]);
+		balanceAmm = float.Parse((string)result["Balance"], CultureInfo.InvariantCulture);
 		balanceTxt.text = balanceAmm.ToString("F2");
 		betAmm = 0;
 
