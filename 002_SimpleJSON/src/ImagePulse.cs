@@ -52,6 +52,7 @@ public class ImagePulse : MonoBehaviour
         {
             // Cleared so an earlier RunOnce does not cut this looping run short.
             runOnce = false;
+            StopAllCoroutines();
 
             if(pulseSize)
             {
@@ -69,6 +70,7 @@ public class ImagePulse : MonoBehaviour
     {
         runOnce = true;
         run = true;
+        StopAllCoroutines();
 
         if (pulseSize)
         {
