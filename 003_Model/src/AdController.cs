@@ -310,9 +310,10 @@ public class AdController : MonoBehaviour
     /// <returns>true if an ad will play. false otherwise.</returns>
     public static bool Bet()
     {
-        // Not saved here; the stored count changes only when SaveVariables runs. A true return
-        // means a fetch was requested, which may still show nothing.
+        // Saved on every bet, so the count survives a restart. A true return means a fetch was
+        // requested, which may still show nothing.
         Bets += 1;
+        PlayerPrefs.SetInt(BetsKey, Bets);
         if (Bets == 10)
         {
             TriggerAdEvent(AdEventIds[AdEventsType.Spins10]);
