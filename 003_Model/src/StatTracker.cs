@@ -84,9 +84,9 @@ public class StatTracker : MonoBehaviour
         {
             if(Stats.Count > 0)
             {
-                // Stops any running upload and the periodic check before the forced send.
-                // CheckUpload is then restarted, so its 10 s interval starts over.
-                StopCoroutine("UploadData");
+                // Stops the periodic check before the forced send; a running upload is left to
+                // finish, since its batch has already left Stats. CheckUpload is then restarted,
+                // so its 10 s interval starts over.
                 StopCoroutine("CheckUpload");
                 string data = GetStatsJSON();
                 StartCoroutine("UploadData", new object[] { ServerUrl, Encoding.ASCII.GetBytes(data)});
