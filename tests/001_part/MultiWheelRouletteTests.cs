@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -171,6 +172,28 @@ namespace Casino.Tests
                 Assert.Contains("GameCanvas/HotCold/Hot1 = \"17\"", shown);
                 Assert.Contains("GameCanvas/RebetBtn/Label = \"REBET\"", shown);
                 Assert.Equal("", run.Show("ChipObj"));
+            }
+        }
+
+        [Fact]
+        public void Spin_OnADeviceWithCommaDecimals_TheServersBalanceReadsTheSame()
+        {
+            CultureInfo before = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                using (ProgramRun run = new ProgramRun())
+                {
+                    Play(run);
+                    run.Do("click Chip2\nclick Red\nwait 0.5");
+                    run.Server.SetNext(GameId, "{\"Numbers\":[\"1\"]}");
+                    // 5 on red, which pays 10; the server sends the balance as "1005.00"
+                    Assert.Contains("GameCanvas/BalanceTxt = \"1005,00\"", run.Do("click SpinBtn\nwait 12"));
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = before;
             }
         }
 
