@@ -167,7 +167,7 @@ public class AdController : MonoBehaviour
 
             string VideoUrl = (string)json["video_url"];
             string ImageUrl = (string)json["img_url"];
-            ClickUrl = (string)json["click_url"];
+            string AdClickUrl = (string)json["click_url"];
             bool Show = json["show_advert"].AsBool;
 
             if (Show)
@@ -175,7 +175,7 @@ public class AdController : MonoBehaviour
                 // Only image adverts are handled; a response with a video url shows nothing.
                 if (String.IsNullOrEmpty(VideoUrl))
                 {
-                    Server.instance.GetTexture(ImageUrl, TextureLoadDone, null);
+                    Server.instance.GetTexture(ImageUrl, TextureLoadDone, AdClickUrl);
                 }
             }
         }
@@ -190,6 +190,7 @@ public class AdController : MonoBehaviour
             AdReady = true;
 
             AdImage.texture = tex;
+            ClickUrl = obj as string;
 
             //Trigger AdReadyEvent if pointers are registered
             //This gives the user the option for a delayed show
@@ -398,8 +399,6 @@ public class AdController : MonoBehaviour
 
     public void Click()
     {
-        // Uses the click url of the most recent response, which may be newer than the advert
-        // shown.
         Application.OpenURL(ClickUrl);
     }
 }
