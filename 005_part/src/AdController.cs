@@ -239,15 +239,15 @@ public class AdController : MonoBehaviour
     }
 
     /// <summary>
-    /// Must run before Bet or UpdateBalance. Each call appends gameId to the keys again, so calling
-    /// it twice gives different keys.
+    /// Must run before Bet or UpdateBalance. gameId is appended to the base keys, so calling it
+    /// again gives the same keys.
     /// </summary>
     public static void Initialize(string trackId, string gameId, float initializationBalance)
     {
         TrackId = trackId ?? "0";
-        MainKey = string.Format("{0}{1}", MainKey, gameId);
-        InstallDateKey = string.Format("{0}{1}", InstallDateKey, gameId);
-        BetsKey = string.Format("{0}{1}", BetsKey, gameId);
+        MainKey = "AdVars" + gameId;
+        InstallDateKey = "AdInstallDate" + gameId;
+        BetsKey = "AdBets" + gameId;
         LoadVariables();
         
         InitializationBalance = initializationBalance;
