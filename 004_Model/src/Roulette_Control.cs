@@ -387,7 +387,7 @@ public class Roulette_Control : MonoBehaviour
                     break;
                 case State.StoreSpinResult:
                     landNum = int.Parse((string)result["Body"]["Landing"]);
-                    winNum = double.Parse((string)result["Body"]["Win"]);
+                    winNum = double.Parse((string)result["Body"]["Win"], CultureInfo.InvariantCulture);
                     // Only entries with an Id are written. Other indices keep their earlier value,
                     // or -1 if never set.
                     for (int i = 0; i < payOutsArr.Length; i++)
@@ -471,7 +471,7 @@ public class Roulette_Control : MonoBehaviour
                     touchBox.firstTouch = false;
                     // The server balance is the source of truth and overwrites any local credit
                     // arithmetic.
-                    creditsNum = double.Parse((string)result["Body"]["Balance"]);                   
+                    creditsNum = double.Parse((string)result["Body"]["Balance"], CultureInfo.InvariantCulture);                   
                     topBar.canShowBetNum = false;
                     topBar.canShowWinNum = false;
                     // Kept so that both the next spin check and a rebet compare credits against
@@ -540,7 +540,7 @@ public class Roulette_Control : MonoBehaviour
             if (touchGrid.touchGridArr[i].totalBetAmm > 0)
             {
                 // Each entry is "ID:amount" followed by a comma, for example "17:5,red:10,".
-                betString = betString + touchGrid.touchGridArr[i].ID + ":" + touchGrid.touchGridArr[i].totalBetAmm + ",";
+                betString = betString + touchGrid.touchGridArr[i].ID + ":" + touchGrid.touchGridArr[i].totalBetAmm.ToString(CultureInfo.InvariantCulture) + ",";
                 newSet = true;
             }
         }
@@ -549,7 +549,7 @@ public class Roulette_Control : MonoBehaviour
         {
             if (touchGrid.otherGridEle[i].totalBetAmm > 0)
             {
-                betString = betString + touchGrid.otherGridEle[i].ID + ":" + touchGrid.otherGridEle[i].totalBetAmm + ",";
+                betString = betString + touchGrid.otherGridEle[i].ID + ":" + touchGrid.otherGridEle[i].totalBetAmm.ToString(CultureInfo.InvariantCulture) + ",";
                 // otherGridEle index groups: 0-4 number bundles, 5-6 odd/even, 7-8 colours, 9-11
                 // the 2-to-1 columns, 12 and up lines.
                 if (i >= 0 && i <= 4)
@@ -579,7 +579,7 @@ public class Roulette_Control : MonoBehaviour
         {
             if (touchGrid.multipleTouchGridArr[i].totalBetAmm > 0)
             {
-                betString = betString + touchGrid.multipleTouchGridArr[i].ID + ":" + touchGrid.multipleTouchGridArr[i].totalBetAmm + ",";
+                betString = betString + touchGrid.multipleTouchGridArr[i].ID + ":" + touchGrid.multipleTouchGridArr[i].totalBetAmm.ToString(CultureInfo.InvariantCulture) + ",";
                 newSet = true;
             }
         }
