@@ -65,9 +65,9 @@ public class StatTracker : MonoBehaviour {
 
     public void OverrideUpload() {
         // Stats are cleared right after the JSON is built, so anything added during the upload
-        // goes into the next batch.
+        // goes into the next batch. A running upload is left to finish, as its batch has left
+        // Stats.
         if(PlayerToken != null && Stats.Count > 0) {        
-            StopCoroutine("UploadData");
             StopCoroutine("CheckUpload");
             string jsonData = GetStatsJSON();
             StartCoroutine("UploadData", new object[] { ServerUrl, Encoding.ASCII.GetBytes(jsonData) });
