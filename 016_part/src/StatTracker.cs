@@ -95,8 +95,8 @@ public class StatTracker : MonoBehaviour
             if (Stats.Count > 0)
             {
                 // Coroutines started by name can only be stopped by name, so these strings must
-                // match the method names.
-                StopCoroutine("UploadData");
+                // match the method names. A running upload is left to finish, as its batch has
+                // left Stats.
                 StopCoroutine("CheckUpload");
                 string json = GetStatsJSON();
                 StartCoroutine("UploadData", new object[] { ServerUrl, Encoding.ASCII.GetBytes(json) });
