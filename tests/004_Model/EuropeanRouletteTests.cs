@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -132,7 +134,33 @@ namespace Casino.Tests
                 shown = Spin(run, 3);
                 Assert.Contains("WinAmmTxt = \"10.00\"", shown);
                 Assert.Contains("Camera/TopBar/Credits_Num = \"1080.00\"", shown);
+                // The spins are counted for the advert milestones where the next start reads them
+                Assert.Contains("\"AdBets104\":\"i2\"", File.ReadAllText(Path.Combine(run.DataFolder, "playerprefs.json")));
                 Assert.Equal("", run.Errors);
+            }
+        }
+
+        [Fact]
+        public void Spin_OnADeviceWithADecimalComma_TheServersBalancesReadTheSame()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                using (ProgramRun run = new ProgramRun())
+                {
+                    run.RegisterAccount("alice", "secret");
+                    run.Server.SetBalance("alice", 1000.5m);
+                    run.Login("alice", "secret");
+                    Play(run, false);
+                    Assert.Contains("Camera/TopBar/Credits_Num \"1000,50\"", run.Show("Credits_Num"));
+                    Chip(run, "Num_17");
+                    Assert.Contains("Camera/TopBar/Credits_Num = \"1035,50\"", Spin(run, 17));
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
 
