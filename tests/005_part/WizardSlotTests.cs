@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -325,19 +326,29 @@ namespace Casino.Tests
                 run.Do("click Chest_0");
                 run.Do("wait 2\nclick Chest_1");
                 Assert.True(WaitFor(run, "Chest_1/ChestAmmHold/ChestAmm_Txt", "\"4.5\""));
-                Assert.True(WaitFor(run, "ChestHolder/Chest_0", "[sprite ChestMedium]"));
-                Assert.True(WaitFor(run, "ChestHolder/PickAChestTxt", "[sprite PickAChestTxt]"));
-                run.Do("wait 1\nclick Chest_0");
-                Assert.True(WaitFor(run, "Chest_0/ChestAmmHold/ChestAmm_Txt", "\"18\""));
-                Assert.True(WaitFor(run, "ChestHolder/Chest_0", "[sprite ChestLarge]"));
-                Assert.True(WaitFor(run, "ChestHolder/PickAChestTxt", "[sprite PickAChestTxt]"));
-                run.Do("wait 1\nclick Chest_2");
-                Assert.True(WaitFor(run, "Chest_2/ChestAmmHold/ChestAmm_Txt", "\"33\""));
-                // The sprite digits count up to the three picks' total
-                bool total = false;
-                for (int i = 0; i < 40 && !total; i++)
-                    total = string.Concat(Regex.Matches(run.Do("wait 0.25\nshow WinNums"), @"\[sprite Digit(\w+)\]").Cast<Match>().Select(m => m.Groups[1].Value == "Point" ? "." : m.Groups[1].Value)) == "55.50";
-                Assert.True(total);
+                // The next picks count up on a device with a decimal comma: the digits still show the point
+                CultureInfo culture = CultureInfo.CurrentCulture;
+                try
+                {
+                    CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                    Assert.True(WaitFor(run, "ChestHolder/Chest_0", "[sprite ChestMedium]"));
+                    Assert.True(WaitFor(run, "ChestHolder/PickAChestTxt", "[sprite PickAChestTxt]"));
+                    run.Do("wait 1\nclick Chest_0");
+                    Assert.True(WaitFor(run, "Chest_0/ChestAmmHold/ChestAmm_Txt", "\"18\""));
+                    Assert.True(WaitFor(run, "ChestHolder/Chest_0", "[sprite ChestLarge]"));
+                    Assert.True(WaitFor(run, "ChestHolder/PickAChestTxt", "[sprite PickAChestTxt]"));
+                    run.Do("wait 1\nclick Chest_2");
+                    Assert.True(WaitFor(run, "Chest_2/ChestAmmHold/ChestAmm_Txt", "\"33\""));
+                    // The sprite digits count up to the three picks' total
+                    bool total = false;
+                    for (int i = 0; i < 40 && !total; i++)
+                        total = string.Concat(Regex.Matches(run.Do("wait 0.25\nshow WinNums"), @"\[sprite Digit(\w+)\]").Cast<Match>().Select(m => m.Groups[1].Value == "Point" ? "." : m.Groups[1].Value)) == "55.50";
+                    Assert.True(total);
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
+                }
 
                 // Back in the game the bonus joins the scatter's 1.00
                 Assert.True(WaitFor(run, "WinTxt", "\"56.50\""));
