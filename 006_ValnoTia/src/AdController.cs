@@ -145,7 +145,7 @@ namespace ValnoTia
                 string videoUrl = (string)parsed["video_url"];
                 string imgUrl = (string)parsed["img_url"];
 
-                ClickUrl = (string)parsed["click_url"];
+                string clickUrl = (string)parsed["click_url"];
                 bool showAd = parsed["show_advert"].AsBool;
 
                 if (showAd)
@@ -154,7 +154,7 @@ namespace ValnoTia
                     // nothing.
                     if (string.IsNullOrEmpty(videoUrl))
                     {
-                        Server.instance.GetTexture(imgUrl, TextureLoadDone, null);
+                        Server.instance.GetTexture(imgUrl, TextureLoadDone, clickUrl);
                     }
                 }
             }
@@ -164,7 +164,7 @@ namespace ValnoTia
         /// Callback when all textures are loaded for an ad.
         /// </summary>
         /// <param name="tex">Ad texture downloaded.</param>
-        /// <param name="obj">No purpose.</param>
+        /// <param name="obj">Click URL of the ad.</param>
         static void TextureLoadDone(Texture2D tex, object obj)
         {
             if (tex != null)
@@ -174,6 +174,7 @@ namespace ValnoTia
                 {
                     AdReady = true;
                     AdImage.texture = tex;
+                    ClickUrl = (string)obj;
                     // GetPersistentEventCount counts only listeners assigned in the Inspector, not
                     // ones added with AddListener at runtime. With an Inspector listener, that
                     // listener decides when to call ShowAd. Otherwise the ad is shown at once.
@@ -287,8 +288,9 @@ namespace ValnoTia
             ShowAd();
         }
 
-        static string MainKey = "AdVars";
-        static string InstallDateKey = "AdInstallDate", BetsKey = "AdBets", Time1DayShowedKey = "Ad1DayShowed", Time5DayShowedKey = "Ad5DayShowed";
+        const string MainKeyBase = "AdVars", InstallDateKeyBase = "AdInstallDate", BetsKeyBase = "AdBets";
+        static string MainKey = MainKeyBase;
+        static string InstallDateKey = InstallDateKeyBase, BetsKey = BetsKeyBase, Time1DayShowedKey = "Ad1DayShowed", Time5DayShowedKey = "Ad5DayShowed";
         const string DateTimeFormat = "dd/MM/yyyy HH:mm:ss";
         /// <summary>
         /// Date of original install.
@@ -385,9 +387,9 @@ namespace ValnoTia
 
             // The game id is appended before LoadVariables, so the load and every later save use
             // the per-game key names.
-            MainKey = String.Format("{0}{1}", MainKey, gameId);
-            InstallDateKey = String.Format("{0}{1}", InstallDateKey, gameId);
-            BetsKey = String.Format("{0}{1}", BetsKey, gameId);
+            MainKey = String.Format("{0}{1}", MainKeyBase, gameId);
+            InstallDateKey = String.Format("{0}{1}", InstallDateKeyBase, gameId);
+            BetsKey = String.Format("{0}{1}", BetsKeyBase, gameId);
 
             LoadVariables();
             InitializationBalance = initializationBalance;
@@ -523,7 +525,7 @@ namespace ValnoTia
         /// </summary>
         public void Click()
         {
-            // ClickUrl comes from the latest successful response and is null until one arrives.
+            // ClickUrl comes from the ad last made ready and is null until one is.
             Application.OpenURL(ClickUrl);
         }
     }
