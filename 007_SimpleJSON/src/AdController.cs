@@ -52,9 +52,12 @@ public class AdController : MonoBehaviour
 	private static int Bets;
 	private static bool Time1DayShowed = false;
 	private static bool Time5DayShowed = false;
-	private static string MainKey = "AdVars";
-	private static string InstallDateKey = "AdInstallDate";
-	private static string BetsKey = "AdBets";
+	private const string MainKeyBase = "AdVars";
+	private const string InstallDateKeyBase = "AdInstallDate";
+	private const string BetsKeyBase = "AdBets";
+	private static string MainKey = MainKeyBase;
+	private static string InstallDateKey = InstallDateKeyBase;
+	private static string BetsKey = BetsKeyBase;
 	private static string Time1DayShowedKey = "Ad1DayShowed";
 	private static string Time5DayShowedKey = "Ad5DayShowed";
 
@@ -162,7 +165,7 @@ public class AdController : MonoBehaviour
 			var data = JSON.Parse(result.Message);
 			var videoUrl = (string) data["video_url"];
 			var imgUrl = (string) data["img_url"];
-			ClickUrl = (string)data["click_url"];
+			var clickUrl = (string)data["click_url"];
 			var show = data["show_advert"].AsBool;
 
 			if (show)
@@ -172,7 +175,7 @@ public class AdController : MonoBehaviour
 				{
 				}
 				else
-					Server.instance.GetTexture(imgUrl, TextureLoadDone, null);
+					Server.instance.GetTexture(imgUrl, TextureLoadDone, clickUrl);
 			}
 		}
 	}
@@ -189,11 +192,10 @@ public class AdController : MonoBehaviour
 	public static void Initialize(string trackId, string gameId, float initializationBalance)
 	{
         TrackId = trackId ?? "0";
-        // Keys get the game id appended so several games keep separate prefs. A second call
-        // appends it again and reads different keys.
-        MainKey = string.Format("{0}{1}", MainKey, gameId);
-        InstallDateKey = string.Format("{0}{1}", InstallDateKey, gameId);
-		BetsKey = string.Format("{0}{1}", BetsKey, gameId);
+        // Keys get the game id appended so several games keep separate prefs.
+        MainKey = string.Format("{0}{1}", MainKeyBase, gameId);
+        InstallDateKey = string.Format("{0}{1}", InstallDateKeyBase, gameId);
+		BetsKey = string.Format("{0}{1}", BetsKeyBase, gameId);
 		// LoadVariables may fire install events, so AppId and TrackId must be set first.
 		LoadVariables();
 
@@ -415,7 +417,7 @@ public class AdController : MonoBehaviour
 	/// Loads the texture, and links it to the ad.
 	/// </summary>
 	/// <param name="tex">The texture.</param>
-	/// <param name="obj">The object.</param>
+	/// <param name="obj">The click URL of the ad.</param>
 	private static void TextureLoadDone(Texture2D tex, object obj)
 	{
 		if (tex != null)
@@ -425,6 +427,7 @@ public class AdController : MonoBehaviour
 			{
 				AdReady = true;
 				AdImage.texture = tex;
+				ClickUrl = (string)obj;
 				// If persistent listeners are set in the inspector, they decide when to call
 				// ShowAd. Otherwise the ad is shown at once.
 				if (instance.AdReadyEvent.GetPersistentEventCount() > 0)
