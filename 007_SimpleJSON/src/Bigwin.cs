@@ -200,7 +200,7 @@ public class BigWin : MonoBehaviour
 		//end of sprite updater
 
 
-		if (amm >= 1) {    //after you've set the first image, if you *still* have more digits to set, add one to the 
+		if (amm >= 1 && numSet < spriteRendArr.Length - 1) {    //after you've set the first image, if you *still* have more digits to set, add one to the 
 			numSet++;           //spriteRendArr iterator, multiply minusNum (used as the divisor),
 			minusNum *= 10;
 			//and send it back into the function! This time you'll be subtracting a smaller digit from the amount
