@@ -327,5 +327,27 @@ namespace Casino.Tests
                 Assert.DoesNotContain("NullReference", run.Errors);
             }
         }
+
+        [Fact]
+        public void BigWin_OfSixFiguresAfterDoublingCountsUpThenPlayGoesOn()
+        {
+            using (ProgramRun run = Play())
+            {
+                run.Do("click BetUp\nclick BetUp");
+                Cards(run, "DealButton", 0, 11, 1, 11, 2, 11, 3, 11, 0, 9);
+                run.Do("click Card1\nclick Card2\nclick Card3\nclick Card4\nclick Card5\nclick DrawButton\nwait 1.5");
+                string shown = "";
+                for (int i = 0; i < 11; i++)
+                {
+                    Cards(run, "DoubleButton", 1, 5, 2, 9, 3, 3, 0, 12, 1, 2);
+                    shown = run.Do("click Card4\nwait 1.5");
+                }
+                Assert.Contains("MainCanvas/Win = \"102400\"", shown);
+                Assert.Contains("MainCanvas/Balance = \"103398\"", run.Do("click CollectButton\nwait 700"));
+                Assert.DoesNotContain("BigWin", run.Show("BigWin"));
+                Assert.Contains("MainCanvas/Balance = \"103396\"", run.Do("click DealButton\nwait 1.5"));
+                Assert.DoesNotContain("NullReference", run.Errors);
+            }
+        }
     }
 }
