@@ -136,8 +136,8 @@ public class AdController : MonoBehaviour
     }
     
     /// <summary>
-    /// Call once: each call appends gameId again to the keys, so a second call would read a
-    /// different, empty set of prefs.
+    /// Each call builds the keys from their base names and gameId, so a game opened again reads
+    /// the same prefs.
     /// </summary>
     public static void Initialize(string trackId, string gameId, float initializationBalance)
     {
@@ -145,9 +145,9 @@ public class AdController : MonoBehaviour
 
         // Suffixing keys with gameId keeps install date and bet count separate per game; the two
         // day-shown keys are not suffixed, so they are shared across games.
-        MainKey = string.Format("{0}{1}", MainKey, gameId);
-        InstallDateKey = string.Format("{0}{1}", InstallDateKey, gameId);
-        BetsKey = string.Format("{0}{1}", BetsKey, gameId);
+        MainKey = string.Format("{0}{1}", "AdVars", gameId);
+        InstallDateKey = string.Format("{0}{1}", "AdInstallDate", gameId);
+        BetsKey = string.Format("{0}{1}", "AdBets", gameId);
 
         LoadVariables();
         InitializationBalance = initializationBalance;
@@ -171,11 +171,12 @@ public class AdController : MonoBehaviour
 
     /// <summary>
     /// Counts one bet; the exact-equality checks fire each milestone ad once per count, e.g. only
-    /// the 100th bet fires Spins100. The count is saved only by SaveVariables.
+    /// the 100th bet fires Spins100. The count is saved on each bet.
     /// </summary>
     public static bool Bet()
     {
         Bets++;
+        PlayerPrefs.SetInt(BetsKey, Bets);
 
         if (Bets == 10)
         {
