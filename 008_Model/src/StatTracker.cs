@@ -68,7 +68,6 @@ public class StatTracker : MonoBehaviour {
         {
             if (Stats.Count > 0)
             {
-                StopCoroutine("UploadData");
                 StopCoroutine("CheckUpload");
 
                 string jsonStats = GetStatsJSON();
