@@ -78,7 +78,6 @@ public class StatTracker : MonoBehaviour {
             if (Stats.Count > 0)
             {
                 IsCalling = true;
-                StopCoroutine("UploadData");
                 StopCoroutine("CheckUpload");
 
                 string content = GetStatsJSON();
