@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -346,6 +347,27 @@ namespace Casino.Tests
                 Next(run, "{\"Stops\":[0,0,0]}");
                 run.Do("click Spin_BtnObj\nwait 3");
                 Assert.Contains("\"1999\"", Credits(run));
+            }
+        }
+
+        [Fact]
+        public void Spin_OnACommaDecimalDevice_CountsCoinsByTheServersCoinSize()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                using (ProgramRun run = Ready(Open()))
+                {
+                    Next(run, "{\"Stops\":[1,12,7]}");
+                    run.Do("click Spin_BtnObj\nwait 4");
+                    Assert.Contains("WinNum_Txt \"20\"", run.Show("WinNum_Txt"));
+                    Assert.Contains("\"2019\"", Credits(run));
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
 
