@@ -153,7 +153,7 @@ public class WinLetters : MonoBehaviour
         this.speed = speed;
         // Moves go at double the fade speed.
         textSpeed = speed * 2;
-        for (int i = 0; i < numberstring.Length; i++)
+        for (int i = 0; numberstring.Length <= Letters.Count && i < numberstring.Length; i++)
         {
             Letters[i].color = Common.Invisible;
             Letters[i].enabled = true;
