@@ -168,6 +168,7 @@ public class ImageAnimation : MonoBehaviour {
 			}
 			else if(Clips[currentplay].fadeAfterPlay)
 			{
+				Clips [currentplay].isPlaying = false;
 				StartCoroutine (fadeOut ());
 			}
 			else
