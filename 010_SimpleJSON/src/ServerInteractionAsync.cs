@@ -121,7 +121,7 @@ public class ServerInteractionAsync : MonoBehaviour
                 // The server issues a new token, and later requests must send it.
                 _playerToken = (string)o["Playertoken"];
                 var configuration = o["Configuration"];
-                if (configuration.Value != null)
+                if (configuration != null)
                 {
                     var coinSizes = configuration["CoinSizes"].AsArray;
                     var newCoinSize = new List<double>();
