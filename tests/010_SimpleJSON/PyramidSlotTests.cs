@@ -170,6 +170,34 @@ namespace Casino.Tests
             }
         }
 
+        /// <summary>
+        /// The same mega win twice, the device turning while the banner opens and then while the big stage counts:
+        /// each climbs to mega, and the balance follows only once the count has reached the whole win.
+        /// </summary>
+        [Fact]
+        public void TurningTheDeviceDuringABigWin_NeitherStallsNorHurriesItsStages()
+        {
+            using (ProgramRun run = Open("alice"))
+            {
+                const string mega = "{\"Display\":[[0,6,6],[2,1,6,6],[3,2,1,6,6],[1,0,6,6],[2,6,6]],\"Fill\":[[3,4],[5,0],[4,5],[2,3],[0,1]]}";
+                run.Server.SetNext(GameId, mega);
+                run.Do("click SpinVertical");
+                // The markers are gone once the bar has grown; the banner is still opening
+                for (int i = 0; i < 600 && run.Show("PaylinesLeft/Line1").Length > 0; i++) run.Do("wait 0.1");
+                run.Do("orient landscape");
+                Assert.True(WaitFor(run, "WinBanner/Win", "[image mega win]", 10f));
+                Assert.True(WaitFor(run, "InfoText/Balance", "1270", 10f));
+
+                run.Server.SetNext(GameId, mega);
+                run.Do("click SpinHorizontal");
+                Assert.True(WaitFor(run, "WinBanner/Win", "[image big win]", 60f));
+                run.Do("orient portrait");
+                for (int i = 0; i < 100 && Text(run, "InfoText/Balance") == "1260"; i++) run.Do("wait 0.1");
+                Assert.Equal("280", Text(run, "WinBanner/WinAmount"));
+                Assert.True(WaitFor(run, "InfoText/Balance", "1540", 10f));
+            }
+        }
+
         /// <summary>Three eyes on top of the first three columns: the scatter pays the stake (10), the wheel's slice 2 pays 5.</summary>
         [Fact]
         public void ThreeScatters_TurnTheBonusWheel_WhoseSlicePays_ThenThePyramidDrops()
