@@ -94,9 +94,8 @@ public class StatTracker : MonoBehaviour {
     {
         if (PlayerToken != null && Stats.Count > 0)
         {
-            // The running upload is stopped so the forced one replaces it. The polling loop is
-            // restarted, which resets its 10s interval.
-            StopCoroutine("UploadData");
+            // A running upload is left to finish, since its batch has already left Stats. The
+            // polling loop is restarted, which resets its 10s interval.
             StopCoroutine("CheckUpload");
             string statsJSON = GetStatsJSON();
             StartCoroutine("UploadData", new object[] { Endpoint.CGEStats, Encoding.ASCII.GetBytes(statsJSON) });
