@@ -20,7 +20,7 @@ public class JackpotWin : MonoBehaviour
 
 	public float MainElapsedTime;
 
-	public bool TriggerHide = true;
+	public bool TriggerHide;
 
 	private void Awake()
 	{
