@@ -93,9 +93,8 @@ public class ValueSlider : MonoBehaviour, IDragHandler
 
     public void ChangePosition(int Index)
     {
-        // Value is updated too, so a later drag continues from this index. This needs at least two
-        // values.
-        float Percentage = (float)Index / (float)(Values.Count - 1);
+        // Value is updated too, so a later drag continues from this index. A single value gives 0.
+        float Percentage = (Values.Count > 1) ? ((float)Index / (float)(Values.Count - 1)) : 0f;
         Value = Percentage;
         ChangePositionPercentage(Percentage);
     }
