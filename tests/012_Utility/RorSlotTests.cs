@@ -109,6 +109,18 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void Autospin_APressHeldBrieflyToStopIt_StartsNoSpinOnRelease()
+        {
+            using (ProgramRun run = Open("alice"))
+            {
+                for (int i = 0; i < 3; i++) run.Server.SetNext(GameId, Lose);
+                // Pressed once the first spin's reels have stopped, released 0.3 s later
+                run.Do("press SpinButton\nwait 2.5\nrelease\nwait 2.25\npress SpinButton\nwait 0.3\nrelease\nwait 10");
+                Assert.Equal(997.50m, run.Server.GetBalance("alice"));
+            }
+        }
+
+        [Fact]
         public void BetMenu_SlidersSetTheLinesCoinsAndCoinSize()
         {
             using (ProgramRun run = Open("alice"))
@@ -305,6 +317,8 @@ namespace Casino.Tests
                 Assert.Equal("", run.Show("Banner"));
                 run.Do("wait 8");
                 Assert.DoesNotContain(run.Server.AdRequests, a => a.Event == "2451198E-F92A-4A82-9051-0BCB278ACE7D");
+                run.Do("key Escape\nsleep 1");
+                Assert.DoesNotContain(run.Server.StatUploads, u => u.Stats.Any(s => s.Key == "ROR_BigWin"));
             }
         }
 
