@@ -410,7 +410,7 @@ public class UIController : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         decimal BalValue = 0;
         // The count-up starts from the value currently displayed. If parsing fails it starts from
         // 0. In coin display that text is already in coins.
-        decimal.TryParse(BalanceValue.text, out BalValue);
+        decimal.TryParse(BalanceValue.text, NumberStyles.Number, CultureInfo.InvariantCulture, out BalValue);
 
         if (Common.CurrencyDisplay)
         {
@@ -433,7 +433,7 @@ public class UIController : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         decimal OldWin = 0;
         // As with the balance, the count starts from the displayed win, or from 0 if it cannot be
         // parsed.
-        decimal.TryParse(WinValue.text, out OldWin);
+        decimal.TryParse(WinValue.text, NumberStyles.Number, CultureInfo.InvariantCulture, out OldWin);
         if (Common.CurrencyDisplay)
         {
             EnumeratorManager.instance.AddCountTextDecimal(WinValue, OldWin, Win, 1, false, true);
