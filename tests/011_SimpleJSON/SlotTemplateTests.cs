@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -94,6 +95,26 @@ namespace Casino.Tests
                 Assert.Equal("1001.10", Text(run, "BalanceValue"));
                 Assert.Equal(1001.10m, run.Server.GetBalance("alice"));
                 Assert.Equal("", run.Errors);
+            }
+        }
+
+        [Fact]
+        public void Tap_OnACommaDecimalDevice_TheBalanceCountsFromTheShownBalance()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                using (ProgramRun run = Open("alice"))
+                {
+                    run.Server.SetNext(GameId, Lose);
+                    run.Do("click SpinBtn\nwait 0.5");
+                    Assert.StartsWith("999.9", Text(run, "BalanceValue"));
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
 
