@@ -173,7 +173,7 @@ public class AdController : MonoBehaviour
             Utility.SimpleJSON.JSONNode Res = Utility.SimpleJSON.JSON.Parse(result.Message);
             string VideoURL = (string)Res["video_url"];
             string ImageURL = (string)Res["img_url"];
-            ClickUrl = (string)Res["click_url"];
+            string AdClickUrl = (string)Res["click_url"];
 
             bool showAd = Res["show_advert"].AsBool;
             if (showAd)
@@ -184,7 +184,7 @@ public class AdController : MonoBehaviour
                 }
                 else
                 {
-                    Server.instance.GetTexture(ImageURL, TextureLoadDone);
+                    Server.instance.GetTexture(ImageURL, TextureLoadDone, AdClickUrl);
                 }
             }
         }
@@ -200,6 +200,7 @@ public class AdController : MonoBehaviour
         {
             AdReady = true;
             AdImage.texture = tex;
+            ClickUrl = obj as string;
 
             if (instance.AdReadyEvent.GetPersistentEventCount() > 0)
                 instance.AdReadyEvent.Invoke();
@@ -255,14 +256,14 @@ public class AdController : MonoBehaviour
 
     /// <summary>
     /// Suffixing keys with gameId keeps each game's counters apart, but the two day-shown keys are
-    /// not suffixed. Calling this twice appends the id again.
+    /// not suffixed. The id goes on the base keys, so calling this again builds the same keys.
     /// </summary>
     public static void Initialize(string trackId, string gameId, float initializationBalance)
     {
         TrackId = trackId ?? "0";
-        MainKey = string.Format("{0}{1}", MainKey, gameId);
-        InstallDateKey = string.Format("{0}{1}", InstallDateKey, gameId);
-        BetsKey = string.Format("{0}{1}", BetsKey, gameId);
+        MainKey = string.Format("{0}{1}", "AdVars", gameId);
+        InstallDateKey = string.Format("{0}{1}", "AdInstallDate", gameId);
+        BetsKey = string.Format("{0}{1}", "AdBets", gameId);
         LoadVariables();
         InitializationBalance = initializationBalance;
         // The two-minute play ad is scheduled from this call, not from app start.
@@ -282,12 +283,13 @@ public class AdController : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns true only on the exact spin counts 10, 100, 500 and 1000. The count is not saved
-    /// here, so it resets on each launch unless saved elsewhere.
+    /// Returns true only on the exact spin counts 10, 100, 500 and 1000. Each call also saves the
+    /// count.
     /// </summary>
     public static bool Bet()
     {
         Bets++;
+        PlayerPrefs.SetInt(BetsKey, Bets);
         if (Bets == 10)
         {
             TriggerAdEvent(AdEventIds[AdEventsType.Spins10]);
