@@ -225,8 +225,8 @@ public class AdController : MonoBehaviour
     }
 
     /// <summary>
-    /// A failed call or show_advert false leaves everything as it was. click_url is stored before
-    /// the show check, so it changes even when no ad follows.
+    /// A failed call or show_advert false leaves everything as it was. click_url is passed on with
+    /// the texture and stored only when that ad is shown.
     /// </summary>
     private static void DownloadedAd(ServiceCallResult result)
     {
@@ -235,7 +235,7 @@ public class AdController : MonoBehaviour
             var note = JSON.Parse(result.Message);
             var videoUrl = (string)note["video_url"];
             var imgUrl = (string)note["img_url"];
-            ClickUrl = (string)note["click_url"];
+            var clickUrl = (string)note["click_url"];
             var ShowAd = note["show_advert"].AsBool;
             if (ShowAd)
             {
@@ -245,7 +245,7 @@ public class AdController : MonoBehaviour
                 }
                 else
                 {
-                    Server.instance.GetTexture(imgUrl, TextureLoadDone, null);
+                    Server.instance.GetTexture(imgUrl, TextureLoadDone, clickUrl);
                 }
             }
         }
@@ -262,6 +262,7 @@ public class AdController : MonoBehaviour
         {
             AdReady = true;
             AdImage.texture = tex;
+            ClickUrl = obj as string;
             if (instance.AdReadyEvent.GetPersistentEventCount() > 0)
             {
                 instance.AdReadyEvent.Invoke();
@@ -324,8 +325,8 @@ public class AdController : MonoBehaviour
 
     /// <summary>
     /// Must run after Awake, because it uses instance. Keys get the game id appended before
-    /// loading, so different games keep separate ad counters. Calling this twice appends the id a
-    /// second time.
+    /// loading, so different games keep separate ad counters. The id goes on the base keys, so
+    /// calling this again builds the same keys.
     /// </summary>
     public static void Initialize(string trackId, string gameId, float initializationBalance)
     {
@@ -333,9 +334,9 @@ public class AdController : MonoBehaviour
         TrackId = trackId ?? "0";
 
         //Update id keys with game id
-        MainKey = string.Format("{0}{1}", MainKey, gameId);
-        InstallDateKey = string.Format("{0}{1}", InstallDateKey, gameId);
-        BetsKey = string.Format("{0}{1}", BetsKey, gameId);
+        MainKey = string.Format("{0}{1}", "AdVars", gameId);
+        InstallDateKey = string.Format("{0}{1}", "AdInstallDate", gameId);
+        BetsKey = string.Format("{0}{1}", "AdBets", gameId);
 
         //Then load variables
         LoadVariables();
@@ -366,12 +367,13 @@ public class AdController : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts one spin. Returns true only on the spin that hits 10, 100, 500 or 1000. The counter
-    /// is not written to PlayerPrefs here.
+    /// Counts one spin and writes the count to PlayerPrefs. Returns true only on the spin that hits
+    /// 10, 100, 500 or 1000.
     /// </summary>
     public static bool Bet()
     {
         Bets++;
+        PlayerPrefs.SetInt(BetsKey, Bets);
 
         //Trigger a spins ad event when the spins are at 10, 100, 500 or 1000
         if (Bets == 10) 
@@ -475,7 +477,7 @@ public class AdController : MonoBehaviour
 
     internal void Click()
     {
-        // Opens whatever click_url the most recent ad response held.
+        // Opens the click_url of the advert that was last shown.
         Application.OpenURL(ClickUrl);
     }
 }
