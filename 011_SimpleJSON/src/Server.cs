@@ -212,7 +212,7 @@ public class ServiceCallResult
 			parsedJsonNode = JSON.Parse(Message);
 			// Parsed before IsSuccess is checked, so a failed reply also fills Header, Content and
 			// ErrorCode.
-			ErrorMessage(parsedJsonNode["Message"].ToString(), out Header, out Content, out ErrorCode);
+			ErrorMessage(parsedJsonNode["Message"].Value ?? "", out Header, out Content, out ErrorCode);
 
 			if (!parsedJsonNode["IsSuccess"].AsBool) return false;
 		}
