@@ -1139,9 +1139,8 @@ namespace SlotEngineControl
 				if (!isInBonus) {
 					
 					// Big-win threshold is ten times the stake in coins: coinsPerLine times
-					// payLinesTot, divided by the current coin size. For example, 2 coins on 20
-					// lines at coin size 0.5 gives 40 / 0.5 * 10 = 800.
-					if (win >= ((((((player.coinsPerLine) * (slotTypeSetUp.payLinesTot)) / coinSizes[player.coinValueSetNum]) * 10)))) {
+					// payLinesTot. For example, 2 coins on 20 lines gives 40 * 10 = 400.
+					if (win >= player.coinsPerLine * slotTypeSetUp.payLinesTot * 10) {
 						 
 						statusTxt.text = "loop showBigWin"; 
 						
