@@ -388,21 +388,21 @@ namespace Casino.Tests
             }
         }
         [Fact]
-        public void WinRules_TheBigWinChestOpensFromTwentyTimesTheStake()
+        public void WinRules_TheBigWinChestOpensFromTenTimesTheStake()
         {
             using (ProgramRun run = Ready(Open()))
             {
-                // Four 5s on every line: 25 x 18 = 450 coins, 18 times the stake of 25: no chest
-                Spin(run, "[[5,5,5],[5,5,5],[5,5,5],[5,5,5],[0,1,2]]", 6.5);
+                // Three 8s on every line: 25 x 9 = 225 coins, 9 times the stake of 25: no chest
+                Spin(run, "[[8,8,8],[8,8,8],[8,8,8],[1,2,3],[4,5,6]]", 6.5);
                 run.Do("click QuickPass\nwait 4");
                 Assert.Equal("", run.Show("BigWin_Obj"));
-                Assert.Contains("PreviousWin_Txt \"450\"", run.Show("Previous_Win"));
+                Assert.Contains("PreviousWin_Txt \"225\"", run.Show("Previous_Win"));
 
-                // Four 6s: 25 x 21 = 525, 21 times the stake: the chest
-                Spin(run, "[[6,6,6],[6,6,6],[6,6,6],[6,6,6],[0,1,2]]", 6.5);
+                // Three 9s: 25 x 10 = 250, 10 times the stake: the chest
+                Spin(run, "[[9,9,9],[9,9,9],[9,9,9],[1,2,3],[4,5,6]]", 6.5);
                 run.Do("click QuickPass\nwait 3");
                 Assert.Contains("Menu/BigWin_Obj/BigWinTxt [sprite bigWin_ImgTxt]", run.Show("BigWin_Obj"));
-                Assert.Contains("\"2925\"", run.Do("click BigWin_Btn\nwait 6\nshow Credits_Num_Txt"));
+                Assert.Contains("\"2425\"", run.Do("click BigWin_Btn\nwait 6\nshow Credits_Num_Txt"));
             }
         }
 
