@@ -224,7 +224,7 @@ public class BonusFreeSpinsTotAmm : MonoBehaviour {
 		}
 		
 		// A zero remainder ends the recursion, and the lower places keep the num_0 set in SetVars.
-		if (amm > 0)
+		if (amm > 0 && numSet < spriteRendArr.Length - 1)
 		{
 			numSet++;
 			minusNum *= 10;
