@@ -498,7 +498,7 @@ public class BonusSoccerKick : MonoBehaviour {
 
         // Stops as soon as the remainder is zero, so lower slots keep the zero sprite that SetVars
         // assigned. An input of 0 sets only slot 0.
-        if (amm > 0)
+        if (amm > 0 && numSet < spriteRendArr.Length - 1)
         {
             numSet++;
             minusNum = minusNum * 10;
