@@ -112,16 +112,15 @@ public class Win_Obj : MonoBehaviour {
 			if(!stop){
 				countTot++;
 				winAmmTxt.text = countTot.ToString();
-				// The threshold is the bet (coinsPerLine times payLinesTot) divided by the
-				// selected coin size, times bigWinTimes; the tiers are checked from highest down
-				// so only the highest reached tier is applied each step. For example, 5 coins on
-				// 20 lines with coin size 1 and bigWinTimes[0] of 10 gives a Big Win once the
-				// count reaches 1000.
-				if(countTot >= ((player.coinsPerLine * slotTypeSetUp.payLinesTot)/slotGameEngine.coinSizes[player.coinValueSetNum])*bigWinTimes[2]){
+				// The threshold is the bet in coins (coinsPerLine times payLinesTot) times
+				// bigWinTimes; the tiers are checked from highest down so only the highest
+				// reached tier is applied each step. For example, 5 coins on 20 lines and
+				// bigWinTimes[0] of 10 gives a Big Win once the count reaches 1000.
+				if(countTot >= player.coinsPerLine * slotTypeSetUp.payLinesTot * bigWinTimes[2]){
 					SetLargerWinsAnim(2);
-				}else if (countTot >= ((player.coinsPerLine * slotTypeSetUp.payLinesTot)/slotGameEngine.coinSizes[player.coinValueSetNum])*bigWinTimes[1]) {
+				}else if (countTot >= player.coinsPerLine * slotTypeSetUp.payLinesTot * bigWinTimes[1]) {
 					SetLargerWinsAnim(1);
-				}else if (countTot >= ((player.coinsPerLine * slotTypeSetUp.payLinesTot)/slotGameEngine.coinSizes[player.coinValueSetNum])*bigWinTimes[0]) {
+				}else if (countTot >= player.coinsPerLine * slotTypeSetUp.payLinesTot * bigWinTimes[0]) {
 					SetLargerWinsAnim(0);
 				}
 			}else{
@@ -267,6 +266,7 @@ public class Win_Obj : MonoBehaviour {
 		num2.gameObject.SetActive(true);
 		num3.gameObject.SetActive(true);
 		num4.gameObject.SetActive(true);
+		num5.gameObject.SetActive(true);
 		num6.gameObject.SetActive(true);
 		// Digits beyond those needed are hidden and the shown ones are re-centred; the comma shows
 		// only from 1000 up, and amounts of 100000 or more fall through with the last layout left
@@ -352,7 +352,7 @@ public class Win_Obj : MonoBehaviour {
 		}
 		// Recursion stops once the remainder is zero, so trailing digit sprites keep whatever
 		// SetVars put there.
-		if(amm > 0) {
+		if(amm > 0 && numSet < spriteRendArr.Length - 1) {
 			numSet++;
 			minusNum *= 10;
 			CalcDisplayNumbers(amm);
