@@ -137,7 +137,7 @@ public class AdController : MonoBehaviour
 			JSONNode Node = JSON.Parse(result.Message);
 			string video_url = (string)Node["video_url"];
 			string img_url = (string)Node["img_url"];
-			ClickUrl = (string)Node["click_url"];
+			string click_url = (string)Node["click_url"];
 			bool show_ad = Node["show_advert"].AsBool;
 			if (show_ad)
 			{
@@ -147,7 +147,7 @@ public class AdController : MonoBehaviour
 				}
 				else
 				{
-					Server.instance.GetTexture(img_url, TextureLoadDone, null);
+					Server.instance.GetTexture(img_url, TextureLoadDone, click_url);
 				}
 			}
 		}
@@ -160,6 +160,7 @@ public class AdController : MonoBehaviour
 		{
 			AdReady = true;
 			AdImage.texture = tex;
+			ClickUrl = obj as string;
 			// If listeners are wired in the inspector, they decide when to call ShowAd; otherwise
 			// the ad shows as soon as its image arrives.
 			if (instance.AdReadyEvent.GetPersistentEventCount() > 0) {
@@ -218,11 +219,11 @@ public class AdController : MonoBehaviour
 	{
 		//if we don't track we use the fallback track id 0
 		TrackId = trackId!=null?trackId:"0";
-		// Suffixing keys with gameId keeps per-game counters apart. The suffix is appended to the
-		// current value, so calling Initialize twice appends it twice and reads fresh keys.
-		MainKey = string.Format("{0}{1}", MainKey, gameId);
-		InstallDateKey = string.Format("{0}{1}", InstallDateKey, gameId);
-		BetsKey = string.Format("{0}{1}", BetsKey, gameId);
+		// Suffixing the base keys with gameId keeps per-game counters apart, also when a game is
+		// opened again.
+		MainKey = "AdVars" + gameId;
+		InstallDateKey = "AdInstallDate" + gameId;
+		BetsKey = "AdBets" + gameId;
 
 		// Must run after the keys are suffixed, or state is read from and written to the
 		// unsuffixed keys.
