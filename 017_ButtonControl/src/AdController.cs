@@ -137,7 +137,7 @@ public class AdController : MonoBehaviour
 		{
 			// The response is parsed four times; each field is read from a fresh parse of the same
 			// message.
-			ClickUrl = (string)Utility.SimpleJSON.JSON.Parse(result.Message)["click_url"];
+			string AdClickUrl = (string)Utility.SimpleJSON.JSON.Parse(result.Message)["click_url"];
 			string VidUrl = (string)Utility.SimpleJSON.JSON.Parse(result.Message)["video_url"];
 			string ImgUrl = (string)Utility.SimpleJSON.JSON.Parse(result.Message)["img_url"];
 			bool AdShow = Utility.SimpleJSON.JSON.Parse(result.Message)["show_advert"].AsBool;
@@ -150,7 +150,7 @@ public class AdController : MonoBehaviour
 				{
 					return;
 				}
-				Server.instance.GetTexture(ImgUrl, TextureLoadDone, null);
+				Server.instance.GetTexture(ImgUrl, TextureLoadDone, AdClickUrl);
 			}
 		}
 	}
@@ -162,6 +162,7 @@ public class AdController : MonoBehaviour
 		{
 			AdReady = true;
 			AdImage.texture = tex;
+			ClickUrl = obj as string;
 			// With a listener wired in the inspector, the listener decides when to call ShowAd;
 			// otherwise the ad appears at once.
 			if (instance.AdReadyEvent.GetPersistentEventCount() > 0)
@@ -218,11 +219,11 @@ public class AdController : MonoBehaviour
 	public static void Initialize(string trackId, string gameId, float initializationBalance)
 	{
 		TrackId = trackId ?? "0";
-		// Suffixes keys with gameId so several games keep separate counters; calling Initialize
-		// twice appends the id twice. The day-shown keys are not suffixed.
-		MainKey = string.Format("{0}{1}", MainKey, gameId);
-		InstallDateKey = string.Format("{0}{1}", InstallDateKey, gameId);
-		BetsKey = string.Format("{0}{1}", BetsKey, gameId);
+		// Suffixes the base keys with gameId so several games keep separate counters, also when a
+		// game is opened again. The day-shown keys are not suffixed.
+		MainKey = "AdVars" + gameId;
+		InstallDateKey = "AdInstallDate" + gameId;
+		BetsKey = "AdBets" + gameId;
 		LoadVariables();
 		InitializationBalance = initializationBalance;
 		// Two minutes after Initialize, measured in scaled game time.
