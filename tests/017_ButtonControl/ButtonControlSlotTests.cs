@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -107,6 +108,26 @@ namespace Casino.Tests
                 run.Do("drag Reels_Drag 0 -100\nwait 7");
                 Assert.Contains("\"1900\"", Credits(run));
                 Assert.Equal(950m, run.Server.GetBalance("alice"));
+            }
+        }
+
+        [Fact]
+        public void Spin_OnADeviceWithADecimalComma_CountsInCoinsOfTheServersSize()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                using (ProgramRun run = Ready(Open()))
+                {
+                    // The coin size 0.5 read as 5 showed a tenth of the balance and of the win
+                    Spin(run, Line1, 7);
+                    Assert.Contains("\"1999\"", Credits(run));
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
 
@@ -403,6 +424,14 @@ namespace Casino.Tests
                 run.Do("click QuickPass\nwait 3");
                 Assert.Contains("Menu/BigWin_Obj/BigWinTxt [sprite bigWin_ImgTxt]", run.Show("BigWin_Obj"));
                 Assert.Contains("\"2425\"", run.Do("click BigWin_Btn\nwait 6\nshow Credits_Num_Txt"));
+
+                // Five wilds on every line at three coins a line: 25 x 480 = 12000, more digits than the win chest holds
+                run.Do("click AdController/AdClose\nclick BetHolderBtn\nwait 1\nclick BetChoice_3\nwait 1");
+                Spin(run, "[[15,15,15],[15,15,15],[15,15,15],[15,15,15],[15,15,15]]", 6.5);
+                run.Do("click QuickPass\nwait 3\nclick BigWin_Btn\nwait 6\nclick Collect_Btn\nwait 12");
+                Assert.Contains("PreviousWin_Txt \"12000\"", run.Show("Previous_Win"));
+                Assert.Contains("\"14350\"", Credits(run));
+                Assert.Equal("", run.Errors);
             }
         }
 
