@@ -290,7 +290,10 @@ public class ServerInteraction : MonoBehaviour
             if (callSuccess)
             {
                 result = JSON.Parse(callback.Message);
-                _playerToken = result["Playertoken"];
+                if (result["IsSuccess"].AsBool)
+                {
+                    _playerToken = result["Playertoken"];
+                }
                 ProcessResponse(result);
             }
             IsCalling = false;
@@ -320,7 +323,10 @@ public class ServerInteraction : MonoBehaviour
             if (callSuccess)
             {
                 result = JSON.Parse(callback.Message);
-                _playerToken = result["Playertoken"];
+                if (result["IsSuccess"].AsBool)
+                {
+                    _playerToken = result["Playertoken"];
+                }
                 ProcessResponse(result);
             }
             IsCalling = false;
@@ -353,7 +359,10 @@ public class ServerInteraction : MonoBehaviour
             if (callSuccess)
             {
                 result = JSON.Parse(callback.Message);
-                _playerToken = result["Playertoken"];
+                if (result["IsSuccess"].AsBool)
+                {
+                    _playerToken = result["Playertoken"];
+                }
                 ProcessResponse(result);
             }
             IsCalling = false;
@@ -402,7 +411,10 @@ public class ServerInteraction : MonoBehaviour
             if (callSuccess)
             {
                 result = JSON.Parse(callback.Message);
-                _playerToken = result["Playertoken"];
+                if (result["IsSuccess"].AsBool)
+                {
+                    _playerToken = result["Playertoken"];
+                }
                 ProcessResponse(result);
             }
             IsCalling = false;
