@@ -130,15 +130,14 @@ public class AdController : MonoBehaviour {
 
 
 	/// <summary>
-	/// Must run once: each call appends gameId to the keys again, so a second call reads fresh,
-	/// empty entries.
+	/// Appends gameId to the base keys, so a second call reads the same entries.
 	/// </summary>
 	public static void Initialize(string trackId, string gameId, float initializationBalance) {
 		TrackId = trackId ?? "0";
 
-		MainKey			+= gameId;
-		InstallDateKey	+= gameId;
-		BetsKey			+= gameId;
+		MainKey			= "AdVars" + gameId;
+		InstallDateKey	= "AdInstallDate" + gameId;
+		BetsKey			= "AdBets" + gameId;
 
 		LoadVariables();
 
@@ -199,10 +198,11 @@ public class AdController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns true only on the exact spin counts 10, 100, 500 and 1000. Bets is not saved here.
+	/// Returns true only on the exact spin counts 10, 100, 500 and 1000. Bets is saved on each call.
 	/// </summary>
 	public static bool Bet() {
 		Bets++;
+		PlayerPrefs.SetInt(BetsKey, Bets);
 
 		if (Bets == 10) {
 			TriggerAdEvent(AdEventIds[AdEventsType.Spins10]);
