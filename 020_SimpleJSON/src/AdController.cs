@@ -246,16 +246,15 @@ public class AdController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Call once: the keys get gameId appended on each call, so a second call reads a different set
-    /// of stored values.
+    /// The keys are the base keys with gameId appended, so a second call reads the same stored values.
     /// </summary>
     public static void Initialize(string trackId, string gameId, float initializationBalance) {
         TrackId = trackId ?? "0";
         // Day flag keys are not suffixed, so Ad1DayShowed and Ad5DayShowed are shared across game
         // ids.
-        MainKey = string.Format("{0}{1}", MainKey, gameId);
-        InstallDateKey = string.Format("{0}{1}", InstallDateKey, gameId);
-        BetsKey = string.Format("{0}{1}", BetsKey, gameId);
+        MainKey = "AdVars" + gameId;
+        InstallDateKey = "AdInstallDate" + gameId;
+        BetsKey = "AdBets" + gameId;
         LoadVariables();
 
         InitializationBalance = initializationBalance;
