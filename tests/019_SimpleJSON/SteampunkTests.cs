@@ -89,15 +89,15 @@ namespace Casino.Tests
         {
             using (ProgramRun run = Open("alice"))
             {
-                for (int i = 0; i < 8; i++) run.Server.SetNext(GameId, Lose);
-                run.Do("press SpinLever\nsleep 2.3\nrelease\nwait 30");
-                decimal spun = (1000m - run.Server.GetBalance("alice")) / 5m;
-                Assert.True(spun >= 3, spun + " spins");
-                // A new tap stops it; that tap spins once more
+                for (int i = 0; i < 3; i++) run.Server.SetNext(GameId, Lose);
+                run.Server.SetNext(GameId, FiveFives);
+                run.Server.SetNext(GameId, Lose);
+                run.Do("press SpinLever\nsleep 2.3\nrelease");
+                Assert.True(WaitFor(run, "WinEffect/Amount/Tube", "tube +"));
+                Assert.Equal(984.5m, run.Server.GetBalance("alice"));
+                // A new tap, here while the fourth spin's win shows, stops it and spins no more
                 run.Do("click SpinLever\nwait 20");
-                decimal stopped = run.Server.GetBalance("alice");
-                run.Do("wait 20");
-                Assert.Equal(stopped, run.Server.GetBalance("alice"));
+                Assert.Equal(984.5m, run.Server.GetBalance("alice"));
             }
         }
 
