@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -284,6 +285,27 @@ namespace Casino.Tests
                 shown = run.Do("key Escape\nwait 2");
                 Assert.Contains("LobbyCanvas/GameInfoPanel/PlayBtn", run.Show("PlayBtn"));
                 Assert.DoesNotContain("Canvas/Game/", run.Show("Canvas/Game/"));
+            }
+        }
+
+        [Fact]
+        public void ACommaDecimalDevice_ReadsTheServersBalance()
+        {
+            CultureInfo before = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                using (ProgramRun run = new ProgramRun())
+                {
+                    run.RegisterAccount("cid", "secret");
+                    run.Server.SetBalance("cid", 1000.5m);
+                    Assert.Contains("Credits_Txt = \"Credits: 1000,50\"", ToTheTable(run, "cid"));
+                    Assert.Contains("Credits_Txt = \"Credits: 999,50\"", run.Do("click Deal_Btn\nwait 2"));
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = before;
             }
         }
 
