@@ -70,7 +70,6 @@ public class StatTracker : MonoBehaviour
 	{
 		if (PlayerToken != null && Stats.Count > 0)
 		{
-			StopCoroutine("UploadData");
 			StopCoroutine("CheckUpload");
 			//Make the call
 			var jsonData = GetStatsJSON();
