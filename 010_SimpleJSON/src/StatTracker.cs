@@ -55,10 +55,9 @@ public class StatTracker : MonoBehaviour {
 
     //on game Ending this gets called to send remaining data
     public void OverrideUpload() {
-        // Needs a token and pending stats; stops any running upload and the check loop so this
-        // batch goes out alone, then restarts the loop.
+        // Needs a token and pending stats; stops the check loop, sends this batch and restarts the
+        // loop. A running upload is left to finish, as its batch has left Stats.
         if (PlayerToken != null && Stats.Count > 0) {
-            StopCoroutine("UploadData");
             StopCoroutine("CheckUpload");
             var statsJson = GetStatsJSON();
             StartCoroutine("UploadData", new object[] { Endpoint.CGEStats, Encoding.ASCII.GetBytes(statsJson) });
