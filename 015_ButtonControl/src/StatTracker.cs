@@ -68,7 +68,6 @@ public class StatTracker : MonoBehaviour {
         // Does nothing without a player token or with no pending stats.
         if (PlayerToken != null && Stats.Count > 0)
         {
-            StopCoroutine("UploadData");
             StopCoroutine("CheckUpload");
 
             string json = GetStatsJSON();
