@@ -71,7 +71,6 @@ public class StatTracker : MonoBehaviour {
     public void OverrideUpload () {
         if (PlayerToken != null) {
             if (Stats.Count > 0) {
-                StopCoroutine ("UploadData");
                 StopCoroutine ("CheckUpload");
                 var json = GetStatsJSON ();
                 StartCoroutine ("UploadData", new object[]{ ServerUrl, Encoding.ASCII.GetBytes (json) });
