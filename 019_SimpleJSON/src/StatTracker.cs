@@ -65,12 +65,11 @@ public class StatTracker : MonoBehaviour {
 
     public void OverrideUpload()
     {
-        // Does nothing without a token or with no stats. It stops the pending upload and the check
-        // loop, then restarts the loop so its 10 s wait begins again.
+        // Does nothing without a token or with no stats. It stops the check loop, then restarts the
+        // loop so its 10 s wait begins again; a running upload is left to finish.
         if (PlayerToken != null && Stats.Count > 0)
         {
             IsCalling = true;
-            StopCoroutine("UploadData");
             StopCoroutine("CheckUpload");
             var statsJson = GetStatsJSON();
             // Encoding.ASCII turns any non-ASCII character in keys or the token into '?'.
