@@ -78,7 +78,6 @@ public class StatTracker : MonoBehaviour
 
         if (PlayerToken != null && Stats.Count > 0)
         {
-            StopCoroutine("UploadData");
             StopCoroutine("CheckUpload");
             var statsJSON = GetStatsJSON();
             StartCoroutine("UploadData", new object[] { ServerUrl, Encoding.ASCII.GetBytes(statsJSON) });
