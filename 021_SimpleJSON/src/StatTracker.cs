@@ -80,7 +80,6 @@ public class StatTracker : MonoBehaviour
 	{
 		if (PlayerToken != null && Stats.Count > 0)
 		{
-			StopCoroutine("UploadData");
 			StopCoroutine("CheckUpload");
 
 			string stats = GetStatsJSON();
