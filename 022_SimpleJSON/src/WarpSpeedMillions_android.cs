@@ -67,8 +67,6 @@ public class StatTracker : MonoBehaviour
                     {
                         string JSONString = GetStatsJSON();
 
-                        // This is started by name so that OverrideUpload can stop it with
-                        // StopCoroutine("UploadData").
                         StartCoroutine("UploadData",
                             new object[] { 
                                 Endpoint.RALNONOStats,
@@ -185,7 +183,7 @@ public class StatTracker : MonoBehaviour
     }
 
     /// <summary>
-    /// Sends at once, ignoring the freeze and TrackStats, and abandons any upload in flight. The
+    /// Sends at once, ignoring the freeze and TrackStats; an upload in flight is left to finish. The
     /// check loop is restarted after Stats.Clear, so its immediate first pass finds nothing and
     /// starts a fresh 10 s wait.
     /// </summary>
@@ -196,7 +194,6 @@ public class StatTracker : MonoBehaviour
         if (PlayerToken != null && Stats.Count > 0)
         {
             IsCalling = true;
-            StopCoroutine("UploadData");
             StopCoroutine("CheckUpload");
 
             string JSONString = GetStatsJSON();
