@@ -218,7 +218,7 @@ public class ServiceCallResult
 		try
 		{
 			parsedJsonNode = Utility.SimpleJSON.JSON.Parse(Message);
-			ErrorMessage(parsedJsonNode["Message"].ToString(), out Header ,out Content, out ErrorCode);
+			ErrorMessage(parsedJsonNode["Message"].Value, out Header ,out Content, out ErrorCode);
 			if (!parsedJsonNode["IsSuccess"].AsBool)
 			{
 				return false;
