@@ -70,7 +70,7 @@ public class ServiceCallResult
             parsedJsonNode = JSON.Parse(Message);
             // The error text is split before IsSuccess is checked, so the outputs come from the
             // server message even when the call succeeded.
-            ErrorMessage(parsedJsonNode["Message"].ToString(), out Header, out Content, out ErrorCode);
+            ErrorMessage(parsedJsonNode["Message"].Value, out Header, out Content, out ErrorCode);
             if (!parsedJsonNode["IsSuccess"].AsBool)
             {
                 return false;
