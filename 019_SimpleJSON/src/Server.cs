@@ -62,7 +62,7 @@ public class ServiceCallResult{
         try
         {
             parsedJsonNode = JSON.Parse(Message);
-            ErrorMessage(parsedJsonNode["Message"].ToString(), out Header, out Content, out ErrorCode);
+            ErrorMessage(parsedJsonNode["Message"].Value, out Header, out Content, out ErrorCode);
             
             if (!parsedJsonNode["IsSuccess"].AsBool)
                 return false;
