@@ -58,7 +58,7 @@ public class ServiceCallResult
             parsedJsonNode = JSON.Parse(Message);
             // This runs before the IsSuccess check, so the out values carry server text on success
             // too.
-            ErrorMessage(parsedJsonNode["Message"].ToString(), out Header, out Content, out ErrorCode);
+            ErrorMessage(parsedJsonNode["Message"].Value, out Header, out Content, out ErrorCode);
             if (!parsedJsonNode["IsSuccess"].AsBool)
                 return false;            
         }
