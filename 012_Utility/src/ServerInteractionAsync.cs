@@ -105,7 +105,7 @@ public class ServerInteractionAsync : MonoBehaviour {
 
             // Coin sizes are set from the server only on the first successful login; later logins,
             // or a missing configuration, fall back to defaults.
-            if (!coinSizesRetrieved && config.Value != null)
+            if (!coinSizesRetrieved && config != null)
             {
                 JSONArray CoinSizesJSON = config["CoinSizes"].AsArray;
                 List<double> CoinSizesLocal = new List<double>();
