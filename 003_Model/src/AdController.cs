@@ -85,9 +85,12 @@ public class AdController : MonoBehaviour
     private static Texture2D returnTexture;
 
     // Keys
-    private static string MainKey = "AdVars";
-    private static string InstallDateKey = "AdInstallDate";
-    private static string BetsKey = "AdBets";
+    private const string MainKeyBase = "AdVars";
+    private const string InstallDateKeyBase = "AdInstallDate";
+    private const string BetsKeyBase = "AdBets";
+    private static string MainKey = MainKeyBase;
+    private static string InstallDateKey = InstallDateKeyBase;
+    private static string BetsKey = BetsKeyBase;
     private static string Time1DayShowedKey = "Ad1DayShowed";
     private static string Time5DayShowedKey = "Ad5DayShowed";
 
@@ -273,9 +276,9 @@ public class AdController : MonoBehaviour
     {
         TrackId = trackId ?? "0";
 
-        MainKey = string.Format("{0}{1}", MainKey, gameId);
-        InstallDateKey = string.Format("{0}{1}", InstallDateKey, gameId);
-        BetsKey = string.Format("{0}{1}", BetsKey, gameId);
+        MainKey = string.Format("{0}{1}", MainKeyBase, gameId);
+        InstallDateKey = string.Format("{0}{1}", InstallDateKeyBase, gameId);
+        BetsKey = string.Format("{0}{1}", BetsKeyBase, gameId);
 
         // Must run after the keys get the game id, or it reads the unsuffixed entries.
         LoadVariables();
@@ -307,9 +310,10 @@ public class AdController : MonoBehaviour
     /// <returns>true if an ad will play. false otherwise.</returns>
     public static bool Bet()
     {
-        // Not saved here; the stored count changes only when SaveVariables runs. A true return
-        // means a fetch was requested, which may still show nothing.
+        // Saved on every bet, so the count survives a restart. A true return means a fetch was
+        // requested, which may still show nothing.
         Bets += 1;
+        PlayerPrefs.SetInt(BetsKey, Bets);
         if (Bets == 10)
         {
             TriggerAdEvent(AdEventIds[AdEventsType.Spins10]);

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Model;
@@ -259,10 +260,10 @@ public class Roulette_Control : MonoBehaviour
         JSONArray jsonArr = result["Configuration"]["CoinSizes"].AsArray;
         coinSizes = new double[jsonArr.Count];
 
-        // double.Parse uses the device culture and throws FormatException on missing or
+        // double.Parse uses the invariant culture and throws FormatException on missing or
         // non-numeric values.
-        maxBet = double.Parse((string)result["Configuration"]["MaxBet"]);
-        minBet = double.Parse((string)result["Configuration"]["MinBet"]);
+        maxBet = double.Parse((string)result["Configuration"]["MaxBet"], CultureInfo.InvariantCulture);
+        minBet = double.Parse((string)result["Configuration"]["MinBet"], CultureInfo.InvariantCulture);
 
         // Each betting area is capped at a tenth of the table maximum. For example, a MaxBet of
         // 500 gives 50 per area.
@@ -272,7 +273,7 @@ public class Roulette_Control : MonoBehaviour
         // must have as many entries as CoinSizes.
         for (int i = 0; i < coinSizes.Length; i++)
         {
-            coinSizes[i] = double.Parse((string)result["Configuration"]["CoinSizes"][i]);
+            coinSizes[i] = double.Parse((string)result["Configuration"]["CoinSizes"][i], CultureInfo.InvariantCulture);
             coinDisplays[i] = (string)result["Configuration"]["CoinDisplays"][i];
         }
 
@@ -386,7 +387,7 @@ public class Roulette_Control : MonoBehaviour
                     break;
                 case State.StoreSpinResult:
                     landNum = int.Parse((string)result["Body"]["Landing"]);
-                    winNum = double.Parse((string)result["Body"]["Win"]);
+                    winNum = double.Parse((string)result["Body"]["Win"], CultureInfo.InvariantCulture);
                     // Only entries with an Id are written. Other indices keep their earlier value,
                     // or -1 if never set.
                     for (int i = 0; i < payOutsArr.Length; i++)
@@ -470,7 +471,7 @@ public class Roulette_Control : MonoBehaviour
                     touchBox.firstTouch = false;
                     // The server balance is the source of truth and overwrites any local credit
                     // arithmetic.
-                    creditsNum = double.Parse((string)result["Body"]["Balance"]);                   
+                    creditsNum = double.Parse((string)result["Body"]["Balance"], CultureInfo.InvariantCulture);                   
                     topBar.canShowBetNum = false;
                     topBar.canShowWinNum = false;
                     // Kept so that both the next spin check and a rebet compare credits against
@@ -539,7 +540,7 @@ public class Roulette_Control : MonoBehaviour
             if (touchGrid.touchGridArr[i].totalBetAmm > 0)
             {
                 // Each entry is "ID:amount" followed by a comma, for example "17:5,red:10,".
-                betString = betString + touchGrid.touchGridArr[i].ID + ":" + touchGrid.touchGridArr[i].totalBetAmm + ",";
+                betString = betString + touchGrid.touchGridArr[i].ID + ":" + touchGrid.touchGridArr[i].totalBetAmm.ToString(CultureInfo.InvariantCulture) + ",";
                 newSet = true;
             }
         }
@@ -548,7 +549,7 @@ public class Roulette_Control : MonoBehaviour
         {
             if (touchGrid.otherGridEle[i].totalBetAmm > 0)
             {
-                betString = betString + touchGrid.otherGridEle[i].ID + ":" + touchGrid.otherGridEle[i].totalBetAmm + ",";
+                betString = betString + touchGrid.otherGridEle[i].ID + ":" + touchGrid.otherGridEle[i].totalBetAmm.ToString(CultureInfo.InvariantCulture) + ",";
                 // otherGridEle index groups: 0-4 number bundles, 5-6 odd/even, 7-8 colours, 9-11
                 // the 2-to-1 columns, 12 and up lines.
                 if (i >= 0 && i <= 4)
@@ -578,7 +579,7 @@ public class Roulette_Control : MonoBehaviour
         {
             if (touchGrid.multipleTouchGridArr[i].totalBetAmm > 0)
             {
-                betString = betString + touchGrid.multipleTouchGridArr[i].ID + ":" + touchGrid.multipleTouchGridArr[i].totalBetAmm + ",";
+                betString = betString + touchGrid.multipleTouchGridArr[i].ID + ":" + touchGrid.multipleTouchGridArr[i].totalBetAmm.ToString(CultureInfo.InvariantCulture) + ",";
                 newSet = true;
             }
         }

@@ -68,7 +68,6 @@ public class StatTracker : MonoBehaviour {
         {
             if (Stats.Count > 0)
             {
-                StopCoroutine("UploadData");
                 StopCoroutine("CheckUpload");
 
                 string jsonStats = GetStatsJSON();
@@ -121,7 +120,7 @@ public class StatTracker : MonoBehaviour {
     {
         while (true)
         {
-            if (TrackStats && Stats.Count > 0 && !IsCalling && uploaded && ((DateTime.Now - LastUpload).TotalMilliseconds > uploadFreeze) && PlayerToken != null)
+            if (TrackStats && Stats.Count > 0 && !IsCalling && (!uploaded || (DateTime.Now - LastUpload).TotalMilliseconds > uploadFreeze) && PlayerToken != null)
             {
                 string jsonStats = GetStatsJSON();
                 StartCoroutine("UploadData", new object[] { ServerUrl, Encoding.ASCII.GetBytes(jsonStats) });

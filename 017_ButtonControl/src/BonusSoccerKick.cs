@@ -374,6 +374,7 @@ public class BonusSoccerKick : MonoBehaviour {
         num1.gameObject.SetActive(true);
         num2.gameObject.SetActive(true);
         num3.gameObject.SetActive(true);
+        num4.gameObject.SetActive(true);
         comma.gameObject.SetActive(true);
 
         // Each branch below positions only the digits needed for the value's width and hides the
@@ -497,7 +498,7 @@ public class BonusSoccerKick : MonoBehaviour {
 
         // Stops as soon as the remainder is zero, so lower slots keep the zero sprite that SetVars
         // assigned. An input of 0 sets only slot 0.
-        if (amm > 0)
+        if (amm > 0 && numSet < spriteRendArr.Length - 1)
         {
             numSet++;
             minusNum = minusNum * 10;
