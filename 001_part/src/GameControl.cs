@@ -485,13 +485,13 @@ public class GameControl : MonoBehaviour
 
 	public void StartServerCall()
 	{
-		bool spear0 = false;
-		bool spearN = false;
-		bool spearNb3 = false;
-		bool spearG = false;
-		bool spear2To = false;
-		bool spearL = false;
-		bool spearE = false;
+		bool placedZeros = false;
+		bool placedNumber = false;
+		bool placedNumberBundle = false;
+		bool placedColour = false;
+		bool placed2To1 = false;
+		bool placedLine = false;
+		bool placedOddEven = false;
 
 		string output = "";
 		int parseInt = 0;
@@ -539,42 +539,42 @@ public class GameControl : MonoBehaviour
 					// however many areas hit it.
 					if (i > 158 && i < 161)
 					{
-						spear0 = true;
+						placedZeros = true;
 					}
 
 					if (i > 49 && i < 56)
 					{
-						spear0 = true;
+						placedZeros = true;
 					}
 
 					if (i <= 36)
 					{
-						spearN = true;
+						placedNumber = true;
 					}
 
 					if (i > 79 && i < 159)
 					{
-						spearNb3 = true;
+						placedNumberBundle = true;
 					}
 
 					if (i == 46 || i == 47)
 					{
-						spearG = true;
+						placedColour = true;
 					}
 
 					if (i == 38 || i == 39 || i == 40)
 					{
-						spear2To = true;
+						placed2To1 = true;
 					}
 
 					if (i > 55 && i < 80)
 					{
-						spearL = true;
+						placedLine = true;
 					}
 
 					if (i == 45 || i == 48)
 					{
-						spearE = true;
+						placedOddEven = true;
 					}
 				}
 
@@ -589,19 +589,19 @@ public class GameControl : MonoBehaviour
 				FadeButtonsOnOff(true);
 			}
 
-			if (spear0)
+			if (placedZeros)
 				StatTracker.instance.AddIntStat(startUp.statsID + "_plcZeros", 1);
-			if (spearN)
+			if (placedNumber)
 				StatTracker.instance.AddIntStat(startUp.statsID + "_plcNum", 1);
-			if (spearNb3)
+			if (placedNumberBundle)
 				StatTracker.instance.AddIntStat(startUp.statsID + "_plcNumBun", 1);
-			if (spearG)
+			if (placedColour)
 				StatTracker.instance.AddIntStat(startUp.statsID + "_plcCol", 1);
-			if (spear2To)
+			if (placed2To1)
 				StatTracker.instance.AddIntStat(startUp.statsID + "_plc2To1", 1);
-			if (spearL)
+			if (placedLine)
 				StatTracker.instance.AddIntStat(startUp.statsID + "_plcLines", 1);
-			if (spearE)
+			if (placedOddEven)
 				StatTracker.instance.AddIntStat(startUp.statsID + "_plcOddEven", 1);
 		}
 		else
