@@ -494,7 +494,7 @@ public class GameControl : MonoBehaviour
 		bool placedOddEven = false;
 
 		string output = "";
-		int parseInt = 0;
+		int areasWritten = 0;
 
 		idle = false;
 		gameBoard.hitObj = null;
@@ -524,10 +524,10 @@ public class GameControl : MonoBehaviour
 					// The first area with money on it is written without a leading comma and later
 					// ones with one, giving e.g. "3:5,38:25" for 5 on area 3 and 25 on area 38. An
 					// empty board sends an empty string.
-					if (parseInt == 0)
+					if (areasWritten == 0)
 					{
 						output += i + ":" + gameBoard.betAreaAmms[i];
-						parseInt++;
+						areasWritten++;
 					}
 					else
                {
