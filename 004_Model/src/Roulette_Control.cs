@@ -308,8 +308,8 @@ public class Roulette_Control : MonoBehaviour
                     // The credits before betting must cover the bet now on the board.
                     if (creditsBeforeBet >= betNum)
                     {
-                        float finalSpecialBet = Random.Range(0, 360.1f);                     
-                        rouletteWheel.localEulerAngles = new Vector3(0, finalSpecialBet, 0);
+                        float wheelStartAngle = Random.Range(0, 360.1f);                     
+                        rouletteWheel.localEulerAngles = new Vector3(0, wheelStartAngle, 0);
                         loadingImg.gameObject.SetActive(true);
                         finishedSpin = false;
                         statusBar.localPosition = new Vector3(0, (float)2.92, (float)3.61);
