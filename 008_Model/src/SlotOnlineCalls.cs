@@ -16,15 +16,15 @@ public class SlotOnlineCalls : MonoBehaviour
     public static string _playerToken = "";
     private static string slotID = "";
 
-    private double coinsMultHold = 0;
-    private int coinSizeHold = 0;
+    private double coinSizeHold = 0;
+    private int coinsMultHold = 0;
 
     private static string numberOfPaylines = "";
     private Slots_SetUp slotSetUp;
     private SlotsEngineControl sEC;
     private NoticeMenu noticeMenu;
     private StatusBar statusBar;
-    private CoinToCurrencyDisplay cointToCurDisplay;
+    private CoinToCurrencyDisplay coinToCurDisplay;
     private GameObject loadingSym;
 
     public GameState GameState { get; set; }
@@ -197,8 +197,6 @@ public class SlotOnlineCalls : MonoBehaviour
                         sEC.UpdateCredits(Convert.ToInt32((result["Balance"].AsDouble / sEC.coinSizes[0])));
                     }
 
-                    double coinsizess = result["Configuration"]["CoinSizes"][0].AsDouble;
-
                     string s = result["Configuration"]["DisplayFormat"].Value;
                     s = s.TrimStart('"');
                     s = s.TrimEnd('"');
@@ -239,8 +237,8 @@ public class SlotOnlineCalls : MonoBehaviour
         failedSpin = false;
         isSpinning = true;
         numberOfPaylines = "1";
-        coinsMultHold = coinSize;
-        coinSizeHold = coinsPerLine;
+        coinSizeHold = coinSize;
+        coinsMultHold = coinsPerLine;
         slotID = slotSetUp.slotID;
 
         GamePostData requestData = new GamePostData();
