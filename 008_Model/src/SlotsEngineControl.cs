@@ -607,12 +607,12 @@ public IEnumerator DisplaySpinResult() {
 	holdCredits = Convert.ToInt32(result["Balance"].AsDouble / coinSizes [coinValueSetNum]);
 	// Stops are reel positions the reels land on; SetReelPos maps 0 to 63 onto texture offsets,
 	// and any other value leaves height at 0.
-	int win1 = int.Parse((string)result["GameResult"]["Stops"][0]);
-	int win2 = int.Parse((string)result["GameResult"]["Stops"][1]);
-	int win3 = int.Parse((string)result["GameResult"]["Stops"][2]);
-	SetReelPos(win1,0);
-	SetReelPos(win2,1);
-	SetReelPos(win3,2);
+	int stop1 = int.Parse((string)result["GameResult"]["Stops"][0]);
+	int stop2 = int.Parse((string)result["GameResult"]["Stops"][1]);
+	int stop3 = int.Parse((string)result["GameResult"]["Stops"][2]);
+	SetReelPos(stop1,0);
+	SetReelPos(stop2,1);
+	SetReelPos(stop3,2);
 	// The short wait lets the new texture offsets be in place before the ReelIn animations start
 	// in StopSpinning.
 	yield return new WaitForSeconds(0.3f);
