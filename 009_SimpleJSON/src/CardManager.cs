@@ -35,17 +35,17 @@ public class CardManager : MonoBehaviour
 	/// </summary>
 	public bool IsFlipping ()
 	{
-		bool testFlipping = false;
+		bool cardFlipping = false;
 
 		for (int i = 0; i < Flips.Length; i++)
 		{
 			if (Flips[i].IsActive)
 			{
-				testFlipping = true;
+				cardFlipping = true;
 			}
 		}
 
-		return testFlipping || OverAllFlipping;
+		return cardFlipping || OverAllFlipping;
 	}
 
 	public void RemoveHolds ()
