@@ -73,8 +73,8 @@ public class Weapons : MonoBehaviour
     void ProjectileDone(object sender)
     {
         // The sender is the moved Transform.
-        Transform sonder = sender as Transform;
-        GameObject Projectile = sonder.gameObject;
+        Transform projectileTransform = sender as Transform;
+        GameObject Projectile = projectileTransform.gameObject;
         if (WeaponsHot)
         {
             // A hit is judged only where the projectile lands, not along its path; CurrentTarget
