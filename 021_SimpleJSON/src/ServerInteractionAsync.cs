@@ -126,18 +126,18 @@ public class ServerInteractionAsync : MonoBehaviour {
 			{
 				JSONArray CoinSizes = Config["CoinSizes"].AsArray;
 				
-				System.Collections.Generic.List<double> CoinString = new System.Collections.Generic.List<double>();
+				System.Collections.Generic.List<double> CoinSizeValues = new System.Collections.Generic.List<double>();
 				
 				foreach(JSONNode coin in CoinSizes)
 				{
-					CoinString.Add(coin.AsDouble);
+					CoinSizeValues.Add(coin.AsDouble);
 				}
 				
 				// Each register resets the coin size to the first entry, so CoinSizes must not be
 				// empty.
 				Common.CoinMultiplierIndex = 0;
 
-				Common.CoinMultiplier = CoinString[Common.CoinMultiplierIndex];
+				Common.CoinMultiplier = CoinSizeValues[Common.CoinMultiplierIndex];
 			}
 			
 			// Balance is kept in coins. Example: 50.0 at coin size 0.25 gives 200. Without
