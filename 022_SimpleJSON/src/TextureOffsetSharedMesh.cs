@@ -88,10 +88,10 @@ public class TextureOffsetSharedMesh : MonoBehaviour
     /// </summary>
     Vector2 GetUv(Vector2 point)
     {
-        float x = point.x * (float)factorW + factorX;
+        float x = point.x * factorW + factorX;
         // Example: factorH = 0.25, factorY = 0 maps v = 0 to 0.75 and v = 1 to 1.0, the top
         // quarter.
-        float y = point.y * (float)factorH + (1 - factorH) + factorY;
+        float y = point.y * factorH + (1 - factorH) + factorY;
         // Why (1-h)? The cell offset is measured from the TOP of the atlas.
         // By subtracting h from 1 we get the position of the top of our
         // cell relative to the bottom texture row.
