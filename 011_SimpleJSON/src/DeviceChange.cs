@@ -16,29 +16,29 @@ public class DeviceChange : MonoBehaviour
     {
         add
         {
-            var value2 = resolutionChanged;
+            var current = resolutionChanged;
             while (true)
             {
-                var value3 = value2;
-                var value4 = (Action<Vector2>)Delegate.Combine(value3, value);
+                var expected = current;
+                var combined = (Action<Vector2>)Delegate.Combine(expected, value);
                 // Retry if another subscriber swapped the list between the read and this exchange,
                 // so no concurrent add is lost.
-                value2 = System.Threading.Interlocked.CompareExchange(ref resolutionChanged, value4, value3);
+                current = System.Threading.Interlocked.CompareExchange(ref resolutionChanged, combined, expected);
 
-                if (value2 == value3) break;
+                if (current == expected) break;
             }
         }
         remove
         {
-            var value2 = resolutionChanged;
+            var current = resolutionChanged;
             while (true)
             {
-                var value3 = value2;
+                var expected = current;
                 // Removing a handler that was never added leaves the list unchanged.
-                var value4 = (Action<Vector2>)Delegate.Remove(value3, value);
-                value2 = System.Threading.Interlocked.CompareExchange(ref resolutionChanged, value4, value3);
+                var remaining = (Action<Vector2>)Delegate.Remove(expected, value);
+                current = System.Threading.Interlocked.CompareExchange(ref resolutionChanged, remaining, expected);
 
-                if (value2 == value3) break;
+                if (current == expected) break;
             }
         }
     }
