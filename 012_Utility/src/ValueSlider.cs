@@ -62,26 +62,26 @@ public class ValueSlider : MonoBehaviour, IDragHandler, IEventSystemHandler
 		Values = new List<Text>();
 		for (int j = 0; j < values.Length; j++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(TextPrefab);
-			gameObject.transform.SetParent(ValueHolder);
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			Text component = gameObject.GetComponent<Text>();
+			GameObject label = UnityEngine.Object.Instantiate(TextPrefab);
+			label.transform.SetParent(ValueHolder);
+			label.transform.localScale = new Vector3(1f, 1f, 1f);
+			Text labelText = label.GetComponent<Text>();
 			// Each label is later read back with double.Parse, so the text must parse in the
 			// current culture.
-			component.text = values[j].ToString();
-			Values.Add(component);
-			RectTransform component2 = gameObject.GetComponent<RectTransform>();
+			labelText.text = values[j].ToString();
+			Values.Add(labelText);
+			RectTransform labelRect = label.GetComponent<RectTransform>();
 			// Labels sit CharacterWidth apart, e.g. 5 values at 60 put the last one at 240.
-			component2.anchoredPosition = new Vector2((float)j * CharacterWidth, 0f);
+			labelRect.anchoredPosition = new Vector2(j * CharacterWidth, 0f);
 			if (j == 0)
 			{
 				TextValue = values[j];
 				Position = j;
-				component.color = HighlightColor;
+				labelText.color = HighlightColor;
 			}
 			else
 			{
-				component.color = DefaultColor;
+				labelText.color = DefaultColor;
 			}
 		}
 		// Width is the position of the last label; with a single value it is 0, so dragging
@@ -107,9 +107,9 @@ public class ValueSlider : MonoBehaviour, IDragHandler, IEventSystemHandler
 	/// </summary>
 	public void ChangePosition(int Index)
 	{
-		float num = (Values.Count > 1) ? ((float)Index / (float)(Values.Count - 1)) : 0f;
-		Value = num;
-		ChangePositionPercentage(num);
+		float percentage = (Values.Count > 1) ? ((float)Index / (Values.Count - 1)) : 0f;
+		Value = percentage;
+		ChangePositionPercentage(percentage);
 	}
 
 	public void ChangePostion(float HorizontalDelta = 0f)
@@ -124,16 +124,16 @@ public class ValueSlider : MonoBehaviour, IDragHandler, IEventSystemHandler
 
 	public void ChangePositionPercentage(float Percentage)
 	{
-		float num = Percentage * (0f - width);
-		ValueHolder.anchoredPosition = new Vector2(num, ValueHolder.anchoredPosition.y);
+		float holderX = Percentage * (0f - width);
+		ValueHolder.anchoredPosition = new Vector2(holderX, ValueHolder.anchoredPosition.y);
 		// Rounds to the nearest entry, e.g. 0.3 of 5 values gives 1.2, which becomes index 1.
-		int num2 = Convert.ToInt32((float)(Values.Count - 1) * Percentage);
+		int index = Convert.ToInt32((Values.Count - 1) * Percentage);
 		// Sound, colour and the event happen only when the chosen entry changes, not on every drag
 		// pixel.
-		if (num2 != Position)
+		if (index != Position)
 		{
-			SoundController.instance.IncrementalClick(num2);
-			Position = num2;
+			SoundController.instance.IncrementalClick(index);
+			Position = index;
 			TextValue = double.Parse(Values[Position].text);
 			foreach (Text value in Values)
 			{
