@@ -29,8 +29,8 @@ public class BetText : MonoBehaviour
 	/// </summary>
 	public void UpdateBet()
 	{
-		double num = CoinSize.TextValue * (double)CoinCount.TextValue * (double)Paylines.TextValue;
-		TargetText.text = num.ToString("F2");
+		double bet = CoinSize.TextValue * CoinCount.TextValue * Paylines.TextValue;
+		TargetText.text = bet.ToString("F2");
 		// The casts truncate, so the line and coin sliders must hold whole numbers.
 		Common.Paylines = (int)Paylines.TextValue;
 		Common.CoinsPerLine = (int)CoinCount.TextValue;
