@@ -21,9 +21,8 @@ public class PanelSlide : MonoBehaviour
 	{
 		StatTracker.instance.AddIntStat("ROR_options_next", 1);
 		SoundController.instance.Click();
-		int num = Index + 1;
-		Index = num;
-		if (num >= Panels.Length)
+		Index++;
+		if (Index >= Panels.Length)
 		{
 			Index = Panels.Length - 1;
 		}
@@ -47,9 +46,8 @@ public class PanelSlide : MonoBehaviour
 	{
 		StatTracker.instance.AddIntStat("ROR_options_previous", 1);
 		SoundController.instance.Click();
-		int index = Index - 1;
-		Index = index;
-		if (index < 0)
+		Index--;
+		if (Index < 0)
 		{
 			Index = 0;
 		}
