@@ -115,16 +115,16 @@ public class WinNumber : MonoBehaviour
 
         // Invariant culture keeps '.' as the separator, which the loop below maps to the Point
         // sprite.
-        string abc = number.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+        string amountText = number.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
 
         // In coin mode whole amounts drop the decimals: "50.00" becomes "50".
-        if (abc.Contains(".00") && !Common.CurrencyDisplay)
-            abc = abc.Replace(".00", "");
+        if (amountText.Contains(".00") && !Common.CurrencyDisplay)
+            amountText = amountText.Replace(".00", "");
 
-        for (int i = 0; i < abc.Length; i++)
+        for (int i = 0; i < amountText.Length; i++)
         {
             Sprite currSpr = null;
-            if (abc[i] == '.')
+            if (amountText[i] == '.')
             {
                 currSpr = Point;
             }
@@ -132,7 +132,7 @@ public class WinNumber : MonoBehaviour
             {
                 // Every other character is a digit used as an index, so Characters needs ten
                 // sprites in digit order.
-                currSpr = Characters[System.Convert.ToInt32(abc.Substring(i, 1))];
+                currSpr = Characters[System.Convert.ToInt32(amountText.Substring(i, 1))];
             }
 
             var w = GameObject.Instantiate(WinNumberImagePrefab);
