@@ -177,7 +177,7 @@ namespace SlotOnlineControl
                 {
                     result = JSON.Parse(callResult.Message);
 
-                    if (callResult.Message != "null" && (bool)result["IsSuccess"].AsBool)
+                    if (callResult.Message != "null" && result["IsSuccess"].AsBool)
                     {
                         _playerToken = result["Playertoken"];
 
@@ -187,13 +187,13 @@ namespace SlotOnlineControl
 
                         if (slotGameEngine.usingCoinSizes)
                         {
-                            PlayerControl.Player.balance = Convert.ToInt32((double)result["Balance"].AsDouble / (double)result["Configuration"]["CoinSizes"][0].AsDouble);
+                            PlayerControl.Player.balance = Convert.ToInt32(result["Balance"].AsDouble / result["Configuration"]["CoinSizes"][0].AsDouble);
                         }
                         else
                         {
-                            PlayerControl.Player.balance = Convert.ToInt32((double)result["Balance"].AsDouble / (double)slotGameEngine.coinSizes[0]);
+                            PlayerControl.Player.balance = Convert.ToInt32(result["Balance"].AsDouble / slotGameEngine.coinSizes[0]);
                         }
-                        double multi = (double)result["Configuration"]["CoinSizes"][0].AsDouble;
+                        double multi = result["Configuration"]["CoinSizes"][0].AsDouble;
 
                         string displayFormat = result["Configuration"]["DisplayFormat"].Value;
 
@@ -240,7 +240,7 @@ namespace SlotOnlineControl
                 {
                     result = JSON.Parse(callResult.Message);
 
-                    if (callResult.Message != "null" && (bool)result["IsSuccess"].AsBool)
+                    if (callResult.Message != "null" && result["IsSuccess"].AsBool)
                     {
                         _playerToken = result["Playertoken"];
 
