@@ -414,47 +414,47 @@ public class BigWin : MonoBehaviour {
 		if (amm >= 90000 / minusNum)
 		{
 			spriteRend.sprite = num_9;
-			amm = amm -= 90000 / minusNum;
+			amm -= 90000 / minusNum;
 		}
 		else if (amm >= 80000 / minusNum)
 		{
 			spriteRend.sprite = num_8;
-			amm = amm -= 80000 / minusNum;
+			amm -= 80000 / minusNum;
 		}
 		else if (amm >= 70000 / minusNum)
 		{
 			spriteRend.sprite = num_7;
-			amm = amm -= 70000 / minusNum;
+			amm -= 70000 / minusNum;
 		}
 		else if (amm >= 60000 / minusNum)
 		{
 			spriteRend.sprite = num_6;
-			amm = amm -= 60000 / minusNum;
+			amm -= 60000 / minusNum;
 		}
 		else if (amm >= 50000 / minusNum)
 		{
 			spriteRend.sprite = num_5;
-			amm = amm -= 50000 / minusNum;
+			amm -= 50000 / minusNum;
 		}
 		else if (amm >= 40000 / minusNum)
 		{
 			spriteRend.sprite = num_4;
-			amm = amm -= 40000 / minusNum;
+			amm -= 40000 / minusNum;
 		}
 		else if (amm >= 30000 / minusNum)
 		{
 			spriteRend.sprite = num_3;
-			amm = amm -= 30000 / minusNum;
+			amm -= 30000 / minusNum;
 		}
 		else if (amm >= 20000 / minusNum)
 		{
 			spriteRend.sprite = num_2;
-			amm = amm -= 20000 / minusNum;	
+			amm -= 20000 / minusNum;	
 		}
 		else if (amm >= 10000 / minusNum)
 		{
 			spriteRend.sprite = num_1;
-			amm = amm -= 10000 / minusNum;
+			amm -= 10000 / minusNum;
 		}
 		else
 		{
