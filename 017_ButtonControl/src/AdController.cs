@@ -190,10 +190,8 @@ public class AdController : MonoBehaviour
 		if (AdImage.texture == null) { return; }
 		padding = 1 - padding;
 		// Aspect ratio, e.g. a 640x320 texture gives 2.
-		float mDuh = AdImage.texture.width / (float)AdImage.texture.height;
+		float spriteRatio = AdImage.texture.width / (float)AdImage.texture.height;
 
-		var scaleFactor = 1f;
-		var spriteRatio = mDuh;
 		var rect = new Rect(0, 0, Me.rect.width, Me.rect.height);
 		// At 90 or 270 degrees the image is on its side, so fit against the swapped parent size.
 		if (Mathf.RoundToInt(imageRectTrans.eulerAngles.z) % 180 == 90)
@@ -201,8 +199,7 @@ public class AdController : MonoBehaviour
 
 		// Fit to height first, then shrink to width if too wide. Example: parent 800x600, ratio 2
 		// gives 1200x600, clamped to 800x400.
-		scaleFactor = rect.height * padding;
-		h = scaleFactor;
+		h = rect.height * padding;
 		w = h * spriteRatio;
 		if (w > rect.width * padding)
 		{
