@@ -312,63 +312,63 @@ public class BigWin : MonoBehaviour
 
   private void CalcDisplayNumbers(int amm)
   {
-    SpriteRenderer numSpriteRed = null;
+    SpriteRenderer numSpriteRend = null;
     // This loop runs at most once; it only picks the renderer for the current digit.
     while(numSet < spriteRendArr.Length)
     {
-      numSpriteRed = spriteRendArr[numSet];
+      numSpriteRend = spriteRendArr[numSet];
       break;
     }
     // minusNum scales the place value: 1 for ten-thousands, 10 for thousands, and so on. With amm
     // 4321 at minusNum 1, the result is 0 and the remainder 4321 carries on to the next place.
     if(amm >= 90000/minusNum)
     {
-      numSpriteRed.sprite = num_9;
+      numSpriteRend.sprite = num_9;
       amm -= 90000/minusNum;
     }  
     else if(amm >= 80000/minusNum)
     {
-      numSpriteRed.sprite = num_8;
+      numSpriteRend.sprite = num_8;
       amm -= 80000/minusNum;
     }
     else if(amm >= 70000/minusNum)
     {
-      numSpriteRed.sprite = num_7;
+      numSpriteRend.sprite = num_7;
       amm -= 70000/minusNum;
     }
     else if(amm >= 60000/minusNum)
     {
-      numSpriteRed.sprite = num_6;
+      numSpriteRend.sprite = num_6;
       amm -= 60000/minusNum;
     }
     else if(amm >= 50000/minusNum)
     {
-      numSpriteRed.sprite = num_5;
+      numSpriteRend.sprite = num_5;
       amm -= 50000/minusNum;
     }
     else if(amm >= 40000/minusNum)
     {
-      numSpriteRed.sprite = num_4;
+      numSpriteRend.sprite = num_4;
       amm -= 40000/minusNum;
     }
     else if(amm >= 30000/minusNum)
     {
-      numSpriteRed.sprite = num_3;
+      numSpriteRend.sprite = num_3;
       amm -= 30000/minusNum;
     }
     else if(amm >= 20000/minusNum)
     {
-      numSpriteRed.sprite = num_2;
+      numSpriteRend.sprite = num_2;
       amm -= 20000/minusNum;
     }
     else if(amm >= 10000/minusNum)
     {
-      numSpriteRed.sprite = num_1;
+      numSpriteRend.sprite = num_1;
       amm -= 10000/minusNum;
     }
     else
     {
-      numSpriteRed.sprite = num_0;
+      numSpriteRend.sprite = num_0;
     }
 
     // Stops once the remainder is zero; any lower digits keep the zero sprite SetVars gave them.
