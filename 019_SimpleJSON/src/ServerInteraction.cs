@@ -179,8 +179,7 @@ public class ServerInteraction : MonoBehaviour
 
         // Balance is applied before IsSuccess is checked, so a failed reply also overwrites it,
         // with 0 if absent.
-        double boerypolla = jsonObj["Balance"].AsDouble;
-        GameState.Balance = boerypolla;
+        GameState.Balance = jsonObj["Balance"].AsDouble;
 
         if (IsSuccess)
         {
