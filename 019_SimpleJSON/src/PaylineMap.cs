@@ -75,9 +75,9 @@ public class PaylineMap : MonoBehaviour
                 {
                     if (GameState.Display[i, j] == "11")
                     {
-                        // The index assumes three rows per reel, for example reel 2, row 1 gives
+                        // The index counts MachineRows per reel, for example reel 2, row 1 gives
                         // 7.
-                        WinIndicators[(i * 3) + j].Play();
+                        WinIndicators[(i * GameState.MachineRows) + j].Play();
                     }
                 }
             }

@@ -134,13 +134,13 @@ public class SymbolSpin : MonoBehaviour
 		if (ServerInteraction.IsCalling == false)
 		{
 			SymbolImageMapper.Instance.SwitchSymbol(
-				SymbolCol * 3 + SymbolRow, 
+				SymbolCol * GameState.MachineRows + SymbolRow, 
 				SymbolTrack.Instance.GameSymbols[int.Parse(GameState.Display[SymbolCol, SymbolRow])]);
 		}
 		else
 		{
 			SymbolImageMapper.Instance.SwitchSymbol(
-				SymbolCol * 3 + SymbolRow, 
+				SymbolCol * GameState.MachineRows + SymbolRow, 
 				SymbolTrack.Instance.GameSymbols[UnityEngine.Random.Range(0, 13)]);
 		}
 	}
