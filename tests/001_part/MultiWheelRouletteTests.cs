@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -178,22 +177,14 @@ namespace Casino.Tests
         [Fact]
         public void Spin_OnADeviceWithCommaDecimals_TheServersBalanceReadsTheSame()
         {
-            CultureInfo before = CultureInfo.CurrentCulture;
-            try
+            using (new DeviceCulture("de-DE"))
+            using (ProgramRun run = new ProgramRun())
             {
-                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-                using (ProgramRun run = new ProgramRun())
-                {
-                    Play(run);
-                    run.Do("click Chip2\nclick Red\nwait 0.5");
-                    run.Server.SetNext(GameId, "{\"Numbers\":[\"1\"]}");
-                    // 5 on red, which pays 10; the server sends the balance as "1005.00"
-                    Assert.Contains("GameCanvas/BalanceTxt = \"1005,00\"", run.Do("click SpinBtn\nwait 12"));
-                }
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = before;
+                Play(run);
+                run.Do("click Chip2\nclick Red\nwait 0.5");
+                run.Server.SetNext(GameId, "{\"Numbers\":[\"1\"]}");
+                // 5 on red, which pays 10; the server sends the balance as "1005.00"
+                Assert.Contains("GameCanvas/BalanceTxt = \"1005,00\"", run.Do("click SpinBtn\nwait 12"));
             }
         }
 

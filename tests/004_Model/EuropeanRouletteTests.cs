@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -143,24 +142,16 @@ namespace Casino.Tests
         [Fact]
         public void Spin_OnADeviceWithADecimalComma_TheServersBalancesReadTheSame()
         {
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            try
+            using (new DeviceCulture("de-DE"))
+            using (ProgramRun run = new ProgramRun())
             {
-                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-                using (ProgramRun run = new ProgramRun())
-                {
-                    run.RegisterAccount("alice", "secret");
-                    run.Server.SetBalance("alice", 1000.5m);
-                    run.Login("alice", "secret");
-                    Play(run, false);
-                    Assert.Contains("Camera/TopBar/Credits_Num \"1000,50\"", run.Show("Credits_Num"));
-                    Chip(run, "Num_17");
-                    Assert.Contains("Camera/TopBar/Credits_Num = \"1035,50\"", Spin(run, 17));
-                }
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = culture;
+                run.RegisterAccount("alice", "secret");
+                run.Server.SetBalance("alice", 1000.5m);
+                run.Login("alice", "secret");
+                Play(run, false);
+                Assert.Contains("Camera/TopBar/Credits_Num \"1000,50\"", run.Show("Credits_Num"));
+                Chip(run, "Num_17");
+                Assert.Contains("Camera/TopBar/Credits_Num = \"1035,50\"", Spin(run, 17));
             }
         }
 

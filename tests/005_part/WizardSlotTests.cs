@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -327,10 +326,8 @@ namespace Casino.Tests
                 run.Do("wait 2\nclick Chest_1");
                 Assert.True(WaitFor(run, "Chest_1/ChestAmmHold/ChestAmm_Txt", "\"4.5\""));
                 // The next picks count up on a device with a decimal comma: the digits still show the point
-                CultureInfo culture = CultureInfo.CurrentCulture;
-                try
+                using (new DeviceCulture("de-DE"))
                 {
-                    CultureInfo.CurrentCulture = new CultureInfo("de-DE");
                     Assert.True(WaitFor(run, "ChestHolder/Chest_0", "[sprite ChestMedium]"));
                     Assert.True(WaitFor(run, "ChestHolder/PickAChestTxt", "[sprite PickAChestTxt]"));
                     run.Do("wait 1\nclick Chest_0");
@@ -344,10 +341,6 @@ namespace Casino.Tests
                     for (int i = 0; i < 40 && !total; i++)
                         total = string.Concat(Regex.Matches(run.Do("wait 0.25\nshow WinNums"), @"\[sprite Digit(\w+)\]").Cast<Match>().Select(m => m.Groups[1].Value == "Point" ? "." : m.Groups[1].Value)) == "55.50";
                     Assert.True(total);
-                }
-                finally
-                {
-                    CultureInfo.CurrentCulture = culture;
                 }
 
                 // Back in the game the bonus joins the scatter's 1.00

@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -353,21 +352,13 @@ namespace Casino.Tests
         [Fact]
         public void Spin_OnACommaDecimalDevice_CountsCoinsByTheServersCoinSize()
         {
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            try
+            using (new DeviceCulture("de-DE"))
+            using (ProgramRun run = Ready(Open()))
             {
-                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-                using (ProgramRun run = Ready(Open()))
-                {
-                    Next(run, "{\"Stops\":[1,12,7]}");
-                    run.Do("click Spin_BtnObj\nwait 4");
-                    Assert.Contains("WinNum_Txt \"20\"", run.Show("WinNum_Txt"));
-                    Assert.Contains("\"2019\"", Credits(run));
-                }
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = culture;
+                Next(run, "{\"Stops\":[1,12,7]}");
+                run.Do("click Spin_BtnObj\nwait 4");
+                Assert.Contains("WinNum_Txt \"20\"", run.Show("WinNum_Txt"));
+                Assert.Contains("\"2019\"", Credits(run));
             }
         }
 

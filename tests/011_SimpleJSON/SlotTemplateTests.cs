@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -101,20 +100,12 @@ namespace Casino.Tests
         [Fact]
         public void Tap_OnACommaDecimalDevice_TheBalanceCountsFromTheShownBalance()
         {
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            try
+            using (new DeviceCulture("de-DE"))
+            using (ProgramRun run = Open("alice"))
             {
-                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-                using (ProgramRun run = Open("alice"))
-                {
-                    run.Server.SetNext(GameId, Lose);
-                    run.Do("click SpinBtn\nwait 0.5");
-                    Assert.StartsWith("999.9", Text(run, "BalanceValue"));
-                }
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = culture;
+                run.Server.SetNext(GameId, Lose);
+                run.Do("click SpinBtn\nwait 0.5");
+                Assert.StartsWith("999.9", Text(run, "BalanceValue"));
             }
         }
 

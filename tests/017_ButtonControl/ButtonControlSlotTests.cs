@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -114,20 +113,12 @@ namespace Casino.Tests
         [Fact]
         public void Spin_OnADeviceWithADecimalComma_CountsInCoinsOfTheServersSize()
         {
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-            try
+            using (new DeviceCulture("de-DE"))
+            using (ProgramRun run = Ready(Open()))
             {
-                using (ProgramRun run = Ready(Open()))
-                {
-                    // The coin size 0.5 read as 5 showed a tenth of the balance and of the win
-                    Spin(run, Line1, 7);
-                    Assert.Contains("\"1999\"", Credits(run));
-                }
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = culture;
+                // The coin size 0.5 read as 5 showed a tenth of the balance and of the win
+                Spin(run, Line1, 7);
+                Assert.Contains("\"1999\"", Credits(run));
             }
         }
 

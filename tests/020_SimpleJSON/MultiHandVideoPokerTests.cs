@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -291,21 +290,13 @@ namespace Casino.Tests
         [Fact]
         public void ACommaDecimalDevice_ReadsTheServersBalance()
         {
-            CultureInfo before = CultureInfo.CurrentCulture;
-            try
+            using (new DeviceCulture("de-DE"))
+            using (ProgramRun run = new ProgramRun())
             {
-                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-                using (ProgramRun run = new ProgramRun())
-                {
-                    run.RegisterAccount("cid", "secret");
-                    run.Server.SetBalance("cid", 1000.5m);
-                    Assert.Contains("Credits_Txt = \"Credits: 1000,50\"", ToTheTable(run, "cid"));
-                    Assert.Contains("Credits_Txt = \"Credits: 999,50\"", run.Do("click Deal_Btn\nwait 2"));
-                }
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = before;
+                run.RegisterAccount("cid", "secret");
+                run.Server.SetBalance("cid", 1000.5m);
+                Assert.Contains("Credits_Txt = \"Credits: 1000,50\"", ToTheTable(run, "cid"));
+                Assert.Contains("Credits_Txt = \"Credits: 999,50\"", run.Do("click Deal_Btn\nwait 2"));
             }
         }
 
