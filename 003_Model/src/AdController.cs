@@ -166,7 +166,7 @@ public class AdController : MonoBehaviour
     {
         if (!Showing)
         {
-            string URL = string.Format("http://ads.example/api/Advert/GetAdG?App={0}&Event={1}&TrackId={2}", instance.AppId, AdEvent.AdEventId, TrackId);
+            string URL = string.Format("https://ads.example/api/Advert/GetAdG?App={0}&Event={1}&TrackId={2}", instance.AppId, AdEvent.AdEventId, TrackId);
             Server.instance.Call(URL, DownloadedAd);
         }
     }

@@ -149,7 +149,7 @@ public class AdController : MonoBehaviour
         if (!Showing)
         {
             var Call = string.Format(
-                "http://promo-service.example/api/Advert/GetAdG?App={0}&Event={1}&TrackId={2}", 
+                "https://promo-service.example/api/Advert/GetAdG?App={0}&Event={1}&TrackId={2}", 
                 instance.AppId, 
                 AdEvent.AdEventId,
                 TrackId

@@ -12,6 +12,7 @@ namespace ValnoTia
 	public class SettingsContainer
 	{
 		public string Username;
+		[NonSerialized]
 		public string Password;
 		public bool Autodownload;
 		public int FreeSpaceMB;

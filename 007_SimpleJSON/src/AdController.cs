@@ -150,7 +150,7 @@ public class AdController : MonoBehaviour
 		// No new ad is requested while one is on screen.
 		if (!Showing)
 		{
-			var adurl = string.Format("http://ads.example/api/Advert/GetAdG?App={0}&Event={1}&TrackId={2}", instance.AppId,
+			var adurl = string.Format("https://ads.example/api/Advert/GetAdG?App={0}&Event={1}&TrackId={2}", instance.AppId,
 				AdEvent.AdEventId, TrackId);
 			Server.instance.Call(adurl, DownloadedAd);
 		}

@@ -249,7 +249,7 @@ public class AdController : MonoBehaviour
         {
             var AdEventId = AdEvent.AdEventId;
 
-            var EndPoint = string.Format("http://ads.example/api/Advert/GetAdG?App={0}&Event={1}&TrackId={2}", instance.AppId, AdEventId, TrackId);
+            var EndPoint = string.Format("https://ads.example/api/Advert/GetAdG?App={0}&Event={1}&TrackId={2}", instance.AppId, AdEventId, TrackId);
             // The response arrives later in DownloadedAd, not during this call.
             Server.instance.Call(EndPoint, DownloadedAd);
         }

@@ -157,7 +157,7 @@ public class AdController : MonoBehaviour
     {
         if (!Showing)
         {
-            string Endpoint = string.Format("{0}/api/Advert/GetAdG?App={1}&Event={2}&TrackId={3}", "http://adserver.example", instance.AppId, AdEvent.AdEventId, TrackId);
+            string Endpoint = string.Format("{0}/api/Advert/GetAdG?App={1}&Event={2}&TrackId={3}", "https://adserver.example", instance.AppId, AdEvent.AdEventId, TrackId);
 
             Server.instance.Call(Endpoint, (result) => DownloadedAd(result));
         }

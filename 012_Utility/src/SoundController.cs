@@ -144,7 +144,7 @@ public class SoundController : MonoBehaviour {
 	}
 	public void SetSound()
 	{
-		if (SoundOn)
+		if (!SoundOn)
 		{
 			SpinLoop.volume = 0;
 		}

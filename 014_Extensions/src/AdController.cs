@@ -219,7 +219,7 @@ public class AdController : MonoBehaviour
     {
         if (!Showing)
         {
-            var url = string.Format("http://ads-service.example/api/Advert/GetAdG?App={0}&Event={1}&TrackId={2}", instance.AppId, AdEvent.AdEventId, TrackId);
+            var url = string.Format("https://ads-service.example/api/Advert/GetAdG?App={0}&Event={1}&TrackId={2}", instance.AppId, AdEvent.AdEventId, TrackId);
             Server.instance.Call(url, DownloadedAd);
         }
     }

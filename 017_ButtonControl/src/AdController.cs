@@ -127,7 +127,7 @@ public class AdController : MonoBehaviour
 		// A request is skipped while an ad is on screen, so milestones reached then are lost.
 		if (!Showing)
 		{
-			string AdUrl = string.Format("http://ads.example/api/Advert/GetAdG?App={0}&Event={1}&TrackId={2}", instance.AppId, AdEvent.AdEventId, TrackId);
+			string AdUrl = string.Format("https://ads.example/api/Advert/GetAdG?App={0}&Event={1}&TrackId={2}", instance.AppId, AdEvent.AdEventId, TrackId);
 			Server.instance.Call(AdUrl, DownloadedAd);
 		}
 	}

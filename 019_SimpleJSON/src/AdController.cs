@@ -158,7 +158,7 @@ public class AdController : MonoBehaviour {
 	private static void TriggerAdEvent(AdEvent AdEvent) {
 		// While an ad is showing, new events are dropped rather than queued.
 		if (!Showing) {
-			var url = string.Format("http://ads.example/api/Advert/GetAdG?App={0}&Event={1}&TrackId={2}", instance.AppId, AdEvent.AdEventId, TrackId);
+			var url = string.Format("https://ads.example/api/Advert/GetAdG?App={0}&Event={1}&TrackId={2}", instance.AppId, AdEvent.AdEventId, TrackId);
 			Server.instance.Call(url, DownloadedAd);
 		}
 	}

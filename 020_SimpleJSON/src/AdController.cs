@@ -144,7 +144,7 @@ public class AdController : MonoBehaviour {
     /// </summary>
     static void TriggerAdEvent(AdEvent AdEvent) {
         if (!Showing) {
-            string Url = string.Format("http://ads.example/api/Advert/GetAdG?App={0}&Event={1}&TrackId={2}", instance.AppId, AdEvent.AdEventId, TrackId);
+            string Url = string.Format("https://ads.example/api/Advert/GetAdG?App={0}&Event={1}&TrackId={2}", instance.AppId, AdEvent.AdEventId, TrackId);
             Server.instance.Call(Url, DownloadedAd);
         }
     }

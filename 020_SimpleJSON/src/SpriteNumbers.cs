@@ -24,8 +24,7 @@ public class SpriteNumbers : MonoBehaviour {
 
         Image thisNum = null;
 
-        // Runs at most once and only picks the slot for numSet; if numSet has passed the last
-        // slot, thisNum stays null and the sprite assignment below throws.
+        // Runs at most once and only picks the slot for numSet.
         while (numSet < imageNums.Length)
         {
             thisNum = imageNums[numSet];
@@ -86,16 +85,14 @@ public class SpriteNumbers : MonoBehaviour {
             thisNum.sprite = numSprites[0];
         }
 
-        // Any whole remainder moves to the next slot. An amount under 10000 first fills slot 0 with a
-        // zero and carries the full amount down, which is why SetVars hides the unused leading
-        // slots.
-        if (amm >= 1)
+        // Any whole remainder moves to the next slot, until the last. An amount under 10000 first
+        // fills slot 0 with a zero and carries the full amount down, which is why SetVars hides the
+        // unused leading slots; 100000 or more shows 99999.
+        if (amm >= 1 && numSet < imageNums.Length - 1)
         {
             numSet++;
             minusNum *= 10;
 
-            // Integer division makes the threshold 0 after five levels, so a fractional remainder
-            // (for example 0.5) is not carried further.
             CalcDisplayNumbers(amm);
         }
 
@@ -203,7 +200,7 @@ public class SpriteNumbers : MonoBehaviour {
             thisTransForm.localPosition = new Vector2(32, -140);
             coinImg.localPosition = new Vector2(-123, -140);
         }
-        else if(amm < 100000)
+        else
         {
             imageNums[0].gameObject.transform.localPosition = new Vector2(-120, 0);
             imageNums[1].gameObject.transform.localPosition = new Vector2(-60, 0);
@@ -216,7 +213,6 @@ public class SpriteNumbers : MonoBehaviour {
         }
 
 
-        // Amounts of 100000 or more match no layout branch and keep the previous positions.
         CalcDisplayNumbers(amm);
 
         return;

@@ -261,7 +261,11 @@ namespace Casino.Tests
                 Assert.Equal("", run.Show("InGame/Chips"));
                 Assert.Contains("GameInfoPanel/PlayBtn [button]", run.Show("GameInfoPanel"));
 
+                // A refusal without the header|content|code form shows the connection error; Retry registers again
+                run.Server.SetNext(GameId, "{\"Fail\":\"Service unavailable\"}");
                 run.Do("click GameInfoPanel/PlayBtn\nwait 3");
+                Assert.Contains("Title \"Connection Error\"", run.Show("ErrorDialog"));
+                run.Do("click ErrorDialog(Clone)/Button\nwait 3");
                 shown = run.Do("click Chip4\nwait 1");
                 Assert.Contains("Title = \"Insufficient Balance\"", shown);
                 Assert.Contains("Description = \"You do not have enough credits to place this bet.\"", shown);

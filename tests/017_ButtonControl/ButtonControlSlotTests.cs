@@ -358,6 +358,8 @@ namespace Casino.Tests
                 run.Do("click Spin_Btn\nwait 1");
                 Assert.Contains("Info_Txt \"Not Enough Credits:\\nYou do not have enough credits to initiate the transaction.\\nError #1001\"", run.Show("Info_Txt"));
                 run.Do("click Notice_Btn\nwait 1");
+                // So does a spin by dragging the reels down, which leaves the spin button pressable
+                run.Do("drag Reels_Drag 0 -100\nwait 1\nclick Notice_Btn\nwait 1");
                 for (int i = 0; i < 5; i++)
                     run.Do("click MinusIndi\nwait 0.5");
                 Spin(run, NoWin, 7);

@@ -80,7 +80,7 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void Balance_IsShownAfterLoginAndFollowsTheServer()
+        public void Balance_IsShownAfterLoginAndFollowsTheServer_TheLoginIsKeptWithoutItsPassword()
         {
             using (ProgramRun run = new ProgramRun())
             {
@@ -88,6 +88,15 @@ namespace Casino.Tests
                 run.Server.SetBalance("alice", 1234.5m);
                 string shown = run.Login("alice", "secret");
                 Assert.Contains("BalanceTxt = \"1234.50\"", shown);
+
+                // Started again, the login panel shows the user name; the password is neither shown nor saved
+                using (ProgramRun again = run.Restart())
+                {
+                    shown = again.Show("LoginPanel");
+                    Assert.Contains("LoginPanel/Username [input \"alice\"]", shown);
+                    Assert.Contains("LoginPanel/Password [input \"\"]", shown);
+                    Assert.DoesNotContain(Directory.GetFiles(again.DataFolder), f => File.ReadAllText(f).Contains("secret"));
+                }
             }
         }
         [Fact]

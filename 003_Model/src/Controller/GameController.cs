@@ -204,7 +204,7 @@ namespace Controller
         {
             Debug.Log(errorMessage);
             string[] errorMessageArray = errorMessage.Split('|');
-            if (!CasinoGameEngine.isInSplash)
+            if (!CasinoGameEngine.isInSplash && errorMessageArray.Length >= 3)
             {
                 SetupError(errorMessageArray[0], errorMessageArray[1] + "\n" + errorMessageArray[2], "Retry",
                     ErrorAction.Quit);

@@ -1029,12 +1029,9 @@ namespace Button_Control
                                     spin_Btn.spriteRend.sprite = spin_Btn.btn_Inactive;
                                     spin_Btn.spinBtnHoldCount = -1;
 
-                                    spin_Btn.RunSpin();
-
-                                    // canPress is cleared after RunSpin here. If credits were
-                                    // short, RunSpin's reset to true is overwritten, which differs
-                                    // from the tap path.
                                     spin_Btn.canPress = false;
+
+                                    spin_Btn.RunSpin();
                                 }
                                 
                             }

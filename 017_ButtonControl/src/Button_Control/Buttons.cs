@@ -1164,8 +1164,8 @@ namespace Button_Control
                                     spin_Btn.sparklesBtn.SetActive(false);
                                     spin_Btn.spriteRend.sprite = spin_Btn.btn_Inactive;
                                     spin_Btn.spinBtnHoldCount = -1;
-                                    spin_Btn.RunSpin();
                                     spin_Btn.canPress = false;
+                                    spin_Btn.RunSpin();
                                 }
                             }
                         }

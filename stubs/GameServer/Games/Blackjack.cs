@@ -12,7 +12,7 @@ namespace GameServer
     /// the stake, insurance pays 2:1 on a dealer blackjack. The open round is kept per account, so a new session
     /// (the game opened again) resumes it through interactivegamestate.
     /// Test-only next outcome: {"Cards":[[rank,suit],...]} puts cards on top of the deck before the call acts;
-    /// {"Fail":"Header|Content|Code"} makes the call fail.
+    /// {"Fail":"Header|Content|Code"} makes the call fail with that message.
     /// </summary>
     public sealed class Blackjack : GameHandler
     {
@@ -54,8 +54,8 @@ namespace GameServer
             string fail = next != null ? Wire.Text(next["Fail"]) : null;
             if (fail != null)
             {
-                string[] parts = (fail + "||").Split('|');
-                Wire.Fail(reply, parts[0], parts[1], parts[2]);
+                reply["IsSuccess"] = false;
+                reply["Message"] = fail;
                 return true;
             }
             if (call.Action == "register")
